@@ -1,0 +1,59 @@
+// The start: does the engine's part of the boot scene and no more. It creates the boot scene's objects,
+// runs the frame loop and feeds it input from commands read from a file (first argument) or standard input:
+//   wait SECONDS | frames N | key KEYCODE | tap X Y | hold X Y | release | # comment
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Host
+{
+	public static void Main(string[] args)
+	{
+		TextReader commands = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		Boot();
+		EngineLoop.Frame();
+		string line;
+		while ((line = commands.ReadLine()) != null)
+		{
+			string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0 || w[0].StartsWith("#")) continue;
+			Console.WriteLine("> " + line.Trim());
+			switch (w[0])
+			{
+				case "wait": EngineLoop.Run(float.Parse(w[1])); break;
+				case "frames": for (int i = int.Parse(w[1]); i > 0; i--) EngineLoop.Frame(); break;
+				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); EngineLoop.Frame(); break;
+				case "hold": Input.SetMouse(new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0f), true); EngineLoop.Frame(); break;
+				case "release": Input.SetMouse(Input.mousePosition, false); EngineLoop.Frame(); break;
+				case "tap":
+					Input.SetMouse(new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0f), true); EngineLoop.Frame();
+					Input.SetMouse(Input.mousePosition, false); EngineLoop.Frame();
+					break;
+				default: Console.WriteLine("unknown command: " + w[0]); break;
+			}
+		}
+		Console.WriteLine("scene: " + SceneManager.Instance.GetNowScene());
+	}
+
+	/// <summary>The boot scene: a camera, SceneManager with its LoadingManager, and the singletons.</summary>
+	public static void Boot()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+
+		GameObject root = new GameObject("SceneManager");
+		SceneManager scene = root.AddComponent<SceneManager>();
+		GameObject loading = new GameObject("LoadingManager");
+		loading.transform.SetParent(root.transform);
+		scene.mLoadingManager = loading.AddComponent<LoadingManager>();
+
+		foreach (Type t in new[] { typeof(AudioManager), typeof(DM), typeof(AdManager), typeof(NiftyNetwork),
+			typeof(CharacterManager), typeof(PointGetProduction), typeof(PointGetManager), typeof(TouchManager),
+			typeof(BallListManager), typeof(FormationListManager), typeof(ItemListManager), typeof(StageListManager) })
+		{
+			new GameObject(t.Name).AddComponent(t);
+		}
+	}
+}
