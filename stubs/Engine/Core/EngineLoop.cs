@@ -42,6 +42,7 @@ namespace UnityEngine
 			behaviours.RemoveAll(b => b.destroyed || b.go.asset);
 			foreach (var b in behaviours.ToArray()) if (!b.started && b.Running) { b.started = true; Call(b, "Start"); }
 			Each("FixedUpdate");
+			Physics.Simulate(Time.fixedDeltaTime);
 			Each("Update");
 			foreach (var i in invokes.ToArray())
 			{
