@@ -67,6 +67,7 @@ namespace UnityEngine
 		static Dictionary<(Collider, Collider), Contact> touching = new Dictionary<(Collider, Collider), Contact>();
 
 		static bool Dynamic(Rigidbody r) => r && !r.isKinematic;
+		static float Sq(float x) => x * x;
 
 		// Components of this type on live, active scene objects.
 		static List<T> Live<T>()
@@ -86,16 +87,18 @@ namespace UnityEngine
 			var bodies = Bodies();
 			foreach (var body in bodies) body.Integrate(step);
 			var cols = Colliders(AllLayers);
+			var rbs = cols.ConvertAll(c => c.attachedRigidbody);
+			var shapes = cols.ConvertAll(c => c.Shape());
 			var now = new Dictionary<(Collider, Collider), Contact>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider a = cols[i], b = cols[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = rbs[i], rb = rbs[j];
 					bool trig = a.isTrigger || b.isTrigger, da = Dynamic(ra), db = Dynamic(rb);
-					if (ra == rb || !trig && !da && !db) continue;
-					Shape sa = a.Shape(), sb = b.Shape();
-					if ((sa.Mid - sb.Mid).magnitude > sa.Reach + sb.Reach + Skin) continue;
+					if (ReferenceEquals(ra, rb) || !trig && !da && !db) continue;
+					Shape sa = shapes[i], sb = shapes[j];
+					if ((sa.Mid - sb.Mid).sqrMagnitude > Sq(sa.Reach + sb.Reach + Skin)) continue;
 					float depth = Depth(sa, sb, out var n);
 					if (depth < -Skin) continue;
 					var c = new Contact { a = a, b = b, trigger = trig, va = ra ? ra.v : Vector3.zero, vb = rb ? rb.v : Vector3.zero };
@@ -105,11 +108,13 @@ namespace UnityEngine
 					float ia = da ? 1f / ra.mass : 0f, ib = db ? 1f / rb.mass : 0f, sum = ia + ib;
 					if (da) ra.transform.position += n * (depth * ia / sum);
 					if (db) rb.transform.position -= n * (depth * ib / sum);
+					for (int k = 0; k < cols.Count; k++) if (da && rbs[k] == ra || db && rbs[k] == rb) shapes[k] = cols[k].Shape();
 					float vn = Vector3.Dot(c.va - c.vb, n);
 					if (vn >= 0f) continue;
-					float k = -(1f + (-vn > BounceThreshold ? Bounce : 0f)) * vn / sum;
-					if (da) ra.v += n * (k * ia);
-					if (db) rb.v -= n * (k * ib);
+					float e = -(1f + (-vn > BounceThreshold ? Bounce : 0f)) * vn / sum;
+					if (da) ra.v += n * (e * ia);
+					if (db) rb.v -= n * (e * ib);
+					if (da && db) { ra.WakeUp(); rb.WakeUp(); }
 				}
 			foreach (var body in bodies) body.Settle();
 			var gone = touching;
