@@ -1,0 +1,140 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs on UI, TextMesh Pro, 2D Toolkit and renderer placeholders.
+public class UiJobTests
+{
+	[Fact]
+	public void Tk2dAnimationAdapter_PushesTextValuesAndRebuildsAChangedSprite()
+	{
+		EngineLoop.Reset();
+		var label = new GameObject("Label");
+		var labelRenderer = label.AddComponent<MeshRenderer>();
+		labelRenderer.sharedMaterial = new Material();
+		var text = label.AddComponent<tk2dTextMesh>();
+		var textAdapter = label.AddComponent<tk2dAnimationAdapter>();
+		var icon = new GameObject("Icon");
+		var iconRenderer = icon.AddComponent<MeshRenderer>();
+		iconRenderer.sharedMaterial = new Material();
+		var sprite = icon.AddComponent<tk2dSprite>();
+		icon.AddComponent<tk2dAnimationAdapter>();
+		EngineLoop.Frame();
+
+		textAdapter.textColor = Color.red;
+		textAdapter.textScale = new Vector3(2f, 2f, 1f);
+		sprite.color = Color.blue;
+		EngineLoop.Frame();
+		Assert.Equal(Color.red, text.color);
+		Assert.Equal(new Vector3(2f, 2f, 1f), text.scale);
+		Assert.Equal(Color.red, labelRenderer.material.color);
+		Assert.Equal(Color.blue, iconRenderer.material.color);
+	}
+
+	[Fact]
+	public void MaterialDepth_ChangeDepthAddsToEveryMaterialsQueue()
+	{
+		EngineLoop.Reset();
+		var go = new GameObject("Mesh");
+		go.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material { renderQueue = 2000 }, new Material { renderQueue = 2450 } };
+		var depth = go.AddComponent<ym.Material_Depth>();
+
+		depth.ChangeDepth(10);
+		depth.ChangeDepth(10);
+		var mats = go.GetComponent<Renderer>().materials;
+		Assert.Equal(2020, mats[0].renderQueue);
+		Assert.Equal(2470, mats[1].renderQueue);
+	}
+
+	[Fact]
+	public void MainColorSetting_PaintsItsComponentInTheMainColourOnAwake()
+	{
+		EngineLoop.Reset();
+		Color main = new Color32(255, 114, 0, 255);
+		var sprite = Painted<tk2dSprite>(MainColorSetting.ObjectType.TK2D);
+		var tmp = Painted<TextMeshPro>(MainColorSetting.ObjectType.TEXT_MESH_PRO);
+		var image = Painted<Image>(MainColorSetting.ObjectType.UGUI_IMAGE);
+		Assert.Equal(main, sprite.color);
+		Assert.Equal(main, tmp.color);
+		Assert.Equal(main, image.color);
+	}
+
+	static T Painted<T>(MainColorSetting.ObjectType type) where T : Component
+	{
+		var go = new GameObject(type.ToString());
+		go.SetActive(false);
+		var c = go.AddComponent<T>();
+		go.AddComponent<MainColorSetting>().objType = type;
+		go.SetActive(true);
+		return c;
+	}
+
+	[Fact]
+	public void InputCheck_RemovesSpacesAndListedWords()
+	{
+		EngineLoop.Reset();
+		var field = new GameObject("Name").AddComponent<InputField>();
+		var check = field.gameObject.AddComponent<InputCheck>();
+		LibsKit.Field(check, "text", field);
+		field.text = "Good 死ね\tteam FUCK";
+		check.Check();
+		Assert.Equal("GoodteamFUCK", field.text);
+	}
+
+	[Fact]
+	public void NativeAdTextScroll_ScrollsALongTitleAfterThePauseAndWrapsIt()
+	{
+		EngineLoop.Reset();
+		var text = new GameObject("Title").AddComponent<Text>();
+		text.rectTransform.sizeDelta = new Vector2(100f, 30f);
+		text.rectTransform.localPosition = new Vector3(10f, 0f, 0f);
+		text.text = "A twenty letter text";
+		var go = new GameObject("Scroller");
+		go.SetActive(false);
+		var scroll = go.AddComponent<NativeAdTextScroll>();
+		LibsKit.Field(scroll, "mText", text);
+		LibsKit.Field(scroll, "SCROLL_SPEED", 100f);
+		LibsKit.Field(scroll, "START_INTERVAL", 0.5f);
+		go.SetActive(true);
+
+		LibsKit.RunTo(0.4f);
+		Assert.Equal(10f, text.rectTransform.localPosition.x);
+		LibsKit.RunTo(1.0f);
+		Assert.InRange(text.rectTransform.localPosition.x, -45f, -35f);
+		LibsKit.RunTo(2.0f);   // past 10 - 140 (the text's width) it restarts from the right edge, x 100
+		Assert.InRange(text.rectTransform.localPosition.x, 85f, 100f);
+
+		text.text = "Another title";
+		EngineLoop.Frame();
+		Assert.Equal(10f, text.rectTransform.localPosition.x);
+	}
+
+	[Fact]
+	public void AppQuitDialog_OpensWithTheHouseAdAndClosesOnEscape()
+	{
+		EngineLoop.Reset();
+		var anchor = new GameObject("DialogAnchor");
+		anchor.SetActive(false);
+		var ad = new GameObject("Ad").AddComponent<RawImage>();
+		var dialog = new GameObject("AppQuitDialog").AddComponent<AppQuitDialog>();
+		LibsKit.Field(dialog, "dialogAnchor", anchor);
+		LibsKit.Field(dialog, "adImage", ad);
+		var tex = new Texture2D();
+		dialog.SetHouseAdData(tex, "https://example.com/app");
+
+		dialog.Show(true);
+		Assert.False(anchor.activeSelf);   // too soon after start
+		LibsKit.RunTo(0.2f);
+		dialog.Show(true);
+		Assert.True(anchor.activeSelf);
+		Assert.Same(tex, ad.texture);
+		dialog.ClickAdBtn();
+		Assert.Equal("https://example.com/app", Application.LastOpenedURL);
+
+		LibsKit.RunTo(0.4f);
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frame();
+		Assert.False(anchor.activeSelf);
+	}
+}
