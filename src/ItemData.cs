@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks an item prefab (ItemListManager); the character plate holds the shown copy through it.
+/// </summary>
+public class ItemData : MonoBehaviour {
+}
