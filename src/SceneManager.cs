@@ -213,7 +213,7 @@ public class SceneManager : SingletonCustom<SceneManager>
         }
 
         //ヘルプ開いていたら消す
-        if(Scene_Help.Instance != null)
+        if(Scene_Help.Instance != null && Scene_Help.Instance.IsOpen())
             Scene_Help.Instance.CloseComplete();
 
         //ダイアログも消える状態にしておく

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class BackKeyTests
+{
+	int okCount;
+
+	void Ok()
+	{
+		okCount++;
+	}
+
+	static SceneManager Boot()
+	{
+		EngineLoop.Reset();
+		SceneManager sm = BootScene.Create("Scene_Title");
+		EngineLoop.Run(1.5f);
+		return sm;
+	}
+
+	static void PressBack()
+	{
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frame();
+	}
+
+	[Fact]
+	public void EscapePlaysButtonSoundAndClosesTopLayerOnly()
+	{
+		SceneManager sm = Boot();
+		AudioManager audio = AudioManager.Instance;
+		List<string> closed = new List<string>();
+		sm.AddNowLayerCloseCallBack(_type => { closed.Add("A " + _type); sm.CloseComplete(); });
+		sm.AddNowLayerCloseCallBack(_type => { closed.Add("B " + _type); sm.CloseComplete(); });
+
+		PressBack();
+		Assert.Equal(new[] { "B BACK_KEY" }, closed);
+		Assert.Equal(AudioManager.SE_INDEX.BUTTON_COMMON, audio.Played[audio.Played.Count - 1]);
+		PressBack();
+		Assert.Equal(new[] { "B BACK_KEY", "A BACK_KEY" }, closed);
+		Assert.Null(sm.GetNowLayerCloseCallBack());
+		PressBack();
+		Assert.Equal(2, closed.Count);
+		Assert.Equal(3, audio.Played.Count);
+	}
+
+	[Fact]
+	public void DialogAnswersButtonsAndClosesFromBackKey()
+	{
+		SceneManager sm = Boot();
+		DM dm = DM.Instance;
+		int yes = 0, no = 0;
+		dm.OpenDialog(
+			DM.PARAM_LIST.DIALOG_TEXT, "よろしいですか？",
+			DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"),
+			DM.PARAM_LIST.CALL_BACK, DM.List<Action>(() => yes++, () => no++),
+			DM.PARAM_LIST.SHOW_BACK_FADE, true);
+		Assert.True(dm.IsOpen());
+		Assert.Equal("よろしいですか？", dm.Text);
+		Assert.Equal(new[] { "はい", "いいえ" }, dm.ButtonText);
+		Assert.Equal(true, dm.GetParam(DM.PARAM_LIST.SHOW_BACK_FADE));
+		dm.ClickButton(0);
+		Assert.False(dm.IsOpen());
+		Assert.Equal((1, 0), (yes, no));
+		Assert.Null(sm.GetNowLayerCloseCallBack());
+
+		// 戻るキーは最後のボタン（いいえ）
+		dm.OpenDialog(
+			DM.PARAM_LIST.DIALOG_TEXT, "よろしいですか？",
+			DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"),
+			DM.PARAM_LIST.CALL_BACK, DM.List<Action>(() => yes++, () => no++));
+		PressBack();
+		Assert.False(dm.IsOpen());
+		Assert.Equal((1, 1), (yes, no));
+
+		// メソッドをそのまま渡す形（Scene_SchoolEdit と同じ）：OK ボタンひとつ
+		dm.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "変更が保存されました", DM.PARAM_LIST.CALL_BACK, Ok);
+		Assert.Equal(new[] { "OK" }, dm.ButtonText);
+		PressBack();
+		Assert.False(dm.IsOpen());
+		Assert.Equal(1, okCount);
+		Assert.Equal(AudioManager.SE_INDEX.BUTTON_COMMON, AudioManager.Instance.Played[AudioManager.Instance.Played.Count - 1]);
+
+		// シーン切り替えではコールバックなしで閉じる
+		dm.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "x", DM.PARAM_LIST.CALL_BACK, Ok);
+		sm.NextScene(SceneManager.SceneType.TITLE);
+		EngineLoop.Run(1f);
+		Assert.False(dm.IsOpen());
+		Assert.Equal(1, okCount);
+	}
+}
