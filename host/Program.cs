@@ -9,7 +9,11 @@ public static class Host
 {
 	public static void Main(string[] args)
 	{
-		TextReader commands = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		Run(args.Length > 0 ? new StreamReader(args[0]) : Console.In);
+	}
+
+	public static void Run(TextReader commands)
+	{
 		Boot();
 		EngineLoop.Frame();
 		string line;
@@ -31,8 +35,22 @@ public static class Host
 					break;
 				default: Console.WriteLine("unknown command: " + w[0]); break;
 			}
+			Report();
 		}
-		Console.WriteLine("scene: " + SceneManager.Instance.GetNowScene());
+	}
+
+	static SceneManager.SceneType shownScene = SceneManager.SceneType.MAX;
+
+	/// <summary>Prints what the command led to: the scene now shown and the sounds played.</summary>
+	static void Report()
+	{
+		if (SceneManager.Instance.GetNowScene() != shownScene)
+		{
+			shownScene = SceneManager.Instance.GetNowScene();
+			Console.WriteLine("scene: " + shownScene);
+		}
+		foreach (Enum sound in AudioManager.Instance.Played) Console.WriteLine("sound: " + sound);
+		AudioManager.Instance.Played.Clear();
 	}
 
 	/// <summary>The boot scene: a camera, SceneManager with its LoadingManager, and the singletons.</summary>
