@@ -1,4 +1,5 @@
 using UnityEngine;
+using ym;
 
 [ExecuteInEditMode]
 public class CharaUniform : MonoBehaviour {

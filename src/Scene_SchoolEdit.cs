@@ -52,7 +52,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
     int[] teamStatusParams = new int[(int)(SchoolData.Define.TEAM_STATUS_MAX)];     //チームステータス
 
-    SceneManager.SceneType prevSceneType = SceneManager.SceneType.NONE;
+    SceneManager.SceneType prevSceneType = SceneManager.SceneType.MAX;
 
     float BUTTON_SPACE = 152;
 
