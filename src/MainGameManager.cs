@@ -577,7 +577,7 @@ public class MainGameManager : SingletonCustom < MainGameManager >
 		{
 			restartTime = 0;
             CAC.FM.StartCameraReverseAnimation(1.75f);
-            SingletonCustom<GameUiManager>.Instance.Fade(1.75f);
+            SingletonCustom<GameUiManager>.Instance.Fade(1.75f, 0f);
 			for(int i=0; i<CAC.MCM.CharaList.Length; i++)
 			{
 				for(int j=0; j<CAC.MCM.CharaList[i].charas.Length; j++)
@@ -1392,7 +1392,7 @@ public class MainGameManager : SingletonCustom < MainGameManager >
 			CAC.MCM.AddSuperGauge((_teamNo == 0) ? 1 : 0, CAC.MCM.GAUGE_OUT_ADD_VALUE);
 			if(GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.TUTORIAL))
 			{
-				CAC.MCM.CharaList[_teamNo].charas[_charaNo].GoOutfield();
+				CAC.MCM.CharaList[_teamNo].charas[_charaNo].GoOutfield(null);
 				return;
 			}
             int formationNo = 0;
