@@ -1650,7 +1650,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
                 }
 
                 CalcManager.mCalcFloat = CalcManager.Rot(charaList[opponentTeam].charas[i].GetPos() - _chara.GetPos(), CalcManager.AXIS.Y, true);
-                if (Mathf.Abs(rot - CalcManager.mCalcFloat) < SHOOT_TARGET_ANGLE_RANGE)
+                if (Mathf.Abs(Mathf.DeltaAngle(rot, CalcManager.mCalcFloat)) < SHOOT_TARGET_ANGLE_RANGE)
                 {
                     charaListTemp.Add(charaList[opponentTeam].charas[i]);
                 }
