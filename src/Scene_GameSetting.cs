@@ -239,7 +239,7 @@ public class Scene_GameSetting : MonoBehaviour {
 		}
 		// _no must be a valid index into setBtnList.
 		setBtnFrame.parent		 = setBtnList[_no].transform;
-		setBtnFrame.SetLocalPosition( 0.0f, 0.0f, timeBtnFrame.localPosition.z );
+		setBtnFrame.SetLocalPosition( 0.0f, 0.0f, setBtnFrame.localPosition.z );
 		setBtnList[_no].text.color = selectColor;
 
 		Debug.Log( "セット数設定 : " + _no );

@@ -104,4 +104,105 @@ public class MenuTests
 		MenuKit.Back();
 		Assert.True(MenuKit.Get<GameObject>(UnityEngine.Object.FindObjectOfType<AppQuitDialog>(), "dialogAnchor").activeSelf);
 	}
+
+	[Fact]
+	public void Help_PagesFirstTimeFlagAndCloseCallback()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		MenuKit.Boot();
+		Scene_Help help = Scene_Help.Instance;
+		TextMeshPro page = MenuKit.Get<TextMeshPro>(help, "pageNo");
+		SpriteRenderer picture = MenuKit.Get<SpriteRenderer>(help, "help");
+		int closed = 0;
+		help.ShowHelp(Scene_Help.HelpType.PLAY_DESC, () => closed++, true);
+		Assert.True(help.IsOpen());
+		Assert.Equal("1/3", page.text);
+		help.ClickHelp();	// still opening
+		Assert.Equal("1/3", page.text);
+		EngineLoop.Run(0.6f);
+		help.ClickHelp();
+		Assert.Equal("2/3", page.text);
+		Assert.Equal("play_01", picture.sprite.name);
+		help.ClickPageDot(0);
+		Assert.Equal("1/3", page.text);
+		help.ClickPageDot(2);
+		Assert.Equal("play_02", picture.sprite.name);
+		help.ClickHelp();	// past the last page: closes
+		Assert.Equal(0, closed);
+		EngineLoop.Run(0.6f);
+		Assert.False(help.IsOpen());
+		Assert.Equal(1, closed);
+		Assert.Null(SceneManager.Instance.GetNowLayerCloseCallBack());
+		// Seen once: the callback runs at once and nothing opens.
+		help.ShowHelp(Scene_Help.HelpType.PLAY_DESC, () => closed++, true);
+		Assert.False(help.IsOpen());
+		Assert.Equal(2, closed);
+		// Another type is still new; the back key closes it.
+		help.ShowHelp(Scene_Help.HelpType.SCHOOL_EDIT_MODE, () => closed++, true);
+		Assert.Equal("1/2", page.text);
+		Assert.False(MenuKit.Get<GameObject>(help, "pageDotsObj").activeSelf);
+		EngineLoop.Run(0.6f);
+		MenuKit.Back();
+		EngineLoop.Run(0.6f);
+		Assert.False(help.IsOpen());
+		Assert.Equal(3, closed);
+		Assert.Equal(1, PlayerPrefs.GetInt("PREF_FIRST_HELP" + Scene_Help.HelpType.SCHOOL_EDIT_MODE));
+	}
+
+	[Fact]
+	public void GameSetting_TimeSetsStrengthKeptPerModeBallPreviewAndRoutes()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		Scene_GameSetting gs = MenuKit.Prefab<Scene_GameSetting>("Scene_GameSetting", null, ("timeBtnList", 3), ("powerButton", 5));
+		MenuKit.Get<BoxCollider>(gs, "layoutOffset").size = new Vector3(600f, 200f, 1f);
+		MenuKit.Get<Transform>(gs, "timeBtnFrame").localPosition = new Vector3(0f, 0f, -3f);
+		MenuKit.Get<Transform>(gs, "setBtnFrame").localPosition = new Vector3(0f, 0f, -5f);
+		SceneManager sm = MenuKit.Boot();
+		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
+		GameSaveData.SetSelectBallNo((int)Mode.SINGLE, 2, false);
+		MenuKit.Go(sm, Scene.GAME_SETTING);
+		gs = MenuKit.Scene<Scene_GameSetting>(sm);
+		tk2dButtonController[] timeBtn = MenuKit.Get<tk2dButtonController[]>(gs, "timeBtnList");
+		Transform setFrame = MenuKit.Get<Transform>(gs, "setBtnFrame");
+		GameObject strengthDialog = MenuKit.Get<GameObject>(gs, "enemyPowerDialog");
+		// Single: nothing saved yet, CPU strength 1, the strength row shown, the ball's preview.
+		Assert.Equal(0, GameSaveData.GetSelectMatchTimeNum(true));
+		Assert.Equal(1, GameSaveData.GetCpuStrength());
+		Assert.True(MenuKit.Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
+		Assert.Equal("Thumbnail_Ball_2", MenuKit.Get<tk2dSprite>(gs, "ballThumbnail").CurrentSprite.name);
+		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], MenuKit.Get<TextMeshPro>(gs, "ballSpeed").text);
+		gs.ClickMatchTimeBtn(2);
+		gs.ClickSetBtn(1);
+		Assert.Equal(5, GameSaveData.GetSelectMatchTimeNum());
+		Assert.Equal(3, GameSaveData.GetSelectSetNum());
+		Assert.Same(timeBtn[2].transform, MenuKit.Get<Transform>(gs, "timeBtnFrame").parent);
+		Assert.Equal(new Color32(255, 255, 0, 255), (Color32)timeBtn[2].text.color);
+		Assert.Equal(-5f, setFrame.localPosition.z);
+		gs.ClickEnemyPowerBtn();
+		Assert.True(strengthDialog.activeSelf);
+		gs.ClickEnemyPowerSettingBtn(3);
+		gs.ClickEnemyPowerDecideBtn();
+		Assert.False(strengthDialog.activeSelf);
+		Assert.Equal(3, GameSaveData.GetCpuStrength());
+		Assert.Equal("underlay62", MenuKit.Get<tk2dSlicedSprite>(gs, "enemyPowerBtnSprite").CurrentSprite.name);
+		Leads(sm, gs.ClickBallSelectBtn, Scene.BALL_SELECT);
+
+		// Multi keeps its own time and sets and has no strength row.
+		GameSaveData.SetSelectMainGameMode(Mode.MULTI);
+		MenuKit.Go(sm, Scene.GAME_SETTING);
+		Assert.Equal(0, GameSaveData.GetSelectMatchTimeNum(true));
+		Assert.False(MenuKit.Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
+		Assert.Equal(915f - 200f, MenuKit.Get<tk2dSlicedController>(gs, "backDialog").DimensionsY);
+		gs.ClickMatchTimeBtn(1);
+		Leads(sm, gs.ClickTeamSelectBtn, Scene.SCHOOL_EDIT_SELECT);
+		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
+		MenuKit.Go(sm, Scene.GAME_SETTING);
+		Assert.Equal(2, GameSaveData.GetSelectMatchTimeNum(true));
+		Assert.Equal(1, GameSaveData.GetSelectSetNum(true));
+		Assert.Equal(3, GameSaveData.GetCpuStrength());
+		gs.ClickTitleBtn();
+		Assert.True(sm.CheckNextScene(Scene.TITLE));
+	}
 }
