@@ -156,8 +156,8 @@ public class HouseAdManager : SingletonCustom<HouseAdManager>
 		new AppData( "机でボウリング", "学校の机の上がボウリング場になった！ いろいろなレーンでワイワイ遊ぼう！", "ANDROID_PACKAGE_ID_BOWLING_ON_DESK", "APPLE_APP_ID_BOWLING_ON_DESK" ),
 		new AppData( "机で将棋", "話題の将棋がスマホアプリになって登場！　お手軽将棋で対戦しよう！目指せ名人！", "ANDROID_PACKAGE_ID_SHOGI_ON_DESK", "APPLE_APP_ID_SHOGI_ON_DESK" ),
 		new AppData( "机でバスケ", "机の上がバスケコートに！スーパーダンクを決めよう！", "ANDROID_PACKAGE_ID_BASKETBALL_ON_DESK", "APPLE_APP_ID_BASKETBALL_ON_DESK" ),
-		new AppData( "消しゴム落とし戦", "1vs1の真剣勝負！50種類以上の消しゴムを使いこなし全国の対戦相手に挑め！", "ANDROID_PACKAGE_ID_DROP_ERASER_BATTLE", "APPLE_APP_ID_DROP_ERASER_BATTLE" ),
 		new AppData( "机でテニス", "学校の机を使ってテニスをしよう！  ラケットは通常のラケット以外にもハンガーやキーボード！  まったく新しいテニスアプリが新登場！！", "ANDROID_PACKAGE_ID_TENNIS_ON_DESK", "APPLE_APP_ID_TENNIS_ON_DESK" ),
+		new AppData( "消しゴム落とし戦", "1vs1の真剣勝負！50種類以上の消しゴムを使いこなし全国の対戦相手に挑め！", "ANDROID_PACKAGE_ID_DROP_ERASER_BATTLE", "APPLE_APP_ID_DROP_ERASER_BATTLE" ),
 		new AppData( "机でドッジボール", "学校の机の上でドッジボール！決めろ！必殺シュート！！", "ANDROID_PACKAGE_ID_DODGEBALL_ON_DESK", "APPLE_APP_ID_DODGEBALL_ON_DESK" ),
 
 		//ここまでがタイトルに表示するアプリ
@@ -256,7 +256,7 @@ public class HouseAdManager : SingletonCustom<HouseAdManager>
 	{
 		imNativeHouseAdNo = 0;
 		showRecommendAppNo = -1;
-		showRecommendTextNo = 0;
+		showRecommendTextNo = -1;
 		showRecommendNativeNo = -1;
 		showAppData = string.Empty;
 	}

@@ -242,6 +242,10 @@ public class NativeAdManager : MonoBehaviour
 		{
 			OpenLayer();
 		}
+		else if (!_flg && IsActive())
+		{
+			SingletonCustom<SceneManager>.Instance.CloseComplete();
+		}
 		//ネイティブ広告表示
 		SetNativeObjActive(true);
 		//バナー広告を非表示にする

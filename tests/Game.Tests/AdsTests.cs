@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Jobs of the ads, dialogs, online access and share (issue 6).
@@ -13,20 +14,59 @@ public class AdsTests
 		PlayerPrefs.DeleteAll();
 	}
 
-	// A blank component on its own object (under a parent if given), built inactive so its fields can be set
-	// before Awake, as a prefab would have them.
-	static T Make<T>(Transform parent = null, bool active = true, params object[] fields) where T : Component
+	// A component on its own object (under a parent if given), its fields set before Awake as a prefab has them.
+	static T Make<T>(Component parent = null, bool active = true, params object[] fields) where T : Component
 	{
 		var g = new GameObject(typeof(T).Name);
 		g.SetActive(false);
-		if (parent) g.transform.SetParent(parent, false);
+		if (parent) g.transform.SetParent(parent.transform, false);
 		var c = g.AddComponent<T>();
 		for (int i = 0; i < fields.Length; i += 2) LibsKit.Field(c, (string)fields[i], fields[i + 1]);
 		g.SetActive(active);
 		return c;
 	}
 
-	static GameObject Blank(Transform parent = null, bool active = true) => Make<Transform>(parent, active).gameObject;
+	static SceneManager Boot()
+	{
+		var sm = BootScene.Create("Scene_Title");
+		EngineLoop.Run(1.5f);
+		return sm;
+	}
+
+	static Sprite[] Sprites(string name) => new[] { new Sprite { name = name + "0" }, new Sprite { name = name + "1" } };
+
+	// The native ad panel as its prefab holds it: hidden, with its texts, image, gauge, buttons and roulette.
+	static NativeAdManager Panel()
+	{
+		var ad = Make<NativeAdManager>(null, false);
+		ad.adTitle = Make<Text>(ad);
+		ad.adDescription = Make<Text>(ad);
+		ad.adTex = Make<RawImage>(ad);
+		ad.adTex.gameObject.AddComponent<Button>();
+		ad.gaugeTex = Make<Image>(ad);
+		ad.adButton = Make<Image>(ad);
+		ad.adButton.gameObject.AddComponent<Button>();
+		var start = Make<Image>(ad);
+		var lights = new[] { new GameObject("Lit0"), new GameObject("Lit1") };
+		foreach (var l in lights) l.transform.SetParent(ad.transform, false);
+		LibsKit.Field(ad, "animetionCarve", new List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
+		object[] f = { "startButton", start, "startButtonText", Make<Image>(start), "loadingTextNow", Make<Image>(ad),
+			"loadingTextEnd", Make<Image>(ad), "headLineNow", Make<Image>(ad), "headLineEnd", Make<Image>(ad),
+			"rouletteManager", Make<TurnOrderRouletteManager>(ad, true, "panel", lights),
+			"startTex", Sprites("start"), "startText", Sprites("startText"), "nativeObj", new GameObject("Native") };
+		for (int i = 0; i < f.Length; i += 2) LibsKit.Field(ad, (string)f[i], f[i + 1]);
+		((GameObject)f[f.Length - 1]).transform.SetParent(ad.transform, false);
+		return ad;
+	}
+
+	static T Get<T>(object o, string field) =>
+		(T)o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+
+	static void PressBack()
+	{
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.Frame();
+	}
 
 	[Fact]
 	public void PostShare_BuildsTheLineLinkAndThePostFromTheGivenText()
@@ -72,5 +112,103 @@ public class AdsTests
 		Assert.Equal(OnlineAccessEraser.STATE_TYPE.RIGHT, a.StateType);   // a comes back from the right
 		for (int i = 0; i < 80; i++) EngineLoop.Frame();
 		Assert.Equal(OnlineAccessEraser.STATE_TYPE.LEFT, b.StateType);   // and knocks b off in turn
+	}
+
+	[Fact]
+	public void NativeAdPanel_GaugeRunsStartMovesOnAndCloseGivesTheScreenBackItsKeys()
+	{
+		Start();
+		var sm = Boot();
+		new GameObject("Debug").AddComponent<DebugManager>();
+		int screenBack = 0;
+		SceneManager.LayerClose screen = _t => screenBack++;   // the screen beneath, e.g. team status
+		sm.AddNowLayerCloseCallBack(screen);
+		var ad = Panel();
+		var start = Get<Image>(ad, "startButton");
+		var loadEnd = Get<Image>(ad, "loadingTextEnd");
+		var lights = Get<TurnOrderRouletteManager>(ad, "rouletteManager").transform.parent;
+
+		ad.Show(true, true);
+		Assert.True(ad.IsShow());
+		Assert.False(sm.GetNowLayerCloseCallBack() == screen);
+		int started = 0;
+		ad.LoadStart(() => started++);
+		Assert.Equal(0f, ad.gaugeTex.fillAmount);
+		Assert.Equal("start0", start.sprite.name);
+		Assert.Equal(ColorPalet.gray, start.color);
+
+		EngineLoop.Run(2f);
+		Assert.InRange(ad.gaugeTex.fillAmount, 2f / 7f - 0.01f, 2f / 5f + 0.01f);   // loads for 5 to 7 s
+		ad.ClickStart();   // not loaded yet: no answer
+		EngineLoop.Run(0.5f);
+		Assert.Equal(0, started);
+		EngineLoop.Run(5f);
+		Assert.Equal(1f, ad.gaugeTex.fillAmount);
+		Assert.True(loadEnd.gameObject.activeSelf);
+		Assert.False(Get<Image>(ad, "loadingTextNow").gameObject.activeSelf);
+		Assert.Equal("start1", start.sprite.name);
+		Assert.Equal(ColorPalet.white, start.color);
+		float s0 = start.transform.localScale.x;
+		EngineLoop.Run(0.2f);
+		Assert.NotEqual(s0, start.transform.localScale.x);   // the start button pulses
+		Assert.Single(new[] { lights.Find("Lit0"), lights.Find("Lit1") }, l => l.gameObject.activeSelf);   // the roulette stopped on one team
+
+		ad.ClickStart();
+		EngineLoop.Run(0.2f);
+		Assert.Equal(1, started);
+
+		ad.ClickClose();
+		Assert.False(ad.IsShow());
+		Assert.True(sm.GetNowLayerCloseCallBack() == screen);
+		PressBack();
+		Assert.Equal(1, screenBack);
+	}
+
+	[Fact]
+	public void HouseAds_RecommendedAppsIconTextAndStoreLinkForThePlatform()
+	{
+		Start();
+		Boot();
+		var ad = Panel();
+		var house = Make<HouseAdManager>(null, true, "myType", HouseAdManager.HouseAdType.DODGEBALL_ON_DESK, "adObj", ad);
+		for (int i = 0; i < (int)HouseAdManager.HouseAdType.SHOW_TITLE_ICON_BORDER; i++)
+		{
+			Assert.Equal("ANDROID_PACKAGE_ID_" + (HouseAdManager.HouseAdType)i, house.appDataList[i].packageId);   // list and enum agree
+			house.appDataList[i].iconTex = new Texture2D { name = "icon_" + (HouseAdManager.HouseAdType)i };
+		}
+
+		// Only Tennis on Desk for the title icon, and the Switch soccer for the native panel.
+		house.ShowAppData = ",10,14,";
+		var text = Make<tk2dSprite>();
+		var icon = Make<tk2dSprite>();
+		house.UpdateRecommendApp(text, icon);
+		Assert.Equal("icon_TENNIS_ON_DESK", icon.CurrentSprite.name);
+		Assert.Matches("^text_recommend_[0-2]$", text.CurrentSprite.name);
+		Assert.Equal("机でサッカー for Nintendo Switch", ad.adTitle.text);
+		house.ShowRecommendNative(true);
+		Assert.True(house.IsShowNative());
+		ad.adTex.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal("https://ec.nintendo.com/JP/ja/titles/70010000009648", Application.LastOpenedURL);
+		ad.ClickClose();
+		Assert.False(house.IsShowNative());
+
+		house.OpenRecommendAppStore(HouseAdManager.HouseAdType.MAX);
+		Assert.Equal("market://details?id=ANDROID_PACKAGE_ID_TENNIS_ON_DESK", Application.LastOpenedURL);
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		try { house.OpenRecommendAppStore(HouseAdManager.HouseAdType.DROP_ERASER_BATTLE); }
+		finally { Application.platform = RuntimePlatform.Android; }
+		Assert.Equal("https://itunes.apple.com/jp/app/idAPPLE_APP_ID_DROP_ERASER_BATTLE", Application.LastOpenedURL);
+
+		// Each load draws its recommendation text again.
+		var texts = new HashSet<string>();
+		for (int seed = 0; seed < 6; seed++)
+		{
+			UnityEngine.Random.InitState(seed);
+			var again = Make<HouseAdManager>(null, true, "myType", HouseAdManager.HouseAdType.DODGEBALL_ON_DESK, "adObj", ad);
+			again.appDataList[0].iconTex = new Texture2D();
+			again.UpdateRecommendApp(text, icon);
+			texts.Add(text.CurrentSprite.name);
+		}
+		Assert.True(texts.Count > 1);
 	}
 }
