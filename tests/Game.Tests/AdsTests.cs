@@ -211,4 +211,159 @@ public class AdsTests
 		}
 		Assert.True(texts.Count > 1);
 	}
+
+	[Fact]
+	public void AppQuitDialog_QuitCancelAndTheAdButtonsLink()
+	{
+		Start();
+		Application.QuitRequested = false;
+		var services = new GameObject("Services").AddComponent<AdManager>();
+		var anchor = new GameObject("DialogAnchor");
+		anchor.SetActive(false);
+		var dialog = Make<AppQuitDialog>(null, true, "dialogAnchor", anchor, "adImage", Make<RawImage>());
+		dialog.SetHouseAdData(new Texture2D(), "https://example.com/house-ad");
+		EngineLoop.Run(0.2f);
+
+		AdManager.Instance.ShowAppQuitDialog();   // what the title's back key calls
+		Assert.True(anchor.activeSelf);
+		dialog.ClickAdBtn();
+		Assert.Equal("https://example.com/house-ad", Application.LastOpenedURL);
+		EngineLoop.Run(0.2f);
+		dialog.ClickCancelBtn();
+		Assert.False(anchor.activeSelf);
+		Assert.False(Application.QuitRequested);
+
+		EngineLoop.Run(0.2f);
+		AdManager.Instance.ShowAppQuitDialog();
+		Assert.True(anchor.activeSelf);
+		dialog.ClickAppQuitBtn();
+		Assert.True(Application.QuitRequested);
+		Application.QuitRequested = false;
+	}
+
+	[Fact]
+	public void ReviewDialog_AsksAfterTheCountedWinsAndRemembersTheAnswer()
+	{
+		Start();
+		Boot();
+		var dm = DM.Instance;
+		ReviewDialog.Show();   // first single-player win: counted only
+		Assert.False(dm.IsOpen());
+		ReviewDialog.Show();   // second: asks
+		Assert.True(dm.IsOpen());
+		Assert.True(ReviewDialog.IsOpen());
+		Assert.Equal(new[] { "今すぐ評価", "あとで" }, dm.ButtonText);
+		ReviewDialog.Show();   // not counted while a dialog is open
+		dm.ClickButton(1);   // later
+		Assert.False(ReviewDialog.IsOpen());
+		Assert.Equal(2, PlayerPrefs.GetInt("SAVE_REVIEW_COUNT0"));
+
+		ReviewDialog.Show();
+		Assert.False(dm.IsOpen());
+		ReviewDialog.Show();   // fourth: asks again
+		Assert.True(dm.IsOpen());
+		dm.ClickButton(0);   // rate now
+		Assert.Equal(Define.URL_ANDROID_STORE, Application.LastOpenedURL);
+		Assert.False(ReviewDialog.IsOpen());
+		for (int i = 0; i < 8; i++)
+		{
+			ReviewDialog.Show();
+			Assert.False(dm.IsOpen());   // answered: never asks again
+		}
+		Assert.Equal(4, PlayerPrefs.GetInt("SAVE_REVIEW_COUNT0"));
+	}
+
+	[Fact]
+	public void ApologyDialog_OpensAndClosesOnItsButtonAndOnTheBackKey()
+	{
+		Start();
+		var sm = Boot();
+		var back = Make<tk2dSprite>(null, false).gameObject.AddComponent<tk2dSpriteController>();
+		var panel = new GameObject("Dialog");
+		var light = new GameObject("Light");
+		panel.SetActive(false);
+		light.SetActive(false);
+		var top = sm.GetNowLayerCloseCallBack();
+		var apology = Make<ApologyDialog>(null, true, "backGround", back, "dialog", panel, "directionalLight", light);
+
+		EngineLoop.Frame();   // Start opens it
+		Assert.True(apology.IsOpen());
+		Assert.Same(apology, sm.GetNowLayerCloseCallBack().Target);
+		apology.ClickReturnButton();   // ignored while it opens
+		EngineLoop.Run(0.6f);
+		Assert.True(panel.activeSelf && light.activeSelf);
+		Assert.Equal(Vector3.one, panel.transform.localScale);
+		Assert.Equal(0.5f, back.ColorA, 3);
+
+		apology.ClickReturnButton();
+		EngineLoop.Run(0.6f);
+		Assert.False(apology.IsOpen());
+		Assert.False(light.activeSelf);
+		Assert.Equal(0f, panel.transform.localScale.x, 3);
+		Assert.Equal(top, sm.GetNowLayerCloseCallBack());
+
+		apology.Open();
+		EngineLoop.Run(0.6f);
+		PressBack();
+		EngineLoop.Run(0.6f);
+		Assert.False(apology.IsOpen());
+		Assert.Equal(top, sm.GetNowLayerCloseCallBack());
+	}
+
+	[Fact]
+	public void OnlineAccessDialog_ShowsTheSearchWithTheThrowAndHides()
+	{
+		Start();
+		var services = new GameObject("Services");
+		services.AddComponent<NiftyNetwork>();
+		services.AddComponent<AdManager>();
+		var root = new GameObject("OnlineAccess");
+		var dialog = new GameObject("Dialog");
+		dialog.transform.SetParent(root.transform, false);
+		dialog.SetActive(false);
+		var ball = Make<tk2dSprite>(dialog.transform, true).gameObject.AddComponent<tk2dSpriteController>();
+		var chara = Make<SpriteRenderer>(dialog.transform);
+		var anchors = new Transform[3];
+		float[] ax = { 0f, 300f, 300f }, ay = { 0f, 0f, 200f };
+		for (int i = 0; i < 3; i++)
+		{
+			anchors[i] = new GameObject("Anchor" + i).transform;
+			anchors[i].SetParent(dialog.transform, false);
+			anchors[i].localPosition = new Vector3(ax[i], ay[i], 0f);
+		}
+		var chars = new[] { new Sprite { name = "throw" }, new Sprite { name = "hit" }, new Sprite { name = "bounce" }, new Sprite { name = "catch" } };
+		var anim = Make<AccessAnimation>(dialog.transform, true, "ball", ball, "chara", chara, "charaSpriteList", chars, "ballMoveAnchor", anchors);
+		var text = Make<TextMesh>(dialog.transform);
+		var dots = new[] { Make<SpriteRenderer>(dialog.transform), Make<SpriteRenderer>(dialog.transform), Make<SpriteRenderer>(dialog.transform) };
+		var access = Make<OnlineAccessDialog>(root.transform, true, "dialog", dialog, "text2", text, "loadingDot", dots, "accessAnimation", anim);
+
+		access.Show();
+		Assert.True(access.IsShow());
+		EngineLoop.Run(0.5f);
+		Assert.Equal("throw", chara.sprite.name);
+		Assert.InRange(ball.transform.localPosition.x, 100f, 200f);   // half way along the throw, up in its arc
+		Assert.InRange(ball.transform.localPosition.y, 90f, 100f);
+		Assert.InRange(ball.Scale.x, 1.8f, 2.2f);
+		Assert.Equal("対戦相手を探しています.", text.text);
+		Assert.True(dots[0].gameObject.activeSelf && !dots[1].gameObject.activeSelf);
+		EngineLoop.Run(0.7f);
+		Assert.Equal("hit", chara.sprite.name);
+		Assert.True((ball.transform.localPosition - new Vector3(300f, 0f, 0f)).magnitude < 0.01f);
+		EngineLoop.Run(0.5f);
+		Assert.Equal("bounce", chara.sprite.name);
+		Assert.True((ball.transform.localPosition - new Vector3(300f, 200f, 0f)).magnitude < 0.01f);
+		Assert.InRange(access.GetShowTime(), 1.65f, 1.75f);
+
+		access.Hide();
+		Assert.False(access.IsShow());
+		var at = ball.transform.localPosition;
+		EngineLoop.Run(1f);
+		Assert.Equal(at, ball.transform.localPosition);   // the throw stops with the dialog
+
+		access.Show();
+		EngineLoop.Run(0.1f);
+		Assert.Equal("throw", chara.sprite.name);   // starts over
+		Assert.True(ball.transform.localPosition.x < 50f);
+		Assert.InRange(access.GetShowTime(), 0.05f, 0.15f);
+	}
 }
