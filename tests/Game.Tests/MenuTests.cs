@@ -1,0 +1,208 @@
+using System;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using Mode = GameSaveData.MainGameMode;
+using Scene = SceneManager.SceneType;
+
+// Issue 9: title, help, game settings, event select, area select, debug.
+public class MenuTests
+{
+	// The title scene and its login bonus dialog as prefabs, a quit dialog, then the boot.
+	static SceneManager BootTitle()
+	{
+		Scene_Title title = MenuKit.Prefab<Scene_Title>("Scene_Title", null, ("animBtn", 3));
+		MenuKit.Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
+		MenuKit.Prefab<LoginBonus>("LoginBonusDialog");
+		AppQuitDialog quit = new GameObject("AppQuitDialog").AddComponent<AppQuitDialog>();
+		MenuKit.Fill(quit);
+		MenuKit.Get<GameObject>(quit, "dialogAnchor").SetActive(false);
+		SceneManager sm = MenuKit.Boot();
+		EngineLoop.Frame();
+		return sm;
+	}
+
+	// A click leads to _scene; then back to the title.
+	static void Leads(SceneManager _sm, Action _click, Scene _scene)
+	{
+		_click();
+		Assert.True(_sm.CheckNextScene(_scene));
+		MenuKit.Settle(_sm);
+		Assert.True(_sm.CheckNowScene(_scene));
+		MenuKit.Go(_sm, Scene.TITLE);
+	}
+
+	[Fact]
+	public void Title_FirstStartTutorialPointsOnceMenuAfterLoginBonusOnTopLayer()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		SceneManager sm = BootTitle();
+		Scene_Title title = MenuKit.Scene<Scene_Title>(sm);
+		// First start-up: the pre-registration points and day 1's login bonus.
+		Assert.Equal(2000 + 100, GameSaveData.GetHavePoint());
+		LoginBonus bonus = UnityEngine.Object.FindObjectOfType<LoginBonus>();
+		title.ClickSchoolEditBtn();
+		Assert.True(sm.CheckNextScene(Scene.TITLE));
+		MenuKit.Back();
+		Assert.True(bonus == null);
+		// The tutorial comes first: the menu stays shut and the tutorial panel opens.
+		title.ClickSchoolEditBtn();
+		Assert.True(sm.CheckNextScene(Scene.TITLE));
+		EngineLoop.Run(3.5f);
+		TutorialStartManager tutorial = MenuKit.Get<TutorialStartManager>(title, "tutorialStartManager");
+		Assert.True(tutorial.gameObject.activeSelf);
+		tutorial.ClickStartBtn();
+		Assert.True(sm.CheckNextScene(Scene.TUTORIAL));
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.TUTORIAL));
+
+		// The next day's start: no pre-registration points again, day 2's bonus.
+		PlayerPrefs.SetString(LoginBonus.PREF_LOGIN_BONUS_DATE, DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
+		EngineLoop.Reset();
+		sm = BootTitle();
+		title = MenuKit.Scene<Scene_Title>(sm);
+		Assert.Equal(2000 + 100 + 100, GameSaveData.GetHavePoint());
+		title.ClickGachaBtn();
+		Assert.True(sm.CheckNextScene(Scene.TITLE));
+		UnityEngine.Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
+		HouseAdManager.Instance.adObj.ClickClose();	// the start ad, if one showed
+		Assert.True(MenuKit.Get<tk2dSprite>(title, "gachaIcon").gameObject.activeSelf);
+		Assert.True(MenuKit.Get<tk2dSprite>(title, "miniGameIcon").gameObject.activeSelf);
+		// A dialog on top shuts the menu.
+		DM.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "?");
+		title.ClickGachaBtn();
+		Assert.True(sm.CheckNextScene(Scene.TITLE));
+		DM.Instance.ClickButton(0);
+
+		// Single play shows the play help the first time; the settings come after it closes.
+		title.ClickSingleBtn();
+		Assert.True(Scene_Help.Instance.IsOpen());
+		EngineLoop.Run(0.6f);
+		Leads(sm, () => { Scene_Help.Instance.CloseHelp(); EngineLoop.Run(0.6f); }, Scene.GAME_SETTING);
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.SINGLE));
+		Leads(sm, title.ClickMultiBtn, Scene.GAME_SETTING);
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.MULTI));
+		Leads(sm, title.ClickEventBtn, Scene.EVENT_SELECT);
+		Leads(sm, title.ClickSchoolEditBtn, Scene.SCHOOL_EDIT_SELECT);
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.SCHOOL_EDIT));
+		Leads(sm, title.ClickPleasureBtn, Scene.MINI_GAME);
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.MINI_GAME));
+		// Spent points and a mini game just played hide the two icons.
+		GameSaveData.ReduceHavePoint(2000);
+		PlayerPrefs.SetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME, DateTime.Now.ToBinary().ToString());
+		Leads(sm, title.ClickGachaBtn, Scene.GACHA);
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.GACHA));
+		Assert.False(MenuKit.Get<tk2dSprite>(title, "gachaIcon").gameObject.activeSelf);
+		Assert.False(MenuKit.Get<tk2dSprite>(title, "miniGameIcon").gameObject.activeSelf);
+
+		// Help, then the back key: first it closes the help, then it opens the quit dialog.
+		title.ClickHelpBtn();
+		EngineLoop.Run(0.6f);
+		MenuKit.Back();
+		EngineLoop.Run(0.6f);
+		Assert.False(Scene_Help.Instance.IsOpen());
+		MenuKit.Back();
+		Assert.True(MenuKit.Get<GameObject>(UnityEngine.Object.FindObjectOfType<AppQuitDialog>(), "dialogAnchor").activeSelf);
+	}
+
+	[Fact]
+	public void Help_PagesFirstTimeFlagAndCloseCallback()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		MenuKit.Boot();
+		Scene_Help help = Scene_Help.Instance;
+		TextMeshPro page = MenuKit.Get<TextMeshPro>(help, "pageNo");
+		SpriteRenderer picture = MenuKit.Get<SpriteRenderer>(help, "help");
+		int closed = 0;
+		help.ShowHelp(Scene_Help.HelpType.PLAY_DESC, () => closed++, true);
+		Assert.True(help.IsOpen());
+		Assert.Equal("1/3", page.text);
+		help.ClickHelp();	// still opening
+		Assert.Equal("1/3", page.text);
+		EngineLoop.Run(0.6f);
+		help.ClickHelp();
+		Assert.Equal("2/3", page.text);
+		Assert.Equal("play_01", picture.sprite.name);
+		help.ClickPageDot(0);
+		Assert.Equal("1/3", page.text);
+		help.ClickPageDot(2);
+		Assert.Equal("play_02", picture.sprite.name);
+		help.ClickHelp();	// past the last page: closes
+		Assert.Equal(0, closed);
+		EngineLoop.Run(0.6f);
+		Assert.False(help.IsOpen());
+		Assert.Equal(1, closed);
+		Assert.Null(SceneManager.Instance.GetNowLayerCloseCallBack());
+		// Seen once: the callback runs at once and nothing opens.
+		help.ShowHelp(Scene_Help.HelpType.PLAY_DESC, () => closed++, true);
+		Assert.False(help.IsOpen());
+		Assert.Equal(2, closed);
+		// Another type is still new; the back key closes it.
+		help.ShowHelp(Scene_Help.HelpType.SCHOOL_EDIT_MODE, () => closed++, true);
+		Assert.Equal("1/2", page.text);
+		Assert.False(MenuKit.Get<GameObject>(help, "pageDotsObj").activeSelf);
+		EngineLoop.Run(0.6f);
+		MenuKit.Back();
+		EngineLoop.Run(0.6f);
+		Assert.False(help.IsOpen());
+		Assert.Equal(3, closed);
+		Assert.Equal(1, PlayerPrefs.GetInt("PREF_FIRST_HELP" + Scene_Help.HelpType.SCHOOL_EDIT_MODE));
+	}
+
+	[Fact]
+	public void GameSetting_TimeSetsStrengthKeptPerModeBallPreviewAndRoutes()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		Scene_GameSetting gs = MenuKit.Prefab<Scene_GameSetting>("Scene_GameSetting", null, ("timeBtnList", 3), ("powerButton", 5));
+		MenuKit.Get<BoxCollider>(gs, "layoutOffset").size = new Vector3(600f, 200f, 1f);
+		MenuKit.Get<Transform>(gs, "timeBtnFrame").localPosition = new Vector3(0f, 0f, -3f);
+		MenuKit.Get<Transform>(gs, "setBtnFrame").localPosition = new Vector3(0f, 0f, -5f);
+		SceneManager sm = MenuKit.Boot();
+		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
+		GameSaveData.SetSelectBallNo((int)Mode.SINGLE, 2, false);
+		MenuKit.Go(sm, Scene.GAME_SETTING);
+		gs = MenuKit.Scene<Scene_GameSetting>(sm);
+		tk2dButtonController[] timeBtn = MenuKit.Get<tk2dButtonController[]>(gs, "timeBtnList");
+		Transform setFrame = MenuKit.Get<Transform>(gs, "setBtnFrame");
+		GameObject strengthDialog = MenuKit.Get<GameObject>(gs, "enemyPowerDialog");
+		// Single: nothing saved yet, CPU strength 1, the strength row shown, the ball's preview.
+		Assert.Equal(0, GameSaveData.GetSelectMatchTimeNum(true));
+		Assert.Equal(1, GameSaveData.GetCpuStrength());
+		Assert.True(MenuKit.Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
+		Assert.Equal("Thumbnail_Ball_2", MenuKit.Get<tk2dSprite>(gs, "ballThumbnail").CurrentSprite.name);
+		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], MenuKit.Get<TextMeshPro>(gs, "ballSpeed").text);
+		gs.ClickMatchTimeBtn(2);
+		gs.ClickSetBtn(1);
+		Assert.Equal(5, GameSaveData.GetSelectMatchTimeNum());
+		Assert.Equal(3, GameSaveData.GetSelectSetNum());
+		Assert.Same(timeBtn[2].transform, MenuKit.Get<Transform>(gs, "timeBtnFrame").parent);
+		Assert.Equal(new Color32(255, 255, 0, 255), (Color32)timeBtn[2].text.color);
+		Assert.Equal(-5f, setFrame.localPosition.z);
+		gs.ClickEnemyPowerBtn();
+		Assert.True(strengthDialog.activeSelf);
+		gs.ClickEnemyPowerSettingBtn(3);
+		gs.ClickEnemyPowerDecideBtn();
+		Assert.False(strengthDialog.activeSelf);
+		Assert.Equal(3, GameSaveData.GetCpuStrength());
+		Assert.Equal("underlay62", MenuKit.Get<tk2dSlicedSprite>(gs, "enemyPowerBtnSprite").CurrentSprite.name);
+		Leads(sm, gs.ClickBallSelectBtn, Scene.BALL_SELECT);
+
+		// Multi keeps its own time and sets and has no strength row.
+		GameSaveData.SetSelectMainGameMode(Mode.MULTI);
+		MenuKit.Go(sm, Scene.GAME_SETTING);
+		Assert.Equal(0, GameSaveData.GetSelectMatchTimeNum(true));
+		Assert.False(MenuKit.Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
+		Assert.Equal(915f - 200f, MenuKit.Get<tk2dSlicedController>(gs, "backDialog").DimensionsY);
+		gs.ClickMatchTimeBtn(1);
+		Leads(sm, gs.ClickTeamSelectBtn, Scene.SCHOOL_EDIT_SELECT);
+		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
+		MenuKit.Go(sm, Scene.GAME_SETTING);
+		Assert.Equal(2, GameSaveData.GetSelectMatchTimeNum(true));
+		Assert.Equal(1, GameSaveData.GetSelectSetNum(true));
+		Assert.Equal(3, GameSaveData.GetCpuStrength());
+		gs.ClickTitleBtn();
+		Assert.True(sm.CheckNextScene(Scene.TITLE));
+	}
+}
