@@ -10,9 +10,10 @@ public static class PlayKit
 	public static readonly Vector3 Pad1 = new Vector3(Screen.width * 0.8f, Screen.height * 0.75f, 0f);
 	public static readonly Vector3 Button1 = new Vector3(Screen.width * 0.2f, Screen.height * 0.75f, 0f);
 
+	// Game seconds, or as many unscaled ones if the game pauses its clock.
 	public static bool RunUntil(Func<bool> _done, float _seconds)
 	{
-		for (float end = Time.time + _seconds; Time.time < end; )
+		for (float end = Time.time + _seconds, stop = Time.unscaledTime + _seconds; Time.time < end && Time.unscaledTime < stop; )
 		{
 			EngineLoop.Frame();
 			if (_done()) return true;
