@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 // Player input on the blank court (MatchScene): the left half of a team's screen is the pad, the
@@ -64,5 +65,29 @@ public static class PlayKit
 		Run(_seconds);
 		Input.SetTouches();
 		EngineLoop.Frame();
+	}
+
+	/// <summary>Runs until the thrown ball is caught or hits someone, team 0 tapping when it is the
+	/// given seconds from the first of the team in its way.</summary>
+	public static void TapAsTheBallComes(params float[] _tapsBefore)
+	{
+		var taps = new Queue<float>(_tapsBefore);
+		for (float end = Time.time + 3f; CAC.MCM.GetHaveBallChara() == null && CAC.Ball.GetTempOutChara() == null && Time.time < end; )
+		{
+			// Over the floor: when the ball passes within reach of a character's centre.
+			Vector3 v = Vector3.Scale(CAC.Ball.GetRigid().velocity, new Vector3(1f, 0f, 1f));
+			float eta = float.MaxValue;
+			foreach (CharacterScript c in CAC.MCM.CharaList[0].charas)
+			{
+				Vector3 way = Vector3.Scale(c.GetPos() - CAC.Ball.transform.position, new Vector3(1f, 0f, 1f));
+				float t = Vector3.Dot(way, v) / v.sqrMagnitude;
+				if (t > 0f && (way - v * t).magnitude < 0.4f) eta = Mathf.Min(eta, t - 0.4f / v.magnitude);
+			}
+			bool tap = taps.Count > 0 && eta <= taps.Peek();
+			if (tap) taps.Dequeue();
+			Input.SetTouches(tap ? new[] { Button } : new Vector3[0]);
+			EngineLoop.Frame();
+		}
+		Input.SetTouches();
 	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -81,18 +80,7 @@ public class PlayerControlTests
 		CAC.MCM.ResetSuperGauge(0);
 		CAC.MCM.CatchBall(thrower);
 		CAC.MCM.ThrowBall(1f, thrower, _target);
-		var taps = new Queue<float>(_tapsBefore);
-		while (CAC.MCM.GetHaveBallChara() == null && CAC.Ball.GetTempOutChara() == null)
-		{
-			Vector3 way = _target.GetPos() + Vector3.up * 0.55f - CAC.Ball.transform.position;
-			float eta = (way.magnitude - 0.4f) / CAC.Ball.GetRigid().velocity.magnitude;
-			bool tap = taps.Count > 0 && eta <= taps.Peek();
-			if (tap) taps.Dequeue();
-			Input.SetTouches(tap ? new[] { Button } : new Vector3[0]);
-			EngineLoop.Frame();
-			Assert.True(Time.time < 60f);
-		}
-		Input.SetTouches();
+		TapAsTheBallComes(_tapsBefore);
 	}
 
 	[Fact]
