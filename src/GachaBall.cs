@@ -33,7 +33,7 @@ public class GachaBall : BallScript
 	}
 
 	/// <summary>
-	/// 試合用の処理は行わず、キャラ以外に当たったら音だけ鳴らす
+	/// 試合用の処理(バウンド、ライン判定)は行わず、キャラ以外に当たったら音だけ鳴らす
 	/// </summary>
 	void OnCollisionEnter(Collision _col)
 	{
@@ -41,6 +41,11 @@ public class GachaBall : BallScript
 		{
 			SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.COURT_HIT, false, 0.0f, 0.5f);
 		}
+	}
+
+	// 試合用のライン判定を行わない
+	void OnCollisionStay(Collision _col)
+	{
 	}
 
 	/// <summary>

@@ -58,7 +58,7 @@ public class GachaCharacter : CharacterScript
   /// <summary>
   /// 初期化
   /// </summary>
-  public void Init(bool _haveBall = false)
+  public void Init(bool _haveBall = true)
   {
     rigid = GetComponent<Rigidbody>();
     nowPos = prevPos = startPos = transform.position;

@@ -224,8 +224,6 @@ public class Scene_Gacha : StateBaseClass {
 
 		havePointDisplay.UpdateDisplay();
 
-		ResetScene();
-
 		// Coming back from the gacha scene itself skips the entry wait and goes straight to
 		// waiting for a button.
 		if(!SingletonCustom<SceneManager>.Instance.CheckPrevScene(SceneManager.SceneType.GACHA)) {
@@ -235,6 +233,8 @@ public class Scene_Gacha : StateBaseClass {
 			Debug.Log("ボタン押し待ちへ移行");
 			SetState(StatePushWaitInit, StatePushWait);
 		}
+
+		ResetScene();
     }
 		
 	private void LayerEnd(SceneManager.LayerCloseType _closeType) {
@@ -840,7 +840,7 @@ public class Scene_Gacha : StateBaseClass {
 			}
 		}
 
-		getItemNo = noList[UnityEngine.Random.Range(1, noList.Count)];
+		getItemNo = noList[UnityEngine.Random.Range(0, noList.Count)];
 
 		Debug.Log("強化アイテム解放-----------------");
 

@@ -1,0 +1,204 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using static MatchScene;
+
+// The blank gacha and mini game scenes as prefabs that SceneManager loads, with the catalogues and
+// managers they reach. The player stands at z -3 facing +z; the five targets roam small loops at z 2.
+public static class GachaScene
+{
+	/// <summary>Boots to the title (PlayerPrefs kept in a fresh file) and registers both scene prefabs.</summary>
+	public static SceneManager Boot()
+	{
+		PlayerPrefs.FilePath = System.IO.Path.GetTempFileName();
+		PlayerPrefs.DeleteAll();
+		Scene_Gacha.RetryNo = 0;
+		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
+		SceneManager sm = BootScene.Create("Scene_Title");
+		var managers = new GameObject("Catalogues");
+		var ulm = managers.AddComponent<UniformListManager>();
+		ulm.materialsList = new List<Material>();
+		for (int i = 0; i < 51; i++) ulm.materialsList.Add(new Material());
+		Fill(ulm);
+		Add<ItemListManager>(managers);
+		Add<FormationListManager>(managers);
+		Add<BallListManager>(managers);
+		Add<ControllerManager>(managers);
+		Add<PointGetManager>(managers);
+		var ui = new GameObject("UiCamera");
+		ui.AddComponent<Camera>();
+		Add<GlobalCameraManager>(managers).SetInit(Screen.width, Screen.height, ui.AddComponent<tk2dCamera>());
+		var uniform = new GameObject(ResourceName.CHARA_UNIFORM);
+		Set(uniform.AddComponent<CharaUniform>(), "rootBone", uniform.transform);
+		Resources.Register(ResourceName.CHARA_UNIFORM, uniform);
+		Prefab(BuildGacha());
+		EngineLoop.Run(1.5f);
+		return sm;
+	}
+
+	/// <summary>Goes to the scene (through the title's mode) and returns its script once it is waiting.</summary>
+	public static T Open<T>(SceneManager _sm, SceneManager.SceneType _type, GameSaveData.MainGameMode _mode) where T : Component
+	{
+		GameSaveData.SetSelectMainGameMode(_mode);
+		_sm.NextScene(_type);
+		EngineLoop.Run(2.5f);
+		return BootScene.Scene(_sm, typeof(T).Name).GetComponent<T>();
+	}
+
+	public static void RunUntil(System.Func<bool> _done, float _limit = 15f)
+	{
+		for (float end = Time.unscaledTime + _limit; !_done(); EngineLoop.Frame())
+			if (Time.unscaledTime > end) throw new System.TimeoutException();
+	}
+
+	// Built inactive (no messages), then made an asset that SceneManager instantiates.
+	static void Prefab(GameObject _root)
+	{
+		foreach (var c in _root.GetComponentsInChildren<tk2dSpriteController>(true))
+			if (!c.GetComponent<tk2dSprite>()) c.gameObject.AddComponent<tk2dSprite>();
+		foreach (var b in _root.GetComponentsInChildren<tk2dButtonController>(true))
+			if (!b.Sprite) b.gameObject.AddComponent<tk2dSprite>().gameObject.AddComponent<tk2dSpriteController>();
+		Resources.Register(_root.name, _root);
+		_root.SetActive(true);
+	}
+
+	static GameObject Child(Transform _parent, string _name, Vector3 _pos = default)
+	{
+		var go = new GameObject(_name);
+		go.transform.SetParent(_parent, false);
+		go.transform.localPosition = _pos;
+		return go;
+	}
+
+	static T[] Many<T>(Transform _parent, string _name, int _num) where T : Component
+	{
+		var list = new T[_num];
+		for (int i = 0; i < _num; i++) list[i] = Child(_parent, _name + i).AddComponent<T>();
+		return list;
+	}
+
+	// Field with its floor, ball manager with the ball, character manager; built under _root.
+	static T Court<T>(GameObject _root) where T : BallScript
+	{
+		var fm = Add<FieldManager>(_root, false);
+		var objAnchor = Child(fm.transform, "ObjAnchor").transform;
+		Set(fm, "objAnchor", objAnchor);
+		var floor = Child(objAnchor, "Floor", new Vector3(0f, -0.5f, 0f));
+		floor.tag = "Field";
+		floor.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+		var go = Child(_root.transform, "Ball");
+		go.tag = "Ball";
+		go.AddComponent<Rigidbody>().mass = 0.17f;
+		go.AddComponent<SphereCollider>().radius = 0.15f;
+		var ball = Fill(go.AddComponent<T>());
+		Set(Add<BallManager>(_root, false), "ball", ball);
+		return ball;
+	}
+
+	// A character as the match builds it: body with its capsule collider on the Character layer.
+	static T Chara<T>(Transform _parent, string _name, Vector3 _pos, BallScript _ball) where T : CharacterScript
+	{
+		var go = Child(_parent, _name, _pos);
+		go.tag = "Character";
+		var rigid = go.AddComponent<Rigidbody>();
+		rigid.mass = 70f;
+		rigid.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
+		var obj = Child(go.transform, "Obj");
+		obj.tag = "Character";
+		obj.layer = LayerMask.NameToLayer("Character");
+		var capsule = obj.AddComponent<CapsuleCollider>();
+		capsule.radius = 0.3f;
+		capsule.height = 1.6f;
+		capsule.center = new Vector3(0f, 0.8f, 0f);
+		var chara = go.AddComponent<T>();
+		Set(chara, "obj", obj.transform);
+		Set(chara, "collider", new Collider[] { capsule });
+		Set(chara, "ball", _ball);
+		Set(go.AddComponent<CharaUniform>(), "rootBone", obj.transform);
+		return chara;
+	}
+
+	static GachaCapsule Capsule(Transform _parent, int _no)
+	{
+		var go = Child(_parent, "Capsule" + _no, new Vector3(0f, 2f, 0f));
+		var capsule = go.AddComponent<GachaCapsule>();
+		capsule.Rigid = go.AddComponent<Rigidbody>();
+		capsule.Rigid.isKinematic = true;
+		go.AddComponent<SphereCollider>().radius = 0.3f;
+		Set(capsule, "upperLid", Child(go.transform, "UpperLid"));
+		var lower = Child(go.transform, "LowerLid");
+		lower.AddComponent<MeshRenderer>().material = new Material();
+		Set(capsule, "lowerLid", lower);
+		Set(capsule, "moveAnchor", new[] { Child(go.transform, "Start").transform, Child(go.transform, "Drop").transform });
+		var effects = Many<ParticleSystem>(go.transform, "RareEffect", 2);
+		foreach (var e in effects) Child(e.transform, "Aura");
+		Set(capsule, "rareEffect", effects);
+		return capsule;
+	}
+
+	static GachaCharaMovePath[] Paths(Transform _parent, string _name)
+	{
+		var paths = Many<GachaCharaMovePath>(_parent, _name, Scene_Gacha.FIVE);
+		foreach (var p in paths)
+		{
+			Set(p, "path", new[] { Child(p.transform, "P0").transform, Child(p.transform, "P1", new Vector3(0.05f, 0f, 0f)).transform, Child(p.transform, "P2", new Vector3(0f, 0f, 0.05f)).transform });
+			Set(p, "moveTime", 20f);
+		}
+		return paths;
+	}
+
+	static GameObject BuildGacha()
+	{
+		var root = new GameObject("Scene_Gacha");
+		root.SetActive(false);
+		var scene = root.AddComponent<Scene_Gacha>();
+		var ball = Court<GachaBall>(root);
+		var player = Chara<GachaCharacter>(root.transform, "Player", new Vector3(0f, 0f, -3f), ball);
+		Fill(player);
+		Object.DestroyImmediate(Get<GachaCapsule>(player, "capsule").gameObject);
+		Set(player, "capsule", null);
+		var targets = new GachaCharacter[Scene_Gacha.FIVE];
+		var capsules = new GachaCapsule[Scene_Gacha.FIVE];
+		for (int i = 0; i < targets.Length; i++)
+		{
+			targets[i] = Chara<GachaCharacter>(root.transform, "Target" + i, new Vector3(i * 1.5f - 3f, 0f, 2f), ball);
+			Set(targets[i], "capsule", capsules[i] = Capsule(targets[i].transform, i));
+			Fill(targets[i]);
+		}
+		Set(Add<MainCharacterManager>(root, false), "cursor", new[] { Get<CharacterCursor>(player, "cursor"), Get<CharacterCursor>(player, "cursor") });
+
+		var result = Child(root.transform, "Result").AddComponent<GachaResult>();
+		var items = Child(result.transform, "Items", new Vector3(0f, 100f, 0f)).transform;
+		Set(result, "sceneGacha", scene);
+		Set(result, "itemsAnchor", items);
+		var slots = new Transform[Scene_Gacha.FIVE];
+		for (int i = 0; i < slots.Length; i++) slots[i] = Child(items, "Slot" + i, new Vector3(i * 100f, 0f, 0f)).transform;
+		Set(result, "itemAnchor", slots);
+		Set(result, "itemNameText", Many<TextMeshPro>(items, "Name", Scene_Gacha.FIVE));
+		foreach (var f in new[] { "resultObj", "formationObj", "buttonObj" })
+		{
+			Set(result, f, Child(items, f));
+			Get<GameObject>(result, f).SetActive(false);
+		}
+		Fill(result);
+
+		Set(scene, "capsuleObj", capsules);
+		Set(scene, "result", result);
+		Set(scene, "charaObj", player);
+		Set(scene, "targetCharaObj", targets);
+		Set(scene, "charaMovePath", Paths(root.transform, "Path"));
+		Set(scene, "fiveCharaMovePath", Paths(root.transform, "FivePath"));
+		Set(scene, "rareCutinMask", new[] { Child(root.transform, "MaskUp"), Child(root.transform, "MaskDown") });
+		Set(scene, "rareCutin", Child(root.transform, "RareCutin"));
+		Set(scene, "cutInCharaAnchor", Child(root.transform, "CutInChara").transform);
+		var camRoot = Child(root.transform, "StageCameraRoot").transform;
+		Set(scene, "stageCameraRoot", camRoot);
+		Set(scene, "stageCamera", Child(camRoot, "StageCamera").AddComponent<Camera>());
+		Set(scene, "cameraMoveAnchor", new[] { Child(root.transform, "Cam0", new Vector3(0f, 3f, -6f)).transform, Child(root.transform, "Cam1", new Vector3(0f, 6f, -9f)).transform });
+		Set(scene, "charaSelectDesc", Child(root.transform, "SelectDesc"));
+		Set(scene, "targetCharaNameText", new TextMeshPro[Scene_Gacha.FIVE]);
+		Set(scene, "charaAnchor", new GameObject[Scene_Gacha.FIVE]);
+		Fill(scene);
+		return root;
+	}
+}
