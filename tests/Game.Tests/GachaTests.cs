@@ -18,10 +18,10 @@ public class GachaTests
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		Random.InitState(_seed);
-		var sm = GachaScene.Boot();
+		var sm = GachaKit.Boot();
 		errors.Clear();
 		GameSaveData.AddHavePoint(_point);
-		var scene = GachaScene.Open<Scene_Gacha>(sm, SceneManager.SceneType.GACHA, GameSaveData.MainGameMode.GACHA);
+		var scene = GachaKit.Open<Scene_Gacha>(sm, SceneManager.SceneType.GACHA, GameSaveData.MainGameMode.GACHA);
 		Assert.True(scene.IsState(scene.StatePushWait));
 		return scene;
 	}
@@ -38,14 +38,14 @@ public class GachaTests
 	// Plays a single draw from the target choice to the result; true if the rare cut-in showed.
 	static bool Draw(Scene_Gacha _scene, int _target)
 	{
-		GachaScene.RunUntil(() => _scene.IsState(_scene.StateSelectCharaWait));
+		GachaKit.RunUntil(() => _scene.IsState(_scene.StateSelectCharaWait));
 		EngineLoop.Run(0.5f);
 		var player = Get<GachaCharacter>(_scene, "charaObj");
 		Assert.Same(player.transform, player.Ball.transform.parent);	// holds the ball before the throw
 		_scene.ClickCharaBtn(_target);
 		var cutin = Get<GameObject>(_scene, "rareCutin");
 		bool rare = false;
-		GachaScene.RunUntil(() => { rare |= cutin.activeSelf; return Get<GameObject>(Get<GachaResult>(_scene, "result"), "resultObj").activeSelf; });
+		GachaKit.RunUntil(() => { rare |= cutin.activeSelf; return Get<GameObject>(Get<GachaResult>(_scene, "result"), "resultObj").activeSelf; });
 		Assert.Equal(0, player.Ball.CanHitNum);
 		Assert.True(Get<GachaCapsule>(Get<GachaCharacter[]>(_scene, "targetCharaObj")[_target], "capsule").IsPocketIn);
 		return rare;
@@ -74,7 +74,7 @@ public class GachaTests
 			Assert.True(scene.IsState(scene.StatePushWait));
 			DM.Instance.ClickButton(1);
 		}
-		GachaScene.RunUntil(() => Shown(scene) == "0");
+		GachaKit.RunUntil(() => Shown(scene) == "0");
 		Assert.Empty(errors);
 	}
 
@@ -146,7 +146,7 @@ public class GachaTests
 		// again: the gacha reloads and draws at once; this time the prize is rare and the cut-in plays
 		result.ClickAgainBtn();
 		Scene_Gacha again = null;
-		GachaScene.RunUntil(() => (again = BootScene.Scene(SceneManager.Instance, "Scene_Gacha")?.GetComponent<Scene_Gacha>()) != null && again != scene);
+		GachaKit.RunUntil(() => (again = BootScene.Scene(SceneManager.Instance, "Scene_Gacha")?.GetComponent<Scene_Gacha>()) != null && again != scene);
 		Assert.True(Draw(again, 0));
 		Assert.Equal(0, GameSaveData.GetHavePoint());
 		Assert.Equal(2, Owned());

@@ -4,8 +4,9 @@ using UnityEngine;
 using static MatchScene;
 
 // The blank gacha and mini game scenes as prefabs that SceneManager loads, with the catalogues and
-// managers they reach. The player stands at z -3 facing +z; the five targets roam small loops at z 2.
-public static class GachaScene
+// managers they reach. The player stands at z -3 facing +z. Gacha: the five targets roam small loops
+// at z 2. Mini game: rings 0 (z 0) and 1 (z 2) swing across the ball's line, ring 2 swings aside.
+public static class GachaKit
 {
 	/// <summary>Boots to the title (PlayerPrefs kept in a fresh file) and registers both scene prefabs.</summary>
 	public static SceneManager Boot()
@@ -23,7 +24,6 @@ public static class GachaScene
 		Add<ItemListManager>(managers);
 		Add<FormationListManager>(managers);
 		Add<BallListManager>(managers);
-		Add<ControllerManager>(managers);
 		Add<PointGetManager>(managers);
 		var ui = new GameObject("UiCamera");
 		ui.AddComponent<Camera>();
@@ -32,6 +32,7 @@ public static class GachaScene
 		Set(uniform.AddComponent<CharaUniform>(), "rootBone", uniform.transform);
 		Resources.Register(ResourceName.CHARA_UNIFORM, uniform);
 		Prefab(BuildGacha());
+		Prefab(BuildMiniGame());
 		EngineLoop.Run(1.5f);
 		return sm;
 	}
@@ -77,7 +78,7 @@ public static class GachaScene
 		return list;
 	}
 
-	// Field with its floor, ball manager with the ball, character manager; built under _root.
+	// Field with its floor, ball manager with the ball (filled by the caller); built under _root.
 	static T Court<T>(GameObject _root) where T : BallScript
 	{
 		var fm = Add<FieldManager>(_root, false);
@@ -88,9 +89,11 @@ public static class GachaScene
 		floor.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
 		var go = Child(_root.transform, "Ball");
 		go.tag = "Ball";
-		go.AddComponent<Rigidbody>().mass = 0.17f;
+		var rigid = go.AddComponent<Rigidbody>();
+		rigid.mass = 0.17f;
+		rigid.isKinematic = true;
 		go.AddComponent<SphereCollider>().radius = 0.15f;
-		var ball = Fill(go.AddComponent<T>());
+		var ball = go.AddComponent<T>();
 		Set(Add<BallManager>(_root, false), "ball", ball);
 		return ball;
 	}
@@ -152,7 +155,7 @@ public static class GachaScene
 		var root = new GameObject("Scene_Gacha");
 		root.SetActive(false);
 		var scene = root.AddComponent<Scene_Gacha>();
-		var ball = Court<GachaBall>(root);
+		var ball = Fill(Court<GachaBall>(root));
 		var player = Chara<GachaCharacter>(root.transform, "Player", new Vector3(0f, 0f, -3f), ball);
 		Fill(player);
 		Object.DestroyImmediate(Get<GachaCapsule>(player, "capsule").gameObject);
@@ -198,6 +201,61 @@ public static class GachaScene
 		Set(scene, "charaSelectDesc", Child(root.transform, "SelectDesc"));
 		Set(scene, "targetCharaNameText", new TextMeshPro[Scene_Gacha.FIVE]);
 		Set(scene, "charaAnchor", new GameObject[Scene_Gacha.FIVE]);
+		Fill(scene);
+		return root;
+	}
+
+	public static readonly int[] RING_POINT = { 150, 300, 1150 };
+
+	static GameObject BuildMiniGame()
+	{
+		var root = new GameObject("Scene_MiniGame");
+		root.SetActive(false);
+		var scene = root.AddComponent<Scene_MiniGame>();
+		var ball = Court<MiniGameBall>(root);
+		Set(ball, "sceneMiniGame", scene);
+		Fill(ball);
+		Add<ControllerManager>(root);
+		var chara = Chara<MiniGameCharacter>(root.transform, "Player", new Vector3(0f, 0f, -3f), ball);
+		Fill(chara);
+
+		// A ring is a trigger frame; its panel sits in the top corner, out of the ball's way.
+		var mover = Child(root.transform, "RingMover").AddComponent<MiniGameRingMover>();
+		var rings = new MiniGameRing[RING_POINT.Length];
+		var targets = new MiniGameTarget[RING_POINT.Length];
+		Vector3[] pos = { new Vector3(0f, 1f, 0f), new Vector3(0f, 1f, 2f), new Vector3(3f, 1f, 1f) };
+		for (int i = 0; i < rings.Length; i++)
+		{
+			var ring = Child(mover.transform, "Ring" + i, pos[i]);
+			ring.AddComponent<Rigidbody>().isKinematic = true;
+			var frame = ring.AddComponent<BoxCollider>();
+			frame.isTrigger = true;
+			frame.size = new Vector3(1.2f, 1.2f, 0.2f);
+			var panel = Child(ring.transform, "Panel", new Vector3(0.45f, 0.45f, 0f));
+			panel.tag = "MiniGameTarget";
+			panel.AddComponent<Rigidbody>();
+			panel.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.05f);
+			targets[i] = panel.AddComponent<MiniGameTarget>();
+			Set(targets[i], "point", RING_POINT[i]);
+			Fill(targets[i]);
+			rings[i] = ring.AddComponent<MiniGameRing>();
+			Set(rings[i], "panel", targets[i]);
+		}
+		Set(mover, "ring", rings);
+		Set(mover, "moveLimit", 0.2f);
+
+		var result = Child(root.transform, "Result").AddComponent<MiniGameResult>();
+		Set(result, "scene_MiniGame", scene);
+		Set(result, "scoreText", Child(result.transform, "Score").AddComponent<TextMeshPro>());
+		Set(result, "pointText", Child(result.transform, "Point").AddComponent<TextMeshPro>());
+		Fill(result);
+
+		Set(scene, "character", chara);
+		Set(scene, "ballObj", ball);
+		Set(scene, "targetObj", targets);
+		Set(scene, "miniGameResult", result);
+		Set(scene, "startDialog", Child(root.transform, "StartDialog"));
+		Set(scene, "timeCheckDialog", Child(root.transform, "TimeCheckDialog"));
 		Fill(scene);
 		return root;
 	}
