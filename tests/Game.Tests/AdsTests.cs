@@ -217,7 +217,7 @@ public class AdsTests
 	{
 		Start();
 		Application.QuitRequested = false;
-		var services = new GameObject("Services").AddComponent<AdManager>();
+		new GameObject("Services").AddComponent<AdManager>();
 		var anchor = new GameObject("DialogAnchor");
 		anchor.SetActive(false);
 		var dialog = Make<AppQuitDialog>(null, true, "dialogAnchor", anchor, "adImage", Make<RawImage>());
@@ -365,5 +365,45 @@ public class AdsTests
 		Assert.Equal("throw", chara.sprite.name);   // starts over
 		Assert.True(ball.transform.localPosition.x < 50f);
 		Assert.InRange(access.GetShowTime(), 0.05f, 0.15f);
+	}
+
+	[Fact]
+	public void OnlineAccessFailedDialog_PausesThenReturnsToTheTitle()
+	{
+		Start();
+		var sm = Boot();
+		var title = BootScene.Scene(sm, "Scene_Title").GetComponent<TestSceneScript>();
+		int resumed = title.resumeCount;
+		var dialog = new GameObject("Dialog");
+		var frame = new GameObject("Frame");
+		frame.transform.SetParent(dialog.transform, false);
+		dialog.SetActive(false);
+		var failed = Make<OnlineAccessFailedDialog>(null, true, "sceneOnline", new GameObject("Scene_Online").AddComponent<Scene_Online>(),
+			"dialog", dialog, "frame", frame);
+
+		failed.Show(OnlineAccessFailedDialog.FAILED_TYPE.NONE);   // just closes
+		EngineLoop.Run(0.3f);
+		Assert.Equal(1f, Time.timeScale);
+		failed.ClickHide();
+		EngineLoop.Run(0.4f);
+		Assert.False(dialog.activeSelf);
+		Assert.False(sm.GetFadeFlg());
+
+		failed.Show(OnlineAccessFailedDialog.FAILED_TYPE.DISCONNECT);
+		Assert.True(dialog.activeSelf);
+		EngineLoop.Run(0.3f);
+		Assert.Equal(0f, Time.timeScale);   // paused once it has popped in
+		Assert.Equal(1f, frame.transform.localScale.x, 3);
+		float t = Time.time;
+		EngineLoop.Run(1f);
+		Assert.Equal(t, Time.time);
+		failed.ClickHide();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(AudioManager.SE_INDEX.BUTTON_COMMON, AudioManager.Instance.Played[AudioManager.Instance.Played.Count - 1]);
+		EngineLoop.Run(0.4f);
+		Assert.False(dialog.activeSelf);
+		Assert.True(sm.GetFadeFlg() && sm.CheckNextScene(SceneManager.SceneType.TITLE));
+		EngineLoop.Run(2f);
+		Assert.Equal(resumed + 1, title.resumeCount);   // back at the title
 	}
 }
