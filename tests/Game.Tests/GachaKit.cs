@@ -8,14 +8,13 @@ using static MatchScene;
 // at z 2. Mini game: rings 0 (z 0) and 1 (z 2) swing across the ball's line, ring 2 swings aside.
 public static class GachaKit
 {
-	/// <summary>Boots to the title (PlayerPrefs kept in a fresh file) and registers both scene prefabs.</summary>
-	public static SceneManager Boot()
+	/// <summary>Registers both scene prefabs and boots (a blank title unless _boot says otherwise), PlayerPrefs in a fresh file.</summary>
+	public static SceneManager Boot(System.Func<SceneManager> _boot = null)
 	{
 		PlayerPrefs.FilePath = System.IO.Path.GetTempFileName();
 		PlayerPrefs.DeleteAll();
 		Scene_Gacha.RetryNo = 0;
 		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
-		SceneManager sm = BootScene.Create("Scene_Title");
 		var managers = new GameObject("Catalogues");
 		var ulm = managers.AddComponent<UniformListManager>();
 		ulm.materialsList = new List<Material>();
@@ -33,6 +32,8 @@ public static class GachaKit
 		Resources.Register(ResourceName.CHARA_UNIFORM, uniform);
 		Prefab(BuildGacha());
 		Prefab(BuildMiniGame());
+		if (_boot != null) return _boot();
+		SceneManager sm = BootScene.Create("Scene_Title");
 		EngineLoop.Run(1.5f);
 		return sm;
 	}

@@ -13,12 +13,12 @@ public class MiniGameTests
 		Debug.Logged += l => { if (l.StartsWith("[Error]")) errors.Add(l); };
 	}
 
-	static SceneManager Boot()
+	static SceneManager Boot(System.Func<SceneManager> _boot = null)
 	{
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		Random.InitState(5);
-		var sm = GachaKit.Boot();
+		var sm = GachaKit.Boot(_boot);
 		errors.Clear();
 		return sm;
 	}
@@ -43,6 +43,62 @@ public class MiniGameTests
 	}
 
 	static GameObject Result(Scene_MiniGame _scene) => Get<GameObject>(Get<MiniGameResult>(_scene, "miniGameResult"), "resultObj");
+
+	static bool TitleIcon(SceneManager _sm)
+	{
+		_sm.NextScene(SceneManager.SceneType.TITLE);
+		EngineLoop.Run(2f);
+		return MenuKit.Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(_sm), "miniGameIcon").gameObject.activeSelf;
+	}
+
+	static void Saved(double _secondsAgo)
+	{
+		PlayerPrefs.SetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME, System.DateTime.Now.AddSeconds(-_secondsAgo).ToBinary().ToString());
+	}
+
+	[Fact]
+	public void MiniGame_APlayLocksItForFiveHoursWithACountdownAndTheTitleIconFollows()
+	{
+		var sm = Boot(() =>
+		{
+			Scene_Title title = MenuKit.Prefab<Scene_Title>("Scene_Title", null, ("animBtn", 3));
+			MenuKit.Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
+			MenuKit.Prefab<LoginBonus>("LoginBonusDialog");
+			return MenuKit.Boot();
+		});
+		Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
+		Assert.True(MenuKit.Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(sm), "miniGameIcon").gameObject.activeSelf);
+
+		// open: the start dialog without the wait dialog; a play, then back to the title
+		var scene = Open(sm);
+		Assert.True(Get<GameObject>(scene, "startDialog").activeSelf);
+		Assert.False(Get<GameObject>(scene, "timeCheckDialog").activeSelf);
+		Throw(scene);
+		GachaKit.RunUntil(() => Result(scene).activeSelf);
+		Get<MiniGameResult>(scene, "miniGameResult").ClickTitleButton();
+		EngineLoop.Run(2f);
+		Assert.False(MenuKit.Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(sm), "miniGameIcon").gameObject.activeSelf);
+
+		// locked: the wait dialog covers the start dialog and counts down to the end of the 5 hours
+		scene = Open(sm);
+		var wait = Get<GameObject>(scene, "timeCheckDialog");
+		var text = Get<TMPro.TextMeshPro>(scene, "timeText");
+		Assert.True(wait.activeSelf);
+		Assert.Matches("^遊べるまであと04:59:5[0-9]$", text.text);
+		Saved(5 * 3600 - 30);
+		EngineLoop.Run(1.1f);
+		Assert.Matches("^遊べるまであと00:00:[23][0-9]$", text.text);
+		Assert.True(wait.activeSelf);
+		Assert.False(TitleIcon(sm));
+
+		// open again once the 5 hours are over: the dialog goes away and the title shows the icon
+		scene = Open(sm);
+		Saved(5 * 3600 + 1);
+		EngineLoop.Run(1.1f);
+		Assert.False(Get<GameObject>(scene, "timeCheckDialog").activeSelf);
+		Assert.True(TitleIcon(sm));
+		Assert.Empty(errors);
+	}
 
 	[Fact]
 	public void MiniGame_TapThrowsRingsItHitsScoreResultAfterLandingOrTimeOut()
