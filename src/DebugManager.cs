@@ -42,9 +42,7 @@ public class DebugManager : MonoBehaviour
 
 	void Start()
 	{
-		// mDebugText is never assigned before this check, so the lookup below does not run and
-		// ShowDebugText always returns early.
-		if (mDebugText != null)
+		if (mDebugText == null)
 		{
 			mDebugText = transform.Find("DebugText");
 			mDebugText.gameObject.SetActive(true);

@@ -17,6 +17,7 @@ internal static class MenuKit
 		m.AddComponent<TouchManager>();
 		m.AddComponent<NiftyNetwork>();
 		m.AddComponent<DebugManager>();
+		new GameObject("DebugText").transform.SetParent(m.transform, false);
 		m.AddComponent<StageListManager>();
 		m.AddComponent<BallListManager>();
 		m.AddComponent<FormationListManager>();

@@ -205,4 +205,187 @@ public class MenuTests
 		gs.ClickTitleBtn();
 		Assert.True(sm.CheckNextScene(Scene.TITLE));
 	}
+
+	[Fact]
+	public void EventSelect_TournamentStateDaysFromServerClockAndRoutes()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		Scene_EventSelect es = MenuKit.Prefab<Scene_EventSelect>("Scene_EventSelect");
+		SceneManager sm = MenuKit.Boot();
+		MenuKit.Go(sm, Scene.EVENT_SELECT);
+		es = MenuKit.Scene<Scene_EventSelect>(sm);
+		GameObject[] data = MenuKit.Get<GameObject[]>(es, "tournamentDataObj");
+		TextMeshPro[] text = MenuKit.Get<TextMeshPro[]>(es, "jointText");
+		DayOfWeek day = NiftyNetwork.Instance.GetClock().DayOfWeek;
+		if (day == DayOfWeek.Saturday || day == DayOfWeek.Sunday)
+		{
+			Assert.Equal("開催中", text[0].text);
+		}
+		else
+		{
+			Assert.True(data[1].activeSelf);
+			Assert.Equal("開催まであと " + (DayOfWeek.Saturday - day) + " 日", text[1].text);
+		}
+		// Not signed up: the tournament only answers with a dialog, under which nothing answers.
+		es.ClickEventBtn(1);
+		Assert.True(DM.Instance.IsOpen());
+		es.ClickEventBtn(0);
+		Assert.True(sm.CheckNextScene(Scene.EVENT_SELECT));
+		DM.Instance.ClickButton(0);
+		es.ClickEventBtn(0);
+		Assert.True(sm.CheckNextScene(Scene.ONLINE_BATTLE));
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.NETWORK));
+		MenuKit.Settle(sm);
+		// Entered in a tournament and signed up.
+		GameSaveData.SetTournamentBattleResult(0, 0, 0, 0, GameSaveData.TournamentType.SATURDAY, true, false);
+		PlayerPrefs.SetInt("DEFINE_SIGN_UP", 1);
+		MenuKit.Go(sm, Scene.EVENT_SELECT);
+		Assert.Equal("参加中", text[0].text);
+		Assert.True(data[0].activeSelf);
+		Assert.False(data[1].activeSelf);
+		es.ClickEventBtn(1);
+		Assert.True(sm.CheckNextScene(Scene.TOURNAMENT));
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.TOURNAMENT));
+		MenuKit.Settle(sm);
+		MenuKit.Go(sm, Scene.EVENT_SELECT);
+		es.ClickEventBtn(2);
+		Assert.True(sm.CheckNextScene(Scene.RANDOM_MATCH));
+		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.RANDOM_MATCH));
+		MenuKit.Settle(sm);
+		MenuKit.Go(sm, Scene.EVENT_SELECT);
+		MenuKit.Back();
+		Assert.True(sm.CheckNextScene(Scene.TITLE));
+	}
+
+	[Fact]
+	public void AreaSelect_ChoiceSavesStagePagingAndRouletteLeadIntoTheMatch()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		Scene_AreaSelect area = MenuKit.Prefab<Scene_AreaSelect>("Scene_AreaSelect", null, ("selectBtnList", 18));
+		ScrollManager scroll = MenuKit.Get<ScrollManager>(area, "scrollManager");
+		MenuKit.Set(scroll, "pageNum", 3);
+		MenuKit.Set(scroll, "endAnchorPos", new Vector3(-1200f, 0f, 0f));
+		SceneManager sm = MenuKit.Boot();
+		MenuKit.Go(sm, Scene.AREA_SELECT);
+		area = MenuKit.Scene<Scene_AreaSelect>(sm);
+		scroll = MenuKit.Get<ScrollManager>(area, "scrollManager");
+		AreaSelectButton[] btn = MenuKit.Get<AreaSelectButton[]>(area, "selectBtnList");
+		tk2dButtonController[] arrow = MenuKit.Get<tk2dButtonController[]>(area, "pageArrowBtn");
+		TextMeshPro page = MenuKit.Get<TextMeshPro>(area, "nowPageText");
+		Assert.Equal(0, GameSaveData.GetSelectArea());
+		Assert.False(arrow[0].gameObject.activeSelf);
+		Assert.True(arrow[1].gameObject.activeSelf);
+		btn[4].Button().OnClick();
+		Assert.Equal(4, GameSaveData.GetSelectArea());
+		Assert.Same(btn[4].Button().transform, MenuKit.Get<Transform>(area, "selectFrameAnchor").parent);
+		// Paging: the arrows glide a page on; a tap during the glide is refused.
+		area.ClickRightArrowBtn();
+		EngineLoop.Frame();
+		Assert.Equal("2", page.text);
+		Assert.True(scroll.IsScrollMove());
+		area.ClickRightArrowBtn();
+		EngineLoop.Run(1f);
+		Assert.Equal(-600f, scroll.GetScrollObj().localPosition.x, 1);
+		Assert.True(arrow[0].gameObject.activeSelf && arrow[1].gameObject.activeSelf);
+		area.ClickRightArrowBtn();
+		EngineLoop.Run(1f);
+		Assert.Equal("3", page.text);
+		Assert.False(arrow[1].gameObject.activeSelf);
+		btn[17].Button().OnClick();
+		Assert.Equal(-1, GameSaveData.GetSelectArea());	// the random slot
+		// A drag 700 px to the right hides the arrows and, let go, settles on page 2.
+		Input.SetMouse(new Vector3(300f, 300f, 0f), true);
+		EngineLoop.Frame();
+		Input.SetMouse(new Vector3(700f, 300f, 0f), true);
+		EngineLoop.Run(0.05f);
+		Assert.True(scroll.IsScrollFlg());
+		Assert.False(arrow[0].gameObject.activeSelf || arrow[1].gameObject.activeSelf);
+		Input.SetMouse(new Vector3(1000f, 300f, 0f), true);
+		EngineLoop.Frame();
+		Input.SetMouse(new Vector3(1000f, 300f, 0f), false);
+		EngineLoop.Run(1f);
+		Assert.Equal("2", page.text);
+		Assert.Equal(-600f, scroll.GetScrollObj().localPosition.x, 1);
+		btn[10].Button().OnClick();
+		area.ClickDecisionBtn();
+		Assert.True(sm.CheckNextScene(Scene.MAIN_GAME));
+		MenuKit.Settle(sm);
+		// Back again: the last area is chosen and shown. On a phone the ad network's panel then shows
+		// while the ad loads; its who-throws-first roulette runs, stops, and the start button leads on.
+		MenuKit.Go(sm, Scene.AREA_SELECT);
+		Assert.Equal(10, GameSaveData.GetSelectArea());
+		EngineLoop.Run(1f);
+		Assert.Equal("2", page.text);
+		NativeAdManager panel = new GameObject("NativeAdPanel").AddComponent<NativeAdManager>();
+		MenuKit.Fill(panel);
+		MenuKit.Set(panel, "animetionCarve", new System.Collections.Generic.List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
+		MenuKit.Set(panel, "startTex", new[] { new Sprite(), new Sprite() });
+		MenuKit.Set(panel, "startText", new[] { new Sprite(), new Sprite() });
+		GameObject[] lamp = MenuKit.Get<GameObject[]>(MenuKit.Get<TurnOrderRouletteManager>(panel, "rouletteManager"), "panel");
+		panel.Show(true, true);
+		panel.LoadStart((Action)Delegate.CreateDelegate(typeof(Action), area, "StartCallBack"));
+		int changes = 0;
+		bool lit = lamp[0].activeSelf;
+		for (int i = 0; i < 60; i++)
+		{
+			EngineLoop.Frame();
+			Assert.True(lamp[0].activeSelf != lamp[1].activeSelf);
+			if (lamp[0].activeSelf != lit) { changes++; lit = lamp[0].activeSelf; }
+		}
+		Assert.True(changes > 3);
+		panel.ClickStart();	// not loaded yet
+		EngineLoop.Run(7f);
+		lit = lamp[0].activeSelf;
+		EngineLoop.Run(1f);
+		Assert.Equal(lit, lamp[0].activeSelf);
+		Assert.True(MenuKit.Get<UnityEngine.UI.Image>(panel, "loadingTextEnd").gameObject.activeSelf);
+		Assert.True(sm.CheckNextScene(Scene.AREA_SELECT));
+		panel.ClickStart();
+		EngineLoop.Run(0.2f);
+		Assert.True(sm.CheckNextScene(Scene.MAIN_GAME));
+	}
+
+	[Fact]
+	public void Debug_FlagShowsDebugTextObjectsAndFps()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		DebugManager debug = new GameObject("DebugManager").AddComponent<DebugManager>();
+		GameObject text = new GameObject("DebugText");
+		text.transform.SetParent(debug.transform, false);
+		text.SetActive(false);
+		EngineLoop.Frame();
+		Assert.False(debug.IsDebug());
+		GameObject hidden = new GameObject("DebugOnly");
+		hidden.AddComponent<DebugObject>();
+		Assert.False(hidden.activeSelf);
+		Assert.Equal(2000f, hidden.transform.localPosition.y);
+		debug.ReverseDebugFlg();
+		EngineLoop.Frame();
+		Assert.True(debug.IsDebug());
+		Assert.False(debug.IsShowLog());
+		Assert.True(text.activeSelf);
+		GameObject shown = new GameObject("DebugOnly");
+		shown.AddComponent<DebugObject>();
+		Assert.True(shown.activeSelf);
+		Assert.Equal(0f, shown.transform.localPosition.y);
+		// The debug tool counts frames over half a second.
+		GameObject toolObj = new GameObject("DebugTool");
+		toolObj.SetActive(false);
+		DebugTool tool = toolObj.AddComponent<DebugTool>();
+		tool.mDebugTool = true;
+		tool.mFPS = new GameObject("FPS").AddComponent<tk2dTextMesh>();
+		tool.mDebugText = new GameObject("Text").AddComponent<tk2dTextMesh>();
+		toolObj.SetActive(true);
+		EngineLoop.Run(0.6f);
+		Assert.InRange(float.Parse(tool.mFPS.text.Substring("FPS : ".Length)), 55f, 65f);
+		tool.SetDebugText("debug");
+		Assert.Equal("debug", tool.mDebugText.text);
+		debug.DebugOff();
+		EngineLoop.Frame();
+		Assert.False(debug.IsDebug());
+		Assert.False(text.activeSelf);
+	}
 }
