@@ -1,0 +1,310 @@
+using System;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Mode = GameSaveData.MainGameMode;
+using Scene = SceneManager.SceneType;
+using Type = SchoolData.DataType;
+
+// Issue 10: school edit, team status, uniforms and ball select.
+public class TeamBuildingTests
+{
+	[Fact]
+	public void SchoolEdit_NamesNumbersSwapSubScreensAndDecideSaves()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		MenuKit.Uniforms();
+		CharacterDataPlate platePrefab = MenuKit.Prefab<CharacterDataPlate>("CharacterDataPlate");
+		MenuKit.Prefab<Scene_SchoolEdit>("Scene_SchoolEdit", e => MenuKit.Set(e, "characterDataPlatePref", platePrefab), ("schoolNamePulldownList", 4));
+		SceneManager sm = MenuKit.Boot();
+		GameSaveData.SetSelectMainGameMode(Mode.SCHOOL_EDIT);
+		MenuKit.Go(sm, Scene.SCHOOL_EDIT_SELECT);
+		MenuKit.Go(sm, Scene.SCHOOL_EDIT);
+		Scene_SchoolEdit edit = MenuKit.Scene<Scene_SchoolEdit>(sm);
+		// The mode's help opens on the first visit.
+		Assert.True(Scene_Help.Instance.IsOpen());
+		EngineLoop.Run(0.6f);
+		Scene_Help.Instance.CloseHelp();
+		EngineLoop.Run(0.6f);
+		InputFieldCustom school = MenuKit.Get<InputFieldCustom>(edit, "schoolName");
+		TextMeshPro schoolType = MenuKit.Get<TextMeshPro>(edit, "schoolTypeText");
+		CharacterDataPlate[] plate = MenuKit.Get<CharacterDataPlate[]>(edit, "characterDataPlates");
+		Assert.Equal("さくら", school.Text);
+		Assert.Equal("高校", schoolType.text);
+		Assert.Equal("タロウ", plate[0].GetCharacterData().name);
+
+		// A blank school name is answered with its dialog, which reopens the keyboard.
+		school.OpenKeyboard();
+		school.Complete("　 ");
+		Assert.True(DM.Instance.IsOpen());
+		Assert.Equal("さくら", school.Text);
+		DM.Instance.ClickButton(0);
+		school.Complete("ほしぞら");
+		Assert.False(DM.Instance.IsOpen());
+		edit.ClickOpenPulldownBtn();
+		EngineLoop.Run(0.3f);
+		edit.ClickPulldownBtn(1);
+		Assert.Equal("学園", schoolType.text);
+		edit.ClickGenderBtn();
+		Assert.Equal("tex_female", MenuKit.Get<tk2dSprite>(edit, "genderSprite").CurrentSprite.name);
+
+		// A player's name with a refused character, then a good one.
+		InputFieldCustom name = MenuKit.Get<InputFieldCustom>(plate[1], "characterName");
+		name.OpenKeyboard();
+		name.Complete("カイ☆");
+		Assert.True(DM.Instance.IsOpen());
+		Assert.Equal("ジロウ", name.Text);
+		DM.Instance.ClickButton(0);
+		name.Complete("カイ");
+		Assert.Equal("カイ", plate[1].GetCharacterData().name);
+		// A back number already used is refused; a free one is taken.
+		InputFieldCustom number = MenuKit.Get<InputFieldCustom>(plate[1], "characterUniformNumber");
+		number.OpenKeyboard();
+		number.Complete("1");
+		Assert.Contains("すでに使用", DM.Instance.Text);
+		Assert.Equal("2", number.Text);
+		DM.Instance.ClickButton(0);
+		number.Complete("99");
+		Assert.Equal(99, plate[1].GetCharacterData().uniformNumber);
+		Assert.Contains(99, Scene_SchoolEdit.tempUniformNumberList);
+		// NG words are cut out of a typed name.
+		InputField field = new GameObject("NameField").AddComponent<InputField>();
+		field.text = "ケンジ死ね";
+		InputCheck check = field.gameObject.AddComponent<InputCheck>();
+		MenuKit.Set(check, "text", field);
+		check.Check();
+		Assert.Equal("ケンジ", field.text);
+
+		// Swapping players 0 and 2 through their position buttons; the plates are shut while they move.
+		edit.ClickPositionTypeBtn(0);
+		Assert.True(MenuKit.Get<Transform>(edit, "selectFrame").gameObject.activeSelf);
+		edit.ClickPositionTypeBtn(2);
+		Assert.Equal("ケンタ", plate[0].GetCharacterData().name);
+		Assert.Equal("タロウ", plate[2].GetCharacterData().name);
+		edit.ClickItemBtn(1);
+		Assert.True(sm.CheckNextScene(Scene.SCHOOL_EDIT));
+		EngineLoop.Run(1.1f);
+
+		// The sub-screens hand their choice back.
+		edit.ClickItemBtn(1);
+		Assert.True(sm.CheckNextScene(Scene.ITEM_SELECT));
+		MenuKit.Settle(sm);
+		GameSaveData.SetSchoolEditSelectItemData(5);
+		MenuKit.Go(sm, Scene.SCHOOL_EDIT);
+		Assert.Equal(5, plate[1].GetCharacterData().itemNo);
+		edit.ClickUniformBtn();
+		Assert.True(sm.CheckNextScene(Scene.UNIFORM_SELECT));
+		MenuKit.Settle(sm);
+		GameSaveData.SetSchoolEditSelectUniformNo(2);
+		MenuKit.Go(sm, Scene.SCHOOL_EDIT);
+		edit.ClickFormationBtn();
+		Assert.True(sm.CheckNextScene(Scene.FORMATION_SELECT));
+		MenuKit.Settle(sm);
+		GameSaveData.SetSchoolEditSelectFormationNo(1);
+		MenuKit.Go(sm, Scene.SCHOOL_EDIT);
+		edit.ClickTeamStatusBtn();
+		Assert.True(sm.CheckNextScene(Scene.TEAM_STATUS));
+		Assert.Equal(new[] { 3, 3, 3, 3 }, GameSaveData.GetSchoolEditTeamStatus());
+		MenuKit.Settle(sm);
+		GameSaveData.SetSchoolEditTeamStatus(new[] { 5, 3, 2, 3 });
+		MenuKit.Go(sm, Scene.SCHOOL_EDIT);
+		Assert.Equal("カイ", plate[1].GetCharacterData().name);
+
+		// Decide saves the school and goes back to the school list.
+		edit.ClickDecisionBtn();
+		Assert.Equal("変更が保存されました", DM.Instance.Text);
+		Assert.Equal("ほしぞら学園", SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, Type.OWN));
+		Assert.Equal(SchoolData.GenderType.FEMALE, SchoolData.GetGenderType(0, Type.OWN));
+		Assert.Equal(2, SchoolData.GetUniformNo(0, Type.OWN));
+		Assert.Equal(1, SchoolData.GetFormationNo(0, Type.OWN));
+		Assert.Equal("ケンタ", SchoolData.GetCharacterName(0, 0, Type.OWN));
+		Assert.Equal("カイ", SchoolData.GetCharacterName(0, 1, Type.OWN));
+		Assert.Equal(99, SchoolData.GetCharacterUniformNumber(0, 1, Type.OWN));
+		Assert.Equal(5, SchoolData.GetCharacterItemNo(0, 1, Type.OWN));
+		Assert.Equal(new[] { 5, 3, 2, 3 }, SchoolData.GetTeamStatusData(0, Type.OWN).statusParams);
+		DM.Instance.ClickButton(0);
+		Assert.True(sm.CheckNextScene(Scene.SCHOOL_EDIT_SELECT));
+	}
+
+	[Fact]
+	public void SchoolSelect_ButtonShowsTheSchoolAndDetailsDialogItsTeam()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		MenuKit.Uniforms();
+		MenuKit.Boot();
+		GameSaveData.SetSelectMainGameMode(Mode.SCHOOL_EDIT);
+		SchoolData.SetSchoolName(1, "ほしぞら学園", Type.OWN);
+		SchoolData.SetUseNationalExpedition(1);
+		GameObject obj = new GameObject("SchoolSelectBtn");
+		obj.SetActive(false);
+		SchoolSelectBtn btn = obj.AddComponent<SchoolSelectBtn>();
+		MenuKit.Fill(btn, ("joinObj", 3));
+		obj.SetActive(true);
+		int selected = -1, details = -1;
+		btn.SetData(1, n => selected = n, n => details = n, true, true, false);
+		Assert.Equal("編成", MenuKit.Get<TextMeshPro>(btn, "selectBtnText").text);
+		Assert.Equal("ほしぞら学園", MenuKit.Get<TextMeshPro>(btn, "schoolName").text);
+		GameObject[] join = MenuKit.Get<GameObject[]>(btn, "joinObj");
+		Assert.True(join[0].activeSelf && !join[1].activeSelf && !join[2].activeSelf);
+		Assert.NotNull(MenuKit.Get<Transform>(btn, "charaAnchor").GetComponentInChildren<CharaUniform>());
+		MenuKit.Get<tk2dButtonController>(btn, "selectBtn").OnClick();
+		MenuKit.Get<tk2dButtonController>(btn, "frame").OnClick();
+		Assert.Equal(1, selected);
+		Assert.Equal(1, details);
+
+		// The details dialog lays out the school's formation (school 1: formation 1) and its stats.
+		GameObject dialogObj = new GameObject("SchoolDetailsDialog");
+		dialogObj.SetActive(false);
+		SchoolDetailsDialog dialog = dialogObj.AddComponent<SchoolDetailsDialog>();
+		MenuKit.Fill(dialog, ("outFieldAnchor", 2), ("playerObj", 8), ("teamStatusParamGauge", 4), ("gaugeScale", 10));
+		MenuKit.Set(dialog, "nameBackColor", new[] { Color.white, Color.cyan });
+		MenuKit.Get<Transform>(dialog, "fieldUpperRightAnchor").localPosition = new Vector3(200f, 400f, 0f);
+		MenuKit.Get<Transform[]>(dialog, "outFieldAnchor")[1].localPosition = new Vector3(250f, 300f, 0f);
+		PositionCheckPlayerData[] player = MenuKit.Get<PositionCheckPlayerData[]>(dialog, "playerObj");
+		foreach (PositionCheckPlayerData p in player) p.gameObject.AddComponent<tk2dSprite>();
+		dialog.OpenDialog(1, Type.OWN);
+		Assert.True(dialog.IsBtnActive());
+		Assert.Equal("ほしぞら学園", MenuKit.Get<TextMeshPro>(dialog, "schoolName").text);
+		Assert.Equal(60f, player[0].transform.localPosition.x, 3);
+		Assert.Equal(176f, player[0].transform.localPosition.y, 3);
+		Assert.Equal(new Vector3(250f, 300f, 0f), player[7].transform.localPosition);
+		Assert.Equal(SchoolData.GetCharacterName(1, 3, Type.OWN), player[3].nameText.text);
+		Assert.Equal("4", player[3].uniformNumberText.text);
+		Assert.Equal(Color.cyan, player[7].GetComponent<tk2dSprite>().color);
+		TeamStatusParamGauge gauge = MenuKit.Get<TeamStatusParamGauge[]>(dialog, "teamStatusParamGauge")[2];
+		Assert.Equal(3, gauge.GetGaugeScaleValue());
+		gauge.ClickRightArrow();	// no arrows here
+		Assert.Equal(3, gauge.GetGaugeScaleValue());
+		dialog.ClickCloseBtn();
+		Assert.False(dialogObj.activeSelf);
+	}
+
+	[Fact]
+	public void TeamStatus_PointPoolOverFourStatsEachZeroToTenSavedOnDecide()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		MenuKit.Prefab<Scene_TeamStatus>("Scene_TeamStatus", null, ("teamStatusParamGauge", 4), ("gaugeScale", 10));
+		SceneManager sm = MenuKit.Boot();
+		GameSaveData.SetSelectMainGameMode(Mode.SCHOOL_EDIT);
+		GameSaveData.SetEditSchoolData(true);
+		GameSaveData.SetSchoolEditTeamStatus(new[] { 3, 3, 3, 3 });
+		MenuKit.Go(sm, Scene.TEAM_STATUS);
+		Scene_TeamStatus status = MenuKit.Scene<Scene_TeamStatus>(sm);
+		TeamStatusParamGauge[] gauge = MenuKit.Get<TeamStatusParamGauge[]>(status, "teamStatusParamGauge");
+		TextMeshPro point = MenuKit.Get<TextMeshPro>(status, "teamStatusPointText");
+		// 20 points in all, 12 spent.
+		Assert.Equal("8", point.text);
+		gauge[0].ClickRightArrow();
+		Assert.Equal(4, gauge[0].GetGaugeScaleValue());
+		Assert.True(MenuKit.Get<GameObject[]>(gauge[0], "gaugeScale")[3].activeSelf);
+		gauge[1].ClickGaugeScale(10);
+		Assert.Equal("0", point.text);
+		gauge[2].ClickRightArrow();	// the pool is empty
+		Assert.Equal(3, gauge[2].GetGaugeScaleValue());
+		gauge[1].ClickRightArrow();	// 10 at most
+		Assert.Equal(10, gauge[1].GetGaugeScaleValue());
+		gauge[3].ClickGaugeScale(0);
+		gauge[3].ClickLeftArrow();	// 0 at least
+		Assert.Equal(0, gauge[3].GetGaugeScaleValue());
+		Assert.False(MenuKit.Get<GameObject[]>(gauge[3], "gaugeScale")[0].activeSelf);
+		Assert.Equal("3", point.text);
+		gauge[2].ClickGaugeScale(7);	// needs 4
+		Assert.Equal(3, gauge[2].GetGaugeScaleValue());
+		status.ClickDecisionBtn();
+		Assert.Equal(new[] { 4, 10, 3, 0 }, GameSaveData.GetSchoolEditTeamStatus());
+		Assert.True(sm.CheckNextScene(Scene.SCHOOL_EDIT));
+		MenuKit.Settle(sm);
+		// Return throws the edits away.
+		MenuKit.Go(sm, Scene.TEAM_STATUS);
+		gauge[0].ClickGaugeScale(2);
+		status.ClickReturnBtn();
+		Assert.Equal(new[] { 4, 10, 3, 0 }, GameSaveData.GetSchoolEditTeamStatus());
+	}
+
+	[Fact]
+	public void Uniforms_ColoursAndMaterialsOnACharacterClashCheckAndDepth()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		UniformListManager list = MenuKit.Uniforms();
+		EngineLoop.Frame();
+		CharaUniform chara = UnityEngine.Object.Instantiate((GameObject)Resources.Load(ResourceName.CHARA_UNIFORM)).GetComponent<CharaUniform>();
+		MeshRenderer body = chara.transform.Find("rootBone/body").GetComponent<MeshRenderer>();
+		MeshRenderer head = chara.transform.Find("rootBone/head").GetComponent<MeshRenderer>();
+		chara.SetUniform(1);
+		Assert.Same(list.materialsList[1], body.sharedMaterial);
+		Assert.Same(list.materialsList[1], head.sharedMaterials[0]);
+		Assert.Same(list.hairMaterialsList[0], head.sharedMaterials[1]);
+		Assert.Same(list.boyFaceMesh, head.GetComponent<MeshFilter>().mesh);
+		chara.SetUniform(2, true);
+		Assert.Same(list.girlFaceMaterial, head.sharedMaterials[0]);
+		Assert.Same(list.girlFaceMesh, head.GetComponent<MeshFilter>().mesh);
+		// Colour types: boys' 1 and 2 are both red; a girl's 2 is blue.
+		Assert.True(list.CheckOverlapColor(1, 2, 0, 0));
+		Assert.False(list.CheckOverlapColor(1, 2, 0, 1));
+		Assert.Equal(new[] { 1, 2 }, list.GetMyUniformColorArray(2, 0));
+		// In a tournament a clashing opponent gets another colour.
+		GameSaveData.SetSelectMainGameMode(Mode.TOURNAMENT);
+		SchoolData.SetUniformNo(0, 1, Type.TOURNAMENT_OWN);
+		SchoolData.SetGenderType(0, SchoolData.GenderType.MALE, Type.TOURNAMENT_OWN);
+		SchoolData.SetUniformNo(0, 2, Type.BATTLE_OPPONENT);
+		SchoolData.SetGenderType(0, SchoolData.GenderType.MALE, Type.BATTLE_OPPONENT);
+		list.ChangeEnemyUniformTournament();
+		Assert.Equal(0, SchoolData.GetUniformNo(0, Type.BATTLE_OPPONENT));
+		// Render depth: every mesh's queue moves by the adjustment.
+		int queue = head.sharedMaterials[1].renderQueue;
+		chara.ChangeDepth(10);
+		Assert.Equal(queue + 10, head.materials[1].renderQueue);
+	}
+
+	[Fact]
+	public void BallSelect_ThumbnailsChoiceSavedAndPreviewTurns()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		GameObject lists = new GameObject("Lists");
+		lists.AddComponent<BallListManager>();
+		lists.AddComponent<TouchManager>();
+		GameObject cam = new GameObject("Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+		GameObject obj = new GameObject("BallSelect");
+		obj.SetActive(false);
+		BallSelectManager ball = obj.AddComponent<BallSelectManager>();
+		MenuKit.Fill(ball);
+		MenuKit.Get<GameObject>(ball, "hitCheckArea").AddComponent<BoxCollider>().size = new Vector3(20f, 20f, 1f);
+		obj.SetActive(true);
+		// The ball select screen (not in the code here) shows the buttons, and a choice is shown and kept.
+		BallSelectBtn[] btn = new BallSelectBtn[3];
+		for (int i = 0; i < btn.Length; i++)
+		{
+			btn[i] = new GameObject("Btn" + i).AddComponent<BallSelectBtn>();
+			MenuKit.Fill(btn[i]);
+			btn[i].SetData(i, i, (b, no) => { ball.SetNo(no, 0); GameSaveData.SetSelectBallNo((int)Mode.SINGLE, no, true); });
+		}
+		Assert.Equal("Thumbnail_Ball_2", MenuKit.Get<tk2dSprite>(btn[2], "ballThumbnail").CurrentSprite.name);
+		btn[2].Button().OnClick();
+		Assert.Equal(2, ball.GetSelectNo());
+		Assert.Equal(2, GameSaveData.GetSelectBallNo((int)Mode.SINGLE));
+		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], MenuKit.Get<TextMeshPro>(ball, "speedText").text);
+		Assert.StartsWith(BallListManager.Instance.GetMaterial(2).name, MenuKit.Get<MeshRenderer>(ball, "obj").sharedMaterial.name);
+		// After a second's wait the preview turns by itself about y.
+		Transform root = MenuKit.Get<Transform>(ball, "rootBatOperation");
+		EngineLoop.Run(0.9f);
+		Assert.Equal(0f, root.eulerAngles.y, 3);
+		EngineLoop.Run(2f);
+		Assert.InRange(root.eulerAngles.y, 0.9f, 1f);	// 0.5 degrees a second
+		// A drag that starts on it turns it by hand: 30 px to the left is 30 degrees about y.
+		Input.SetMouse(new Vector3(568f, 320f, 0f), true);
+		EngineLoop.Frame();
+		float y = root.eulerAngles.y;
+		Input.SetMouse(new Vector3(538f, 320f, 0f), true);
+		EngineLoop.Frame();
+		Assert.Equal(y + 30f, root.eulerAngles.y, 1);
+	}
+}
