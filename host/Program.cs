@@ -2,6 +2,7 @@
 // runs the frame loop and feeds it input from commands read from a file (first argument) or standard input:
 //   wait SECONDS | frames N | key KEYCODE | tap X Y | hold X Y | release | # comment
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -73,5 +74,28 @@ public static class Host
 		{
 			new GameObject(t.Name).AddComponent(t);
 		}
+		Uniforms(new GameObject("UniformListManager").AddComponent<UniformListManager>(), 51);
+	}
+
+	/// <summary>The uniform catalogue's art: blank materials and meshes, colour types 0 to 9 in turn.</summary>
+	static void Uniforms(UniformListManager list, int count)
+	{
+		list.materialsList = new List<Material>();
+		list.materialsGirlList = new List<Material>();
+		list.hairMaterialsList = new List<Material>();
+		list.colorTypeList = new List<int>();
+		list.colorTypeFemaleList = new List<int>();
+		for (int i = 0; i < count; i++)
+		{
+			list.materialsList.Add(new Material { name = "uniform_" + i });
+			list.materialsGirlList.Add(new Material { name = "uniform_girl_" + i });
+			list.hairMaterialsList.Add(new Material { name = "hair_" + i });
+			list.colorTypeList.Add(i % 10);
+			list.colorTypeFemaleList.Add(i % 10);
+		}
+		list.boyFaceMesh = list.boyFaceMeshNoneOutLine = new Mesh { name = "boy_face" };
+		list.girlFaceMesh = list.girlFaceMeshNoneOutLine = new Mesh { name = "girl_face" };
+		list.girlFaceMaterial = new Material { name = "girl_face" };
+		list.outLineMat = new Material { name = "outline" };
 	}
 }
