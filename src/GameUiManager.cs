@@ -797,7 +797,7 @@ public class GameUiManager : SingletonCustom<GameUiManager>
             iTween.PARAM_LIST.CALL_END_METHOD, new System.Action(() =>
             {
                 fade.ColorA = 0f;
-                fade.gameObject.SetActive(fade);
+                fade.gameObject.SetActive(false);
 
             })
         ));

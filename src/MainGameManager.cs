@@ -1002,9 +1002,7 @@ public class MainGameManager : SingletonCustom < MainGameManager >
 	{
 		endSetEffect = ((GameObject)Instantiate(Resources.Load(LanguageConvertValue + "EndSetEffect"), effectAnchor.position, Quaternion.identity, effectAnchor)).GetComponent < EndSetEffect >();
 		endSetEffect.SetSetNo(setNo);
-		// Called after EndSetEffect is created but before setNo is incremented, so setNo - 1 is -1
-		// for the first set; the voice index must allow that offset.
-		AudioManager.Instance.VoicePlay(AudioManager.VOICE_GIRL_INDEX.WIN_SET_1 + (setNo - 1));
+		AudioManager.Instance.VoicePlay(AudioManager.VOICE_GIRL_INDEX.WIN_SET_1 + setNo);
 	}
 
 	/// <summary>

@@ -28,6 +28,7 @@ public class SuperShootEffect : MonoBehaviour
     /// s after this call.
     /// </summary>
     public void Stop() {
+        isPlay = false;
         for (int i = 0; i < loopParticle.Length; i++)
         {
             loopParticle[i].Stop();

@@ -229,8 +229,13 @@ public class MatchTests
 		Assert.Equal(0f, CAC.MGM.GetGameTime());
 		Assert.True(CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL_WAIT) || CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL));
 		Assert.True(RunUntil(() => CAC.MGM.SetNo == 1, 10f));
+		var played = SingletonCustom<AudioManager>.Instance.Played;
+		Assert.Contains(AudioManager.VOICE_GIRL_INDEX.WIN_SET_1, played);
+		Assert.DoesNotContain(AudioManager.VOICE_GIRL_INDEX.SET_03, played);
 		Assert.True(RunUntil(() => CAC.MGM.CheckGameState(MainGameManager.GameState.GAME_START_STANDBY), 30f));
 		Assert.Equal(300f, CAC.MGM.GetGameTime());
+		// The sides change behind a fade that clears again.
+		Assert.False(MatchScene.Get<tk2dSpriteController>(CAC.GUM, "fade").gameObject.activeSelf);
 		Assert.True(RunUntil(() => CAC.MGM.CheckInPlay(), 20f), "the next set starts with a jump ball");
 	}
 
@@ -265,5 +270,8 @@ public class MatchTests
 		Assert.Null(CAC.MCM.GetHaveBallChara());
 		Assert.Equal(0f, gauge.GetGaugeValue());
 		Assert.False(CAC.MCM.IsUseSuperShot(0));
+		// Once caught or down on the floor the ball is an ordinary ball again.
+		Assert.True(RunUntil(() => CAC.MCM.GetHaveBallChara() != null || CAC.Ball.IsBound && CAC.Ball.transform.position.y < 0.2f, 5f));
+		Assert.False(CAC.Ball.IsSuper);
 	}
 }
