@@ -44,6 +44,20 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void SceneManagerLoadsTheMatchSceneAndTheMatchStarts()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		Resources.Register("Scene_MainGame", MatchScene.Build(0));
+		Assert.Null(CAC.MGM);
+		Assert.True(RunUntil(() => !MatchScene.Boot.GetFadeFlg(), 5f));
+		MatchScene.Boot.NextScene(SceneManager.SceneType.MAIN_GAME);
+		Assert.True(RunUntil(() => CAC.MGM != null && CAC.MGM.CheckInPlay(), 30f), "the jump ball starts the play");
+		Assert.Same(BootScene.Scene(MatchScene.Boot, "Scene_MainGame"), CAC.MGM.transform.parent.gameObject);
+		Assert.Equal(16, CAC.MCM.CharaList.Sum(t => t.charas.Length));
+	}
+
+	[Fact]
 	public void CpuMatchOfOneSetGoesFromTheJumpBallToTheResult()
 	{
 		EngineLoop.Reset();
