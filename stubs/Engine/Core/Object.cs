@@ -68,7 +68,7 @@ namespace UnityEngine
 			g.components.Clear();
 			foreach (var c in s.components)
 			{
-				var n = (Component)copy(c);
+				var n = c is MonoBehaviour ? Fresh(c) : (Component)copy(c);
 				n.go = g;
 				g.components.Add(n);
 				map[c] = n;
@@ -77,6 +77,27 @@ namespace UnityEngine
 			}
 			foreach (var ch in s.transform.children) CopyTree(ch.gameObject, map).transform.SetParent(g.transform, false);
 			return g;
+		}
+
+		// As in Unity, a script's copy is a new instance given only the source's serialized fields (public or
+		// [SerializeField], of a type Unity serializes); its other fields start as its constructor sets them.
+		static Component Fresh(Component c)
+		{
+			var n = (MonoBehaviour)Activator.CreateInstance(c.GetType(), true);
+			n.enabled = ((MonoBehaviour)c).enabled;
+			for (var b = c.GetType(); b != typeof(MonoBehaviour); b = b.BaseType)
+				foreach (var f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Saved(f.FieldType))
+						f.SetValue(n, f.GetValue(c));
+			return n;
+		}
+
+		static bool Saved(Type t, bool element = false)
+		{
+			if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return !element && Saved(t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0], true);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) ||
+				(t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false)) && t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t);
 		}
 
 		// Fields of the copied components that point into the source hierarchy are pointed at the copies;
