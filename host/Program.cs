@@ -61,6 +61,7 @@ public static class Host
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		cam.transform.position = new Vector3(0f, 0f, -10f);
+		cam.AddComponent<GlobalCameraManager>().SetInit(Screen.width, Screen.height, cam.AddComponent<tk2dCamera>());
 
 		GameObject root = new GameObject("SceneManager");
 		SceneManager scene = root.AddComponent<SceneManager>();
