@@ -4,6 +4,7 @@ using System.Net;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static MatchScene;
 
 // Jobs of the ads, dialogs, online access and share (issue 6).
 public class AdsTests
@@ -21,16 +22,9 @@ public class AdsTests
 		g.SetActive(false);
 		if (parent) g.transform.SetParent(parent.transform, false);
 		var c = g.AddComponent<T>();
-		for (int i = 0; i < fields.Length; i += 2) LibsKit.Field(c, (string)fields[i], fields[i + 1]);
+		for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
 		g.SetActive(active);
 		return c;
-	}
-
-	static SceneManager Boot()
-	{
-		var sm = BootScene.Create("Scene_Title");
-		EngineLoop.Run(1.5f);
-		return sm;
 	}
 
 	static Sprite[] Sprites(string name) => new[] { new Sprite { name = name + "0" }, new Sprite { name = name + "1" } };
@@ -49,23 +43,14 @@ public class AdsTests
 		var start = Make<Image>(ad);
 		var lights = new[] { new GameObject("Lit0"), new GameObject("Lit1") };
 		foreach (var l in lights) l.transform.SetParent(ad.transform, false);
-		LibsKit.Field(ad, "animetionCarve", new List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
+		Set(ad, "animetionCarve", new List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
 		object[] f = { "startButton", start, "startButtonText", Make<Image>(start), "loadingTextNow", Make<Image>(ad),
 			"loadingTextEnd", Make<Image>(ad), "headLineNow", Make<Image>(ad), "headLineEnd", Make<Image>(ad),
 			"rouletteManager", Make<TurnOrderRouletteManager>(ad, true, "panel", lights),
 			"startTex", Sprites("start"), "startText", Sprites("startText"), "nativeObj", new GameObject("Native") };
-		for (int i = 0; i < f.Length; i += 2) LibsKit.Field(ad, (string)f[i], f[i + 1]);
+		for (int i = 0; i < f.Length; i += 2) Set(ad, (string)f[i], f[i + 1]);
 		((GameObject)f[f.Length - 1]).transform.SetParent(ad.transform, false);
 		return ad;
-	}
-
-	static T Get<T>(object o, string field) =>
-		(T)o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
-
-	static void PressBack()
-	{
-		Input.PressKey(KeyCode.Escape);
-		EngineLoop.Frame();
 	}
 
 	[Fact]
@@ -94,7 +79,7 @@ public class AdsTests
 		Start();
 		var a = Make<OnlineAccessEraser>(null, false, "num", 0f);
 		var b = Make<OnlineAccessEraser>(null, false, "num", 1f, "oppornent", a);
-		LibsKit.Field(a, "oppornent", b);
+		Set(a, "oppornent", b);
 		a.gameObject.SetActive(true);
 		b.gameObject.SetActive(true);
 
@@ -118,7 +103,7 @@ public class AdsTests
 	public void NativeAdPanel_GaugeRunsStartMovesOnAndCloseGivesTheScreenBackItsKeys()
 	{
 		Start();
-		var sm = Boot();
+		var sm = BootScene.Title();
 		new GameObject("Debug").AddComponent<DebugManager>();
 		int screenBack = 0;
 		SceneManager.LayerClose screen = _t => screenBack++;   // the screen beneath, e.g. team status
@@ -160,7 +145,7 @@ public class AdsTests
 		ad.ClickClose();
 		Assert.False(ad.IsShow());
 		Assert.True(sm.GetNowLayerCloseCallBack() == screen);
-		PressBack();
+		MenuKit.Back();
 		Assert.Equal(1, screenBack);
 	}
 
@@ -168,7 +153,7 @@ public class AdsTests
 	public void HouseAds_RecommendedAppsIconTextAndStoreLinkForThePlatform()
 	{
 		Start();
-		Boot();
+		BootScene.Title();
 		var ad = Panel();
 		var house = Make<HouseAdManager>(null, true, "myType", HouseAdManager.HouseAdType.DODGEBALL_ON_DESK, "adObj", ad);
 		for (int i = 0; i < (int)HouseAdManager.HouseAdType.SHOW_TITLE_ICON_BORDER; i++)
@@ -245,7 +230,7 @@ public class AdsTests
 	public void ReviewDialog_AsksAfterTheCountedWinsAndRemembersTheAnswer()
 	{
 		Start();
-		Boot();
+		BootScene.Title();
 		var dm = DM.Instance;
 		ReviewDialog.Show();   // first single-player win: counted only
 		Assert.False(dm.IsOpen());
@@ -277,7 +262,7 @@ public class AdsTests
 	public void ApologyDialog_OpensAndClosesOnItsButtonAndOnTheBackKey()
 	{
 		Start();
-		var sm = Boot();
+		var sm = BootScene.Title();
 		var back = Make<tk2dSprite>(null, false).gameObject.AddComponent<tk2dSpriteController>();
 		var panel = new GameObject("Dialog");
 		var light = new GameObject("Light");
@@ -304,7 +289,7 @@ public class AdsTests
 
 		apology.Open();
 		EngineLoop.Run(0.6f);
-		PressBack();
+		MenuKit.Back();
 		EngineLoop.Run(0.6f);
 		Assert.False(apology.IsOpen());
 		Assert.Equal(top, sm.GetNowLayerCloseCallBack());
@@ -371,7 +356,7 @@ public class AdsTests
 	public void OnlineAccessFailedDialog_PausesThenReturnsToTheTitle()
 	{
 		Start();
-		var sm = Boot();
+		var sm = BootScene.Title();
 		var title = BootScene.Scene(sm, "Scene_Title").GetComponent<TestSceneScript>();
 		int resumed = title.resumeCount;
 		var dialog = new GameObject("Dialog");

@@ -15,15 +15,7 @@ public class BackKeyTests
 	static SceneManager Boot()
 	{
 		EngineLoop.Reset();
-		SceneManager sm = BootScene.Create("Scene_Title");
-		EngineLoop.Run(1.5f);
-		return sm;
-	}
-
-	static void PressBack()
-	{
-		Input.PressKey(KeyCode.Escape);
-		EngineLoop.Frame();
+		return BootScene.Title();
 	}
 
 	[Fact]
@@ -35,13 +27,13 @@ public class BackKeyTests
 		sm.AddNowLayerCloseCallBack(_type => { closed.Add("A " + _type); sm.CloseComplete(); });
 		sm.AddNowLayerCloseCallBack(_type => { closed.Add("B " + _type); sm.CloseComplete(); });
 
-		PressBack();
+		MenuKit.Back();
 		Assert.Equal(new[] { "B BACK_KEY" }, closed);
 		Assert.Equal(AudioManager.SE_INDEX.BUTTON_COMMON, audio.Played[audio.Played.Count - 1]);
-		PressBack();
+		MenuKit.Back();
 		Assert.Equal(new[] { "B BACK_KEY", "A BACK_KEY" }, closed);
 		Assert.Null(sm.GetNowLayerCloseCallBack());
-		PressBack();
+		MenuKit.Back();
 		Assert.Equal(2, closed.Count);
 		Assert.Equal(3, audio.Played.Count);
 	}
@@ -71,14 +63,14 @@ public class BackKeyTests
 			DM.PARAM_LIST.DIALOG_TEXT, "よろしいですか？",
 			DM.PARAM_LIST.BUTTON_TEXT, DM.List("はい", "いいえ"),
 			DM.PARAM_LIST.CALL_BACK, DM.List<Action>(() => yes++, () => no++));
-		PressBack();
+		MenuKit.Back();
 		Assert.False(dm.IsOpen());
 		Assert.Equal((1, 1), (yes, no));
 
 		// メソッドをそのまま渡す形（Scene_SchoolEdit と同じ）：OK ボタンひとつ
 		dm.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "変更が保存されました", DM.PARAM_LIST.CALL_BACK, Ok);
 		Assert.Equal(new[] { "OK" }, dm.ButtonText);
-		PressBack();
+		MenuKit.Back();
 		Assert.False(dm.IsOpen());
 		Assert.Equal(1, okCount);
 		Assert.Equal(AudioManager.SE_INDEX.BUTTON_COMMON, AudioManager.Instance.Played[AudioManager.Instance.Played.Count - 1]);

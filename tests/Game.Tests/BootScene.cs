@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 
 // 起動シーンの代わり：SceneManager と子の LoadingManager、LoadScene が触るシングルトン
@@ -27,7 +26,15 @@ public static class BootScene
 		Scene_Help help = singletons.AddComponent<Scene_Help>();
 		GameObject back = new GameObject("HelpBack");
 		back.SetActive(false);
-		typeof(Scene_Help).GetField("backGround", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(help, back.AddComponent<tk2dSpriteController>());
+		MatchScene.Set(help, "backGround", back.AddComponent<tk2dSpriteController>());
+		return sm;
+	}
+
+	// タイトルまで起動したもの
+	public static SceneManager Title()
+	{
+		SceneManager sm = Create("Scene_Title");
+		EngineLoop.Run(1.5f);
 		return sm;
 	}
 

@@ -8,9 +8,19 @@ using static MatchScene;
 // at z 2. Mini game: rings 0 (z 0) and 1 (z 2) swing across the ball's line, ring 2 swings aside.
 public static class GachaKit
 {
-	/// <summary>Registers both scene prefabs and boots (a blank title unless _boot says otherwise), PlayerPrefs in a fresh file.</summary>
-	public static SceneManager Boot(System.Func<SceneManager> _boot = null)
+	// What the scene logs as an error since the last Boot.
+	public static readonly List<string> Errors = new List<string>();
+
+	static GachaKit()
 	{
+		Debug.Logged += l => { if (l.StartsWith("[Error]")) Errors.Add(l); };
+	}
+
+	/// <summary>Registers both scene prefabs and boots (a blank title unless _boot says otherwise), PlayerPrefs in a fresh file.</summary>
+	public static SceneManager Boot(int _seed, System.Func<SceneManager> _boot = null)
+	{
+		EngineLoop.Reset();
+		Random.InitState(_seed);
 		PlayerPrefs.FilePath = System.IO.Path.GetTempFileName();
 		PlayerPrefs.DeleteAll();
 		Scene_Gacha.RetryNo = 0;
@@ -24,17 +34,14 @@ public static class GachaKit
 		Add<FormationListManager>(managers);
 		Add<BallListManager>(managers);
 		Add<PointGetManager>(managers);
-		var ui = new GameObject("UiCamera");
-		ui.AddComponent<Camera>();
-		Add<GlobalCameraManager>(managers).SetInit(Screen.width, Screen.height, ui.AddComponent<tk2dCamera>());
+		UiCamera(managers);
 		var uniform = new GameObject(ResourceName.CHARA_UNIFORM);
 		Set(uniform.AddComponent<CharaUniform>(), "rootBone", uniform.transform);
 		Resources.Register(ResourceName.CHARA_UNIFORM, uniform);
 		Prefab(BuildGacha());
 		Prefab(BuildMiniGame());
-		if (_boot != null) return _boot();
-		SceneManager sm = BootScene.Create("Scene_Title");
-		EngineLoop.Run(1.5f);
+		var sm = _boot != null ? _boot() : BootScene.Title();
+		Errors.Clear();
 		return sm;
 	}
 
@@ -44,22 +51,12 @@ public static class GachaKit
 		GameSaveData.SetSelectMainGameMode(_mode);
 		_sm.NextScene(_type);
 		EngineLoop.Run(2.5f);
-		return BootScene.Scene(_sm, typeof(T).Name).GetComponent<T>();
-	}
-
-	public static void RunUntil(System.Func<bool> _done, float _limit = 15f)
-	{
-		for (float end = Time.unscaledTime + _limit; !_done(); EngineLoop.Frame())
-			if (Time.unscaledTime > end) throw new System.TimeoutException();
+		return MenuKit.Scene<T>(_sm);
 	}
 
 	// Built inactive (no messages), then made an asset that SceneManager instantiates.
 	static void Prefab(GameObject _root)
 	{
-		foreach (var c in _root.GetComponentsInChildren<tk2dSpriteController>(true))
-			if (!c.GetComponent<tk2dSprite>()) c.gameObject.AddComponent<tk2dSprite>();
-		foreach (var b in _root.GetComponentsInChildren<tk2dButtonController>(true))
-			if (!b.Sprite) b.gameObject.AddComponent<tk2dSprite>().gameObject.AddComponent<tk2dSpriteController>();
 		Resources.Register(_root.name, _root);
 		_root.SetActive(true);
 	}
@@ -82,12 +79,7 @@ public static class GachaKit
 	// Field with its floor, ball manager with the ball (filled by the caller); built under _root.
 	static T Court<T>(GameObject _root) where T : BallScript
 	{
-		var fm = Add<FieldManager>(_root, false);
-		var objAnchor = Child(fm.transform, "ObjAnchor").transform;
-		Set(fm, "objAnchor", objAnchor);
-		var floor = Child(objAnchor, "Floor", new Vector3(0f, -0.5f, 0f));
-		floor.tag = "Field";
-		floor.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+		Floor(Add<FieldManager>(_root, false));
 		var go = Child(_root.transform, "Ball");
 		go.tag = "Ball";
 		var rigid = go.AddComponent<Rigidbody>();
@@ -99,24 +91,13 @@ public static class GachaKit
 		return ball;
 	}
 
-	// A character as the match builds it: body with its capsule collider on the Character layer.
+	// A character as the match builds it, its capsule on the Character layer.
 	static T Chara<T>(Transform _parent, string _name, Vector3 _pos, BallScript _ball) where T : CharacterScript
 	{
 		var go = Child(_parent, _name, _pos);
-		go.tag = "Character";
-		var rigid = go.AddComponent<Rigidbody>();
-		rigid.mass = 70f;
-		rigid.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
-		var obj = Child(go.transform, "Obj");
-		obj.tag = "Character";
+		var chara = Body<T>(go, 0.3f, 1.6f);
+		var obj = chara.transform.Find("Obj").gameObject;
 		obj.layer = LayerMask.NameToLayer("Character");
-		var capsule = obj.AddComponent<CapsuleCollider>();
-		capsule.radius = 0.3f;
-		capsule.height = 1.6f;
-		capsule.center = new Vector3(0f, 0.8f, 0f);
-		var chara = go.AddComponent<T>();
-		Set(chara, "obj", obj.transform);
-		Set(chara, "collider", new Collider[] { capsule });
 		Set(chara, "ball", _ball);
 		Set(go.AddComponent<CharaUniform>(), "rootBone", obj.transform);
 		return chara;

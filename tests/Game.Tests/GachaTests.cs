@@ -6,20 +6,9 @@ using static MatchScene;
 
 public class GachaTests
 {
-	static readonly List<string> errors = new List<string>();
-
-	static GachaTests()
-	{
-		Debug.Logged += l => { if (l.StartsWith("[Error]")) errors.Add(l); };
-	}
-
 	static Scene_Gacha Start(int _seed, int _point)
 	{
-		EngineLoop.Reset();
-		PlayerPrefs.DeleteAll();
-		Random.InitState(_seed);
-		var sm = GachaKit.Boot();
-		errors.Clear();
+		var sm = GachaKit.Boot(_seed);
 		GameSaveData.AddHavePoint(_point);
 		var scene = GachaKit.Open<Scene_Gacha>(sm, SceneManager.SceneType.GACHA, GameSaveData.MainGameMode.GACHA);
 		Assert.True(scene.IsState(scene.StatePushWait));
@@ -38,14 +27,14 @@ public class GachaTests
 	// Plays a single draw from the target choice to the result; true if the rare cut-in showed.
 	static bool Draw(Scene_Gacha _scene, int _target)
 	{
-		GachaKit.RunUntil(() => _scene.IsState(_scene.StateSelectCharaWait));
+		Assert.True(RunUntil(() => _scene.IsState(_scene.StateSelectCharaWait)));
 		EngineLoop.Run(0.5f);
 		var player = Get<GachaCharacter>(_scene, "charaObj");
 		Assert.Same(player.transform, player.Ball.transform.parent);	// holds the ball before the throw
 		_scene.ClickCharaBtn(_target);
 		var cutin = Get<GameObject>(_scene, "rareCutin");
 		bool rare = false;
-		GachaKit.RunUntil(() => { rare |= cutin.activeSelf; return Get<GameObject>(Get<GachaResult>(_scene, "result"), "resultObj").activeSelf; });
+		Assert.True(RunUntil(() => { rare |= cutin.activeSelf; return Get<GameObject>(Get<GachaResult>(_scene, "result"), "resultObj").activeSelf; }));
 		Assert.Equal(0, player.Ball.CanHitNum);
 		Assert.True(Get<GachaCapsule>(Get<GachaCharacter[]>(_scene, "targetCharaObj")[_target], "capsule").IsPocketIn);
 		return rare;
@@ -74,8 +63,8 @@ public class GachaTests
 			Assert.True(scene.IsState(scene.StatePushWait));
 			DM.Instance.ClickButton(1);
 		}
-		GachaKit.RunUntil(() => Shown(scene) == "0");
-		Assert.Empty(errors);
+		Assert.True(RunUntil(() => Shown(scene) == "0"));
+		Assert.Empty(GachaKit.Errors);
 	}
 
 	[Fact]
@@ -121,7 +110,7 @@ public class GachaTests
 		Assert.Equal(1000, Owned());
 		Assert.Equal(items[3], GameSaveData.GetItemHaveNum(3));
 		Assert.Equal(0, GameSaveData.GetHavePoint());
-		Assert.Empty(errors);
+		Assert.Empty(GachaKit.Errors);
 	}
 
 	[Fact]
@@ -146,11 +135,11 @@ public class GachaTests
 		// again: the gacha reloads and draws at once; this time the prize is rare and the cut-in plays
 		result.ClickAgainBtn();
 		Scene_Gacha again = null;
-		GachaKit.RunUntil(() => (again = BootScene.Scene(SceneManager.Instance, "Scene_Gacha")?.GetComponent<Scene_Gacha>()) != null && again != scene);
+		Assert.True(RunUntil(() => (again = BootScene.Scene(SceneManager.Instance, "Scene_Gacha")?.GetComponent<Scene_Gacha>()) != null && again != scene));
 		Assert.True(Draw(again, 0));
 		Assert.Equal(0, GameSaveData.GetHavePoint());
 		Assert.Equal(2, Owned());
-		Assert.Empty(errors);
+		Assert.Empty(GachaKit.Errors);
 	}
 
 	[Fact]
@@ -183,6 +172,6 @@ public class GachaTests
 		Assert.False(PointGetProduction.Instance.IsPlaying);
 		Assert.Equal("0", Shown(scene));
 		Assert.True(scene.IsState(scene.StatePushWait));
-		Assert.Empty(errors);
+		Assert.Empty(GachaKit.Errors);
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static MatchScene;
 
 // The match on the blank court (MatchScene): CPU against CPU through to the result, and the rules
 // it rests on. Time runs 3x (20 physics steps a game second); Alpha5 is the game's own key that
@@ -15,16 +16,6 @@ public class MatchTests
 		Time.timeScale = 3f;
 		Assert.True(RunUntil(() => CAC.MGM.CheckInPlay(), 20f), "the jump ball starts the play");
 		return root;
-	}
-
-	static bool RunUntil(Func<bool> _done, float _seconds)
-	{
-		for (float end = Time.time + _seconds; Time.time < end; )
-		{
-			EngineLoop.Frame();
-			if (_done()) return true;
-		}
-		return false;
 	}
 
 	static CharacterScript Chara(int _team, int _no) { return CAC.MCM.CharaList[_team].charas[_no]; }

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using TMPro;
 using UnityEngine;
+using static MatchScene;
 
 // Blank objects for the menu and team-building screens: the boot scene with the managers they reach,
 // scene prefabs whose serialized fields are filled with blank children, and scene changes.
@@ -31,7 +30,7 @@ internal static class MenuKit
 		Scene_Help help = Scene_Help.Instance;
 		// Help pages: ALL 1, PLAY_DESC 3, MODE_DESC 1, SCHOOL_EDIT_MODE 2.
 		Set(help, "helpList", new[] { Pages("all", 1), Pages("play", 3), Pages("mode", 1), Pages("edit", 2) });
-		Fill(help, ("pageDotSprite", 3));
+		FillEach(help, ("pageDotSprite", 3));
 		help.transform.Find("dialog").gameObject.SetActive(false);
 		Get<tk2dSpriteController>(help, "backGround").gameObject.AddComponent<tk2dSprite>();
 		EngineLoop.Run(1.5f);
@@ -53,60 +52,9 @@ internal static class MenuKit
 		root.SetActive(false);
 		T c = root.AddComponent<T>();
 		if (_setup != null) _setup(c);
-		Fill(c, _lengths);
+		FillEach(c, _lengths);
 		Resources.Register(_path, root);
 		root.SetActive(true);
-		return c;
-	}
-
-	// Gives every empty serialized object field of _c a blank child of that name holding the type it asks for
-	// (arrays: 2 entries unless _lengths says otherwise), and fills those in turn.
-	public static void Fill(Component _c, params (string field, int length)[] _lengths)
-	{
-		Dictionary<string, int> lengths = new Dictionary<string, int>();
-		foreach (var l in _lengths) lengths[l.field] = l.length;
-		Fill(_c, lengths, 0);
-	}
-
-	static void Fill(Component _c, Dictionary<string, int> _lengths, int _depth)
-	{
-		for (Type t = _c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
-		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-				Type ft = f.FieldType;
-				if (ft.IsArray && Blankable(ft.GetElementType()))
-				{
-					Array a = (Array)f.GetValue(_c);
-					if (a == null) f.SetValue(_c, a = Array.CreateInstance(ft.GetElementType(), _lengths.TryGetValue(f.Name, out int n) ? n : 2));
-					for (int i = 0; i < a.Length; i++)
-						if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Blank(_c.transform, f.Name + i, ft.GetElementType(), _lengths, _depth), i);
-				}
-				else if (Blankable(ft) && f.GetValue(_c) as UnityEngine.Object == null)
-				{
-					f.SetValue(_c, Blank(_c.transform, f.Name, ft, _lengths, _depth));
-				}
-			}
-		}
-	}
-
-	static bool Blankable(Type _t)
-	{
-		return _t == typeof(GameObject) || typeof(Component).IsAssignableFrom(_t) && !_t.IsAbstract;
-	}
-
-	static object Blank(Transform _parent, string _name, Type _t, Dictionary<string, int> _lengths, int _depth)
-	{
-		GameObject g = new GameObject(_name);
-		g.transform.SetParent(_parent, false);
-		if (_t == typeof(GameObject)) return g;
-		if (_t == typeof(Transform)) return g.transform;
-		if (_t == typeof(tk2dButtonController) || _t == typeof(tk2dSpriteController)) g.AddComponent<tk2dSprite>();
-		if (_t == typeof(tk2dButtonController)) g.AddComponent<tk2dSpriteController>();
-		if (_t == typeof(tk2dSlicedController)) g.AddComponent<tk2dSlicedSprite>();
-		Component c = g.AddComponent(_t);
-		if (_depth < 2 && c is MonoBehaviour) Fill(c, _lengths, _depth + 1);
 		return c;
 	}
 
@@ -145,21 +93,6 @@ internal static class MenuKit
 		List<Material> l = new List<Material>();
 		for (int i = 0; i < _num; i++) l.Add(new Material { name = _name + i });
 		return l;
-	}
-
-	public static void Set(object _o, string _field, object _value)
-	{
-		LibsKit.Field(_o, _field, _value);
-	}
-
-	public static T Get<T>(object _o, string _field)
-	{
-		for (Type t = _o.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(_field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(_o);
-		}
-		throw new MissingFieldException(_o.GetType().Name, _field);
 	}
 
 	// Changes scene and runs until the fade is over and the new scene has started.

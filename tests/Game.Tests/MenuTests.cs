@@ -4,6 +4,7 @@ using UnityEngine;
 using Xunit;
 using Mode = GameSaveData.MainGameMode;
 using Scene = SceneManager.SceneType;
+using static MatchScene;
 
 // Issue 9: title, help, game settings, event select, area select, debug.
 public class MenuTests
@@ -12,11 +13,11 @@ public class MenuTests
 	static SceneManager BootTitle()
 	{
 		Scene_Title title = MenuKit.Prefab<Scene_Title>("Scene_Title", null, ("animBtn", 3));
-		MenuKit.Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
+		Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
 		MenuKit.Prefab<LoginBonus>("LoginBonusDialog");
 		AppQuitDialog quit = new GameObject("AppQuitDialog").AddComponent<AppQuitDialog>();
-		MenuKit.Fill(quit);
-		MenuKit.Get<GameObject>(quit, "dialogAnchor").SetActive(false);
+		FillEach(quit);
+		Get<GameObject>(quit, "dialogAnchor").SetActive(false);
 		SceneManager sm = MenuKit.Boot();
 		EngineLoop.Frame();
 		return sm;
@@ -50,7 +51,7 @@ public class MenuTests
 		title.ClickSchoolEditBtn();
 		Assert.True(sm.CheckNextScene(Scene.TITLE));
 		EngineLoop.Run(3.5f);
-		TutorialStartManager tutorial = MenuKit.Get<TutorialStartManager>(title, "tutorialStartManager");
+		TutorialStartManager tutorial = Get<TutorialStartManager>(title, "tutorialStartManager");
 		Assert.True(tutorial.gameObject.activeSelf);
 		tutorial.ClickStartBtn();
 		Assert.True(sm.CheckNextScene(Scene.TUTORIAL));
@@ -66,8 +67,8 @@ public class MenuTests
 		Assert.True(sm.CheckNextScene(Scene.TITLE));
 		UnityEngine.Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
 		HouseAdManager.Instance.adObj.ClickClose();	// the start ad, if one showed
-		Assert.True(MenuKit.Get<tk2dSprite>(title, "gachaIcon").gameObject.activeSelf);
-		Assert.True(MenuKit.Get<tk2dSprite>(title, "miniGameIcon").gameObject.activeSelf);
+		Assert.True(Get<tk2dSprite>(title, "gachaIcon").gameObject.activeSelf);
+		Assert.True(Get<tk2dSprite>(title, "miniGameIcon").gameObject.activeSelf);
 		// A dialog on top shuts the menu.
 		DM.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "?");
 		title.ClickGachaBtn();
@@ -92,8 +93,8 @@ public class MenuTests
 		PlayerPrefs.SetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME, DateTime.Now.ToBinary().ToString());
 		Leads(sm, title.ClickGachaBtn, Scene.GACHA);
 		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.GACHA));
-		Assert.False(MenuKit.Get<tk2dSprite>(title, "gachaIcon").gameObject.activeSelf);
-		Assert.False(MenuKit.Get<tk2dSprite>(title, "miniGameIcon").gameObject.activeSelf);
+		Assert.False(Get<tk2dSprite>(title, "gachaIcon").gameObject.activeSelf);
+		Assert.False(Get<tk2dSprite>(title, "miniGameIcon").gameObject.activeSelf);
 
 		// Help, then the back key: first it closes the help, then it opens the quit dialog.
 		title.ClickHelpBtn();
@@ -102,7 +103,7 @@ public class MenuTests
 		EngineLoop.Run(0.6f);
 		Assert.False(Scene_Help.Instance.IsOpen());
 		MenuKit.Back();
-		Assert.True(MenuKit.Get<GameObject>(UnityEngine.Object.FindObjectOfType<AppQuitDialog>(), "dialogAnchor").activeSelf);
+		Assert.True(Get<GameObject>(UnityEngine.Object.FindObjectOfType<AppQuitDialog>(), "dialogAnchor").activeSelf);
 	}
 
 	[Fact]
@@ -112,8 +113,8 @@ public class MenuTests
 		PlayerPrefs.DeleteAll();
 		MenuKit.Boot();
 		Scene_Help help = Scene_Help.Instance;
-		TextMeshPro page = MenuKit.Get<TextMeshPro>(help, "pageNo");
-		SpriteRenderer picture = MenuKit.Get<SpriteRenderer>(help, "help");
+		TextMeshPro page = Get<TextMeshPro>(help, "pageNo");
+		SpriteRenderer picture = Get<SpriteRenderer>(help, "help");
 		int closed = 0;
 		help.ShowHelp(Scene_Help.HelpType.PLAY_DESC, () => closed++, true);
 		Assert.True(help.IsOpen());
@@ -141,7 +142,7 @@ public class MenuTests
 		// Another type is still new; the back key closes it.
 		help.ShowHelp(Scene_Help.HelpType.SCHOOL_EDIT_MODE, () => closed++, true);
 		Assert.Equal("1/2", page.text);
-		Assert.False(MenuKit.Get<GameObject>(help, "pageDotsObj").activeSelf);
+		Assert.False(Get<GameObject>(help, "pageDotsObj").activeSelf);
 		EngineLoop.Run(0.6f);
 		MenuKit.Back();
 		EngineLoop.Run(0.6f);
@@ -156,28 +157,28 @@ public class MenuTests
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		Scene_GameSetting gs = MenuKit.Prefab<Scene_GameSetting>("Scene_GameSetting", null, ("timeBtnList", 3), ("powerButton", 5));
-		MenuKit.Get<BoxCollider>(gs, "layoutOffset").size = new Vector3(600f, 200f, 1f);
-		MenuKit.Get<Transform>(gs, "timeBtnFrame").localPosition = new Vector3(0f, 0f, -3f);
-		MenuKit.Get<Transform>(gs, "setBtnFrame").localPosition = new Vector3(0f, 0f, -5f);
+		Get<BoxCollider>(gs, "layoutOffset").size = new Vector3(600f, 200f, 1f);
+		Get<Transform>(gs, "timeBtnFrame").localPosition = new Vector3(0f, 0f, -3f);
+		Get<Transform>(gs, "setBtnFrame").localPosition = new Vector3(0f, 0f, -5f);
 		SceneManager sm = MenuKit.Boot();
 		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
 		GameSaveData.SetSelectBallNo((int)Mode.SINGLE, 2, false);
 		MenuKit.Go(sm, Scene.GAME_SETTING);
 		gs = MenuKit.Scene<Scene_GameSetting>(sm);
-		tk2dButtonController[] timeBtn = MenuKit.Get<tk2dButtonController[]>(gs, "timeBtnList");
-		Transform setFrame = MenuKit.Get<Transform>(gs, "setBtnFrame");
-		GameObject strengthDialog = MenuKit.Get<GameObject>(gs, "enemyPowerDialog");
+		tk2dButtonController[] timeBtn = Get<tk2dButtonController[]>(gs, "timeBtnList");
+		Transform setFrame = Get<Transform>(gs, "setBtnFrame");
+		GameObject strengthDialog = Get<GameObject>(gs, "enemyPowerDialog");
 		// Single: nothing saved yet, CPU strength 1, the strength row shown, the ball's preview.
 		Assert.Equal(0, GameSaveData.GetSelectMatchTimeNum(true));
 		Assert.Equal(1, GameSaveData.GetCpuStrength());
-		Assert.True(MenuKit.Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
-		Assert.Equal("Thumbnail_Ball_2", MenuKit.Get<tk2dSprite>(gs, "ballThumbnail").CurrentSprite.name);
-		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], MenuKit.Get<TextMeshPro>(gs, "ballSpeed").text);
+		Assert.True(Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
+		Assert.Equal("Thumbnail_Ball_2", Get<tk2dSprite>(gs, "ballThumbnail").CurrentSprite.name);
+		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], Get<TextMeshPro>(gs, "ballSpeed").text);
 		gs.ClickMatchTimeBtn(2);
 		gs.ClickSetBtn(1);
 		Assert.Equal(5, GameSaveData.GetSelectMatchTimeNum());
 		Assert.Equal(3, GameSaveData.GetSelectSetNum());
-		Assert.Same(timeBtn[2].transform, MenuKit.Get<Transform>(gs, "timeBtnFrame").parent);
+		Assert.Same(timeBtn[2].transform, Get<Transform>(gs, "timeBtnFrame").parent);
 		Assert.Equal(new Color32(255, 255, 0, 255), (Color32)timeBtn[2].text.color);
 		Assert.Equal(-5f, setFrame.localPosition.z);
 		gs.ClickEnemyPowerBtn();
@@ -186,15 +187,15 @@ public class MenuTests
 		gs.ClickEnemyPowerDecideBtn();
 		Assert.False(strengthDialog.activeSelf);
 		Assert.Equal(3, GameSaveData.GetCpuStrength());
-		Assert.Equal("underlay62", MenuKit.Get<tk2dSlicedSprite>(gs, "enemyPowerBtnSprite").CurrentSprite.name);
+		Assert.Equal("underlay62", Get<tk2dSlicedSprite>(gs, "enemyPowerBtnSprite").CurrentSprite.name);
 		Leads(sm, gs.ClickBallSelectBtn, Scene.BALL_SELECT);
 
 		// Multi keeps its own time and sets and has no strength row.
 		GameSaveData.SetSelectMainGameMode(Mode.MULTI);
 		MenuKit.Go(sm, Scene.GAME_SETTING);
 		Assert.Equal(0, GameSaveData.GetSelectMatchTimeNum(true));
-		Assert.False(MenuKit.Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
-		Assert.Equal(915f - 200f, MenuKit.Get<tk2dSlicedController>(gs, "backDialog").DimensionsY);
+		Assert.False(Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
+		Assert.Equal(915f - 200f, Get<tk2dSlicedController>(gs, "backDialog").DimensionsY);
 		gs.ClickMatchTimeBtn(1);
 		Leads(sm, gs.ClickTeamSelectBtn, Scene.SCHOOL_EDIT_SELECT);
 		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
@@ -215,8 +216,8 @@ public class MenuTests
 		SceneManager sm = MenuKit.Boot();
 		MenuKit.Go(sm, Scene.EVENT_SELECT);
 		es = MenuKit.Scene<Scene_EventSelect>(sm);
-		GameObject[] data = MenuKit.Get<GameObject[]>(es, "tournamentDataObj");
-		TextMeshPro[] text = MenuKit.Get<TextMeshPro[]>(es, "jointText");
+		GameObject[] data = Get<GameObject[]>(es, "tournamentDataObj");
+		TextMeshPro[] text = Get<TextMeshPro[]>(es, "jointText");
 		DayOfWeek day = NiftyNetwork.Instance.GetClock().DayOfWeek;
 		if (day == DayOfWeek.Saturday || day == DayOfWeek.Sunday)
 		{
@@ -264,22 +265,22 @@ public class MenuTests
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		Scene_AreaSelect area = MenuKit.Prefab<Scene_AreaSelect>("Scene_AreaSelect", null, ("selectBtnList", 18));
-		ScrollManager scroll = MenuKit.Get<ScrollManager>(area, "scrollManager");
-		MenuKit.Set(scroll, "pageNum", 3);
-		MenuKit.Set(scroll, "endAnchorPos", new Vector3(-1200f, 0f, 0f));
+		ScrollManager scroll = Get<ScrollManager>(area, "scrollManager");
+		Set(scroll, "pageNum", 3);
+		Set(scroll, "endAnchorPos", new Vector3(-1200f, 0f, 0f));
 		SceneManager sm = MenuKit.Boot();
 		MenuKit.Go(sm, Scene.AREA_SELECT);
 		area = MenuKit.Scene<Scene_AreaSelect>(sm);
-		scroll = MenuKit.Get<ScrollManager>(area, "scrollManager");
-		AreaSelectButton[] btn = MenuKit.Get<AreaSelectButton[]>(area, "selectBtnList");
-		tk2dButtonController[] arrow = MenuKit.Get<tk2dButtonController[]>(area, "pageArrowBtn");
-		TextMeshPro page = MenuKit.Get<TextMeshPro>(area, "nowPageText");
+		scroll = Get<ScrollManager>(area, "scrollManager");
+		AreaSelectButton[] btn = Get<AreaSelectButton[]>(area, "selectBtnList");
+		tk2dButtonController[] arrow = Get<tk2dButtonController[]>(area, "pageArrowBtn");
+		TextMeshPro page = Get<TextMeshPro>(area, "nowPageText");
 		Assert.Equal(0, GameSaveData.GetSelectArea());
 		Assert.False(arrow[0].gameObject.activeSelf);
 		Assert.True(arrow[1].gameObject.activeSelf);
 		btn[4].Button().OnClick();
 		Assert.Equal(4, GameSaveData.GetSelectArea());
-		Assert.Same(btn[4].Button().transform, MenuKit.Get<Transform>(area, "selectFrameAnchor").parent);
+		Assert.Same(btn[4].Button().transform, Get<Transform>(area, "selectFrameAnchor").parent);
 		// Paging: the arrows glide a page on; a tap during the glide is refused.
 		area.ClickRightArrowBtn();
 		EngineLoop.Frame();
@@ -319,11 +320,11 @@ public class MenuTests
 		EngineLoop.Run(1f);
 		Assert.Equal("2", page.text);
 		NativeAdManager panel = new GameObject("NativeAdPanel").AddComponent<NativeAdManager>();
-		MenuKit.Fill(panel);
-		MenuKit.Set(panel, "animetionCarve", new System.Collections.Generic.List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
-		MenuKit.Set(panel, "startTex", new[] { new Sprite(), new Sprite() });
-		MenuKit.Set(panel, "startText", new[] { new Sprite(), new Sprite() });
-		GameObject[] lamp = MenuKit.Get<GameObject[]>(MenuKit.Get<TurnOrderRouletteManager>(panel, "rouletteManager"), "panel");
+		FillEach(panel);
+		Set(panel, "animetionCarve", new System.Collections.Generic.List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
+		Set(panel, "startTex", new[] { new Sprite(), new Sprite() });
+		Set(panel, "startText", new[] { new Sprite(), new Sprite() });
+		GameObject[] lamp = Get<GameObject[]>(Get<TurnOrderRouletteManager>(panel, "rouletteManager"), "panel");
 		panel.Show(true, true);
 		panel.LoadStart((Action)Delegate.CreateDelegate(typeof(Action), area, "StartCallBack"));
 		int changes = 0;
@@ -340,7 +341,7 @@ public class MenuTests
 		lit = lamp[0].activeSelf;
 		EngineLoop.Run(1f);
 		Assert.Equal(lit, lamp[0].activeSelf);
-		Assert.True(MenuKit.Get<UnityEngine.UI.Image>(panel, "loadingTextEnd").gameObject.activeSelf);
+		Assert.True(Get<UnityEngine.UI.Image>(panel, "loadingTextEnd").gameObject.activeSelf);
 		Assert.True(sm.CheckNextScene(Scene.AREA_SELECT));
 		panel.ClickStart();
 		EngineLoop.Run(0.2f);

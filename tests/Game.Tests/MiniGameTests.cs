@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -6,23 +5,6 @@ using static MatchScene;
 
 public class MiniGameTests
 {
-	static readonly List<string> errors = new List<string>();
-
-	static MiniGameTests()
-	{
-		Debug.Logged += l => { if (l.StartsWith("[Error]")) errors.Add(l); };
-	}
-
-	static SceneManager Boot(System.Func<SceneManager> _boot = null)
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.DeleteAll();
-		Random.InitState(5);
-		var sm = GachaKit.Boot(_boot);
-		errors.Clear();
-		return sm;
-	}
-
 	static Scene_MiniGame Open(SceneManager _sm) => GachaKit.Open<Scene_MiniGame>(_sm, SceneManager.SceneType.MINI_GAME, GameSaveData.MainGameMode.MINI_GAME);
 
 	// Start, wait for the throw to be allowed, tap the right half of the screen.
@@ -30,7 +12,7 @@ public class MiniGameTests
 	{
 		_scene.ClickStartButton();
 		var chara = Get<MiniGameCharacter>(_scene, "character");
-		GachaKit.RunUntil(() => chara.IsThrowStart);
+		Assert.True(RunUntil(() => chara.IsThrowStart));
 		Assert.Same(chara.transform, Get<MiniGameBall>(_scene, "ballObj").transform.parent);
 		EngineLoop.Run(0.5f);
 		Assert.False(chara.IsBallKick());
@@ -48,7 +30,7 @@ public class MiniGameTests
 	{
 		_sm.NextScene(SceneManager.SceneType.TITLE);
 		EngineLoop.Run(2f);
-		return MenuKit.Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(_sm), "miniGameIcon").gameObject.activeSelf;
+		return Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(_sm), "miniGameIcon").gameObject.activeSelf;
 	}
 
 	static void Saved(double _secondsAgo)
@@ -59,25 +41,25 @@ public class MiniGameTests
 	[Fact]
 	public void MiniGame_APlayLocksItForFiveHoursWithACountdownAndTheTitleIconFollows()
 	{
-		var sm = Boot(() =>
+		var sm = GachaKit.Boot(5, () =>
 		{
 			Scene_Title title = MenuKit.Prefab<Scene_Title>("Scene_Title", null, ("animBtn", 3));
-			MenuKit.Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
+			Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
 			MenuKit.Prefab<LoginBonus>("LoginBonusDialog");
 			return MenuKit.Boot();
 		});
 		Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
-		Assert.True(MenuKit.Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(sm), "miniGameIcon").gameObject.activeSelf);
+		Assert.True(Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(sm), "miniGameIcon").gameObject.activeSelf);
 
 		// open: the start dialog without the wait dialog; a play, then back to the title
 		var scene = Open(sm);
 		Assert.True(Get<GameObject>(scene, "startDialog").activeSelf);
 		Assert.False(Get<GameObject>(scene, "timeCheckDialog").activeSelf);
 		Throw(scene);
-		GachaKit.RunUntil(() => Result(scene).activeSelf);
+		Assert.True(RunUntil(() => Result(scene).activeSelf));
 		Get<MiniGameResult>(scene, "miniGameResult").ClickTitleButton();
 		EngineLoop.Run(2f);
-		Assert.False(MenuKit.Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(sm), "miniGameIcon").gameObject.activeSelf);
+		Assert.False(Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(sm), "miniGameIcon").gameObject.activeSelf);
 
 		// locked: the wait dialog covers the start dialog and counts down to the end of the 5 hours
 		scene = Open(sm);
@@ -97,47 +79,47 @@ public class MiniGameTests
 		EngineLoop.Run(1.1f);
 		Assert.False(Get<GameObject>(scene, "timeCheckDialog").activeSelf);
 		Assert.True(TitleIcon(sm));
-		Assert.Empty(errors);
+		Assert.Empty(GachaKit.Errors);
 	}
 
 	[Fact]
 	public void MiniGame_TapThrowsRingsItHitsScoreResultAfterLandingOrTimeOut()
 	{
-		var sm = Boot();
+		var sm = GachaKit.Boot(5);
 		var scene = Open(sm);
 		Throw(scene);
 		var ball = Get<MiniGameBall>(scene, "ballObj");
 		var targets = Get<MiniGameTarget[]>(scene, "targetObj");
-		GachaKit.RunUntil(() => ball.IsDrop);
+		Assert.True(RunUntil(() => ball.IsDrop));
 		float landed = Time.time;
 		Assert.True(targets[0].IsBallHit && targets[1].IsBallHit);
 		Assert.False(targets[2].IsBallHit);
 		// knocked loose: out of the ring, falling away from it
 		Vector3 loose = targets[0].transform.position;
 		Assert.NotSame(Get<MiniGameRing[]>(Object.FindObjectOfType<MiniGameRingMover>(), "ring")[0].transform, targets[0].transform.parent);
-		GachaKit.RunUntil(() => Result(scene).activeSelf);
+		Assert.True(RunUntil(() => Result(scene).activeSelf));
 		Assert.InRange(Time.time - landed, 1.99f, 2.1f);
 		Assert.True(targets[0].transform.position.y < loose.y - 0.5f);
 		Assert.True(targets[0].IsHit && targets[1].IsHit && !targets[2].IsHit);
 		Assert.Equal(GachaKit.RING_POINT[0] + GachaKit.RING_POINT[1], scene.GetTotalPoint());
 
-		Assert.Empty(errors);
+		Assert.Empty(GachaKit.Errors);
 
 		// a ball that never lands: the result comes 8 s after the throw
-		scene = Open(Boot());
+		scene = Open(GachaKit.Boot(5));
 		Throw(scene);
 		float thrown = Time.time;
 		Object.FindObjectOfType<FieldManager>().GetObjAnchor().GetComponentInChildren<BoxCollider>().enabled = false;
-		GachaKit.RunUntil(() => Result(scene).activeSelf);
+		Assert.True(RunUntil(() => Result(scene).activeSelf));
 		Assert.InRange(Time.time - thrown, 7.9f, 8.1f);
 		Assert.False(Get<MiniGameBall>(scene, "ballObj").IsDrop);
-		Assert.Empty(errors);
+		Assert.Empty(GachaKit.Errors);
 	}
 
 	[Fact]
 	public void MiniGame_ResultAddsTheScoreAndTheMascotFollowsItsBand()
 	{
-		var sm = Boot();
+		var sm = GachaKit.Boot(5);
 		var scene = Open(sm);
 		var targets = Get<MiniGameTarget[]>(scene, "targetObj");
 		var result = Get<MiniGameResult>(scene, "miniGameResult");
@@ -194,6 +176,6 @@ public class MiniGameTests
 		Assert.True(sm.CheckNowScene(SceneManager.SceneType.TITLE));
 		Assert.True(BootScene.Scene(sm, "Scene_MiniGame") == null);
 		Assert.Null(cm.Word);
-		Assert.Empty(errors);
+		Assert.Empty(GachaKit.Errors);
 	}
 }

@@ -6,6 +6,7 @@ using Xunit;
 using Mode = GameSaveData.MainGameMode;
 using Scene = SceneManager.SceneType;
 using Type = SchoolData.DataType;
+using static MatchScene;
 
 // Issue 10: school edit, team status, uniforms and ball select.
 public class TeamBuildingTests
@@ -17,7 +18,7 @@ public class TeamBuildingTests
 		PlayerPrefs.DeleteAll();
 		MenuKit.Uniforms();
 		CharacterDataPlate platePrefab = MenuKit.Prefab<CharacterDataPlate>("CharacterDataPlate");
-		MenuKit.Prefab<Scene_SchoolEdit>("Scene_SchoolEdit", e => MenuKit.Set(e, "characterDataPlatePref", platePrefab), ("schoolNamePulldownList", 4));
+		MenuKit.Prefab<Scene_SchoolEdit>("Scene_SchoolEdit", e => Set(e, "characterDataPlatePref", platePrefab), ("schoolNamePulldownList", 4));
 		SceneManager sm = MenuKit.Boot();
 		GameSaveData.SetSelectMainGameMode(Mode.SCHOOL_EDIT);
 		MenuKit.Go(sm, Scene.SCHOOL_EDIT_SELECT);
@@ -28,9 +29,9 @@ public class TeamBuildingTests
 		EngineLoop.Run(0.6f);
 		Scene_Help.Instance.CloseHelp();
 		EngineLoop.Run(0.6f);
-		InputFieldCustom school = MenuKit.Get<InputFieldCustom>(edit, "schoolName");
-		TextMeshPro schoolType = MenuKit.Get<TextMeshPro>(edit, "schoolTypeText");
-		CharacterDataPlate[] plate = MenuKit.Get<CharacterDataPlate[]>(edit, "characterDataPlates");
+		InputFieldCustom school = Get<InputFieldCustom>(edit, "schoolName");
+		TextMeshPro schoolType = Get<TextMeshPro>(edit, "schoolTypeText");
+		CharacterDataPlate[] plate = Get<CharacterDataPlate[]>(edit, "characterDataPlates");
 		Assert.Equal("さくら", school.Text);
 		Assert.Equal("高校", schoolType.text);
 		Assert.Equal("タロウ", plate[0].GetCharacterData().name);
@@ -48,10 +49,10 @@ public class TeamBuildingTests
 		edit.ClickPulldownBtn(1);
 		Assert.Equal("学園", schoolType.text);
 		edit.ClickGenderBtn();
-		Assert.Equal("tex_female", MenuKit.Get<tk2dSprite>(edit, "genderSprite").CurrentSprite.name);
+		Assert.Equal("tex_female", Get<tk2dSprite>(edit, "genderSprite").CurrentSprite.name);
 
 		// A player's name with a refused character, then a good one.
-		InputFieldCustom name = MenuKit.Get<InputFieldCustom>(plate[1], "characterName");
+		InputFieldCustom name = Get<InputFieldCustom>(plate[1], "characterName");
 		name.OpenKeyboard();
 		name.Complete("カイ☆");
 		Assert.True(DM.Instance.IsOpen());
@@ -60,7 +61,7 @@ public class TeamBuildingTests
 		name.Complete("カイ");
 		Assert.Equal("カイ", plate[1].GetCharacterData().name);
 		// A back number already used is refused; a free one is taken.
-		InputFieldCustom number = MenuKit.Get<InputFieldCustom>(plate[1], "characterUniformNumber");
+		InputFieldCustom number = Get<InputFieldCustom>(plate[1], "characterUniformNumber");
 		number.OpenKeyboard();
 		number.Complete("1");
 		Assert.Contains("すでに使用", DM.Instance.Text);
@@ -73,13 +74,13 @@ public class TeamBuildingTests
 		InputField field = new GameObject("NameField").AddComponent<InputField>();
 		field.text = "ケンジ死ね";
 		InputCheck check = field.gameObject.AddComponent<InputCheck>();
-		MenuKit.Set(check, "text", field);
+		Set(check, "text", field);
 		check.Check();
 		Assert.Equal("ケンジ", field.text);
 
 		// Swapping players 0 and 2 through their position buttons; the plates are shut while they move.
 		edit.ClickPositionTypeBtn(0);
-		Assert.True(MenuKit.Get<Transform>(edit, "selectFrame").gameObject.activeSelf);
+		Assert.True(Get<Transform>(edit, "selectFrame").gameObject.activeSelf);
 		edit.ClickPositionTypeBtn(2);
 		Assert.Equal("ケンタ", plate[0].GetCharacterData().name);
 		Assert.Equal("タロウ", plate[2].GetCharacterData().name);
@@ -141,17 +142,17 @@ public class TeamBuildingTests
 		GameObject obj = new GameObject("SchoolSelectBtn");
 		obj.SetActive(false);
 		SchoolSelectBtn btn = obj.AddComponent<SchoolSelectBtn>();
-		MenuKit.Fill(btn, ("joinObj", 3));
+		FillEach(btn, ("joinObj", 3));
 		obj.SetActive(true);
 		int selected = -1, details = -1;
 		btn.SetData(1, n => selected = n, n => details = n, true, true, false);
-		Assert.Equal("編成", MenuKit.Get<TextMeshPro>(btn, "selectBtnText").text);
-		Assert.Equal("ほしぞら学園", MenuKit.Get<TextMeshPro>(btn, "schoolName").text);
-		GameObject[] join = MenuKit.Get<GameObject[]>(btn, "joinObj");
+		Assert.Equal("編成", Get<TextMeshPro>(btn, "selectBtnText").text);
+		Assert.Equal("ほしぞら学園", Get<TextMeshPro>(btn, "schoolName").text);
+		GameObject[] join = Get<GameObject[]>(btn, "joinObj");
 		Assert.True(join[0].activeSelf && !join[1].activeSelf && !join[2].activeSelf);
-		Assert.NotNull(MenuKit.Get<Transform>(btn, "charaAnchor").GetComponentInChildren<CharaUniform>());
-		MenuKit.Get<tk2dButtonController>(btn, "selectBtn").OnClick();
-		MenuKit.Get<tk2dButtonController>(btn, "frame").OnClick();
+		Assert.NotNull(Get<Transform>(btn, "charaAnchor").GetComponentInChildren<CharaUniform>());
+		Get<tk2dButtonController>(btn, "selectBtn").OnClick();
+		Get<tk2dButtonController>(btn, "frame").OnClick();
 		Assert.Equal(1, selected);
 		Assert.Equal(1, details);
 
@@ -159,22 +160,22 @@ public class TeamBuildingTests
 		GameObject dialogObj = new GameObject("SchoolDetailsDialog");
 		dialogObj.SetActive(false);
 		SchoolDetailsDialog dialog = dialogObj.AddComponent<SchoolDetailsDialog>();
-		MenuKit.Fill(dialog, ("outFieldAnchor", 2), ("playerObj", 8), ("teamStatusParamGauge", 4), ("gaugeScale", 10));
-		MenuKit.Set(dialog, "nameBackColor", new[] { Color.white, Color.cyan });
-		MenuKit.Get<Transform>(dialog, "fieldUpperRightAnchor").localPosition = new Vector3(200f, 400f, 0f);
-		MenuKit.Get<Transform[]>(dialog, "outFieldAnchor")[1].localPosition = new Vector3(250f, 300f, 0f);
-		PositionCheckPlayerData[] player = MenuKit.Get<PositionCheckPlayerData[]>(dialog, "playerObj");
+		FillEach(dialog, ("outFieldAnchor", 2), ("playerObj", 8), ("teamStatusParamGauge", 4), ("gaugeScale", 10));
+		Set(dialog, "nameBackColor", new[] { Color.white, Color.cyan });
+		Get<Transform>(dialog, "fieldUpperRightAnchor").localPosition = new Vector3(200f, 400f, 0f);
+		Get<Transform[]>(dialog, "outFieldAnchor")[1].localPosition = new Vector3(250f, 300f, 0f);
+		PositionCheckPlayerData[] player = Get<PositionCheckPlayerData[]>(dialog, "playerObj");
 		foreach (PositionCheckPlayerData p in player) p.gameObject.AddComponent<tk2dSprite>();
 		dialog.OpenDialog(1, Type.OWN);
 		Assert.True(dialog.IsBtnActive());
-		Assert.Equal("ほしぞら学園", MenuKit.Get<TextMeshPro>(dialog, "schoolName").text);
+		Assert.Equal("ほしぞら学園", Get<TextMeshPro>(dialog, "schoolName").text);
 		Assert.Equal(60f, player[0].transform.localPosition.x, 3);
 		Assert.Equal(176f, player[0].transform.localPosition.y, 3);
 		Assert.Equal(new Vector3(250f, 300f, 0f), player[7].transform.localPosition);
 		Assert.Equal(SchoolData.GetCharacterName(1, 3, Type.OWN), player[3].nameText.text);
 		Assert.Equal("4", player[3].uniformNumberText.text);
 		Assert.Equal(Color.cyan, player[7].GetComponent<tk2dSprite>().color);
-		TeamStatusParamGauge gauge = MenuKit.Get<TeamStatusParamGauge[]>(dialog, "teamStatusParamGauge")[2];
+		TeamStatusParamGauge gauge = Get<TeamStatusParamGauge[]>(dialog, "teamStatusParamGauge")[2];
 		Assert.Equal(3, gauge.GetGaugeScaleValue());
 		gauge.ClickRightArrow();	// no arrows here
 		Assert.Equal(3, gauge.GetGaugeScaleValue());
@@ -194,13 +195,13 @@ public class TeamBuildingTests
 		GameSaveData.SetSchoolEditTeamStatus(new[] { 3, 3, 3, 3 });
 		MenuKit.Go(sm, Scene.TEAM_STATUS);
 		Scene_TeamStatus status = MenuKit.Scene<Scene_TeamStatus>(sm);
-		TeamStatusParamGauge[] gauge = MenuKit.Get<TeamStatusParamGauge[]>(status, "teamStatusParamGauge");
-		TextMeshPro point = MenuKit.Get<TextMeshPro>(status, "teamStatusPointText");
+		TeamStatusParamGauge[] gauge = Get<TeamStatusParamGauge[]>(status, "teamStatusParamGauge");
+		TextMeshPro point = Get<TextMeshPro>(status, "teamStatusPointText");
 		// 20 points in all, 12 spent.
 		Assert.Equal("8", point.text);
 		gauge[0].ClickRightArrow();
 		Assert.Equal(4, gauge[0].GetGaugeScaleValue());
-		Assert.True(MenuKit.Get<GameObject[]>(gauge[0], "gaugeScale")[3].activeSelf);
+		Assert.True(Get<GameObject[]>(gauge[0], "gaugeScale")[3].activeSelf);
 		gauge[1].ClickGaugeScale(10);
 		Assert.Equal("0", point.text);
 		gauge[2].ClickRightArrow();	// the pool is empty
@@ -210,7 +211,7 @@ public class TeamBuildingTests
 		gauge[3].ClickGaugeScale(0);
 		gauge[3].ClickLeftArrow();	// 0 at least
 		Assert.Equal(0, gauge[3].GetGaugeScaleValue());
-		Assert.False(MenuKit.Get<GameObject[]>(gauge[3], "gaugeScale")[0].activeSelf);
+		Assert.False(Get<GameObject[]>(gauge[3], "gaugeScale")[0].activeSelf);
 		Assert.Equal("3", point.text);
 		gauge[2].ClickGaugeScale(7);	// needs 4
 		Assert.Equal(3, gauge[2].GetGaugeScaleValue());
@@ -276,25 +277,25 @@ public class TeamBuildingTests
 		GameObject obj = new GameObject("BallSelect");
 		obj.SetActive(false);
 		BallSelectManager ball = obj.AddComponent<BallSelectManager>();
-		MenuKit.Fill(ball);
-		MenuKit.Get<GameObject>(ball, "hitCheckArea").AddComponent<BoxCollider>().size = new Vector3(20f, 20f, 1f);
+		FillEach(ball);
+		Get<GameObject>(ball, "hitCheckArea").AddComponent<BoxCollider>().size = new Vector3(20f, 20f, 1f);
 		obj.SetActive(true);
 		// The ball select screen (not in the code here) shows the buttons, and a choice is shown and kept.
 		BallSelectBtn[] btn = new BallSelectBtn[3];
 		for (int i = 0; i < btn.Length; i++)
 		{
 			btn[i] = new GameObject("Btn" + i).AddComponent<BallSelectBtn>();
-			MenuKit.Fill(btn[i]);
+			FillEach(btn[i]);
 			btn[i].SetData(i, i, (b, no) => { ball.SetNo(no, 0); GameSaveData.SetSelectBallNo((int)Mode.SINGLE, no, true); });
 		}
-		Assert.Equal("Thumbnail_Ball_2", MenuKit.Get<tk2dSprite>(btn[2], "ballThumbnail").CurrentSprite.name);
+		Assert.Equal("Thumbnail_Ball_2", Get<tk2dSprite>(btn[2], "ballThumbnail").CurrentSprite.name);
 		btn[2].Button().OnClick();
 		Assert.Equal(2, ball.GetSelectNo());
 		Assert.Equal(2, GameSaveData.GetSelectBallNo((int)Mode.SINGLE));
-		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], MenuKit.Get<TextMeshPro>(ball, "speedText").text);
-		Assert.StartsWith(BallListManager.Instance.GetMaterial(2).name, MenuKit.Get<MeshRenderer>(ball, "obj").sharedMaterial.name);
+		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], Get<TextMeshPro>(ball, "speedText").text);
+		Assert.StartsWith(BallListManager.Instance.GetMaterial(2).name, Get<MeshRenderer>(ball, "obj").sharedMaterial.name);
 		// After a second's wait the preview turns by itself about y.
-		Transform root = MenuKit.Get<Transform>(ball, "rootBatOperation");
+		Transform root = Get<Transform>(ball, "rootBatOperation");
 		EngineLoop.Run(0.9f);
 		Assert.Equal(0f, root.eulerAngles.y, 3);
 		EngineLoop.Run(2f);

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static MatchScene;
 
 // Jobs that run on iTween.
 public class TweenJobTests
@@ -23,17 +24,17 @@ public class TweenJobTests
 		anchor.SetParent(go.transform);
 		anchor.localPosition = new Vector3(600f, 0f, 0f);
 		var effect = (MonoBehaviour)go.AddComponent(type);
-		LibsKit.Field(effect, "textAnchor", anchor);
+		Set(effect, "textAnchor", anchor);
 		if (delay > 0f) type.GetMethod("SetDelay").Invoke(effect, new object[] { delay });
 
-		LibsKit.RunTo(delay * 0.5f + 0.05f);
+		RunTo(delay * 0.5f + 0.05f);
 		Assert.True(anchor.localPosition.x > 100f);
-		LibsKit.RunTo(inDone);
+		RunTo(inDone);
 		Assert.Equal(0f, anchor.localPosition.x, 3);
-		LibsKit.RunTo(outDone);
+		RunTo(outDone);
 		Assert.Equal(-600f, anchor.localPosition.x, 3);
 		Assert.True(effect);
-		LibsKit.RunTo(life + 0.05f);
+		RunTo(life + 0.05f);
 		Assert.False(effect);
 	}
 
@@ -47,19 +48,19 @@ public class TweenJobTests
 		for (int i = 0; i < 4; i++)
 		{
 			sprites[i] = new GameObject(fields[i]).AddComponent<tk2dSprite>();
-			LibsKit.Field(preview, fields[i], sprites[i]);
+			Set(preview, fields[i], sprites[i]);
 		}
 		preview.ShowAreaPreview(3, 0.2f);
 		Assert.Equal("course_Illust_area03", sprites[0].CurrentSprite.name);
 		Assert.Equal("font_area03", sprites[1].CurrentSprite.name);
 		Assert.Equal("text_area03", sprites[3].CurrentSprite.name);
 
-		LibsKit.RunTo(0.15f);
+		RunTo(0.15f);
 		Assert.Equal(new Vector3(150f, 0f, 0f), sprites[0].transform.localPosition);
 		Assert.Equal(new Vector3(-80f, 0f, 0f), sprites[2].transform.localPosition);
 		Assert.Equal(0f, sprites[1].color.a);
 
-		LibsKit.RunTo(0.6f);
+		RunTo(0.6f);
 		foreach (var s in sprites)
 		{
 			Assert.Equal(Vector3.zero, s.transform.localPosition);
@@ -78,7 +79,7 @@ public class TweenJobTests
 			points[i] = new GameObject("P" + i).transform;
 			points[i].position = new Vector3(i, 2f * i, -i);
 		}
-		LibsKit.Field(path, "path", points);
+		Set(path, "path", points);
 
 		var pos = path.GetPathPos();
 		Assert.Equal(new[] { Vector3.zero, new Vector3(1f, 2f, -1f), new Vector3(2f, 4f, -2f) }, pos);

@@ -2,6 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static MatchScene;
 
 // Jobs on UI, TextMesh Pro, 2D Toolkit and renderer placeholders.
 public class UiJobTests
@@ -76,7 +77,7 @@ public class UiJobTests
 		EngineLoop.Reset();
 		var field = new GameObject("Name").AddComponent<InputField>();
 		var check = field.gameObject.AddComponent<InputCheck>();
-		LibsKit.Field(check, "text", field);
+		Set(check, "text", field);
 		field.text = "Good 死ね\tteam FUCK";
 		check.Check();
 		Assert.Equal("GoodteamFUCK", field.text);
@@ -93,16 +94,16 @@ public class UiJobTests
 		var go = new GameObject("Scroller");
 		go.SetActive(false);
 		var scroll = go.AddComponent<NativeAdTextScroll>();
-		LibsKit.Field(scroll, "mText", text);
-		LibsKit.Field(scroll, "SCROLL_SPEED", 100f);
-		LibsKit.Field(scroll, "START_INTERVAL", 0.5f);
+		Set(scroll, "mText", text);
+		Set(scroll, "SCROLL_SPEED", 100f);
+		Set(scroll, "START_INTERVAL", 0.5f);
 		go.SetActive(true);
 
-		LibsKit.RunTo(0.4f);
+		RunTo(0.4f);
 		Assert.Equal(10f, text.rectTransform.localPosition.x);
-		LibsKit.RunTo(1.0f);
+		RunTo(1.0f);
 		Assert.InRange(text.rectTransform.localPosition.x, -45f, -35f);
-		LibsKit.RunTo(2.0f);   // past 10 - 140 (the text's width) it restarts from the right edge, x 100
+		RunTo(2.0f);   // past 10 - 140 (the text's width) it restarts from the right edge, x 100
 		Assert.InRange(text.rectTransform.localPosition.x, 85f, 100f);
 
 		text.text = "Another title";
@@ -118,21 +119,21 @@ public class UiJobTests
 		anchor.SetActive(false);
 		var ad = new GameObject("Ad").AddComponent<RawImage>();
 		var dialog = new GameObject("AppQuitDialog").AddComponent<AppQuitDialog>();
-		LibsKit.Field(dialog, "dialogAnchor", anchor);
-		LibsKit.Field(dialog, "adImage", ad);
+		Set(dialog, "dialogAnchor", anchor);
+		Set(dialog, "adImage", ad);
 		var tex = new Texture2D();
 		dialog.SetHouseAdData(tex, "https://example.com/app");
 
 		dialog.Show(true);
 		Assert.False(anchor.activeSelf);   // too soon after start
-		LibsKit.RunTo(0.2f);
+		RunTo(0.2f);
 		dialog.Show(true);
 		Assert.True(anchor.activeSelf);
 		Assert.Same(tex, ad.texture);
 		dialog.ClickAdBtn();
 		Assert.Equal("https://example.com/app", Application.LastOpenedURL);
 
-		LibsKit.RunTo(0.4f);
+		RunTo(0.4f);
 		Input.PressKey(KeyCode.Escape);
 		EngineLoop.Frame();
 		Assert.False(anchor.activeSelf);
