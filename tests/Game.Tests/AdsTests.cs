@@ -13,6 +13,7 @@ public class AdsTests
 	{
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.InitState(1);
 	}
 
 	// A component on its own object (under a parent if given), its fields set before Awake as a prefab has them.
@@ -112,6 +113,7 @@ public class AdsTests
 		var start = Get<Image>(ad, "startButton");
 		var loadEnd = Get<Image>(ad, "loadingTextEnd");
 		var lights = Get<TurnOrderRouletteManager>(ad, "rouletteManager").transform.parent;
+		GameObject lit0 = lights.Find("Lit0").gameObject, lit1 = lights.Find("Lit1").gameObject;
 
 		ad.Show(true, true);
 		Assert.True(ad.IsShow());
@@ -122,7 +124,17 @@ public class AdsTests
 		Assert.Equal("start0", start.sprite.name);
 		Assert.Equal(ColorPalet.gray, start.color);
 
-		EngineLoop.Run(2f);
+		// While it loads, the who-throws-first roulette's light runs between the two teams.
+		int changes = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			bool was = lit0.activeSelf;
+			EngineLoop.Frame();
+			Assert.True(lit0.activeSelf != lit1.activeSelf);
+			if (lit0.activeSelf != was) changes++;
+		}
+		Assert.True(changes > 3);
+		EngineLoop.Run(1f);
 		Assert.InRange(ad.gaugeTex.fillAmount, 2f / 7f - 0.01f, 2f / 5f + 0.01f);   // loads for 5 to 7 s
 		ad.ClickStart();   // not loaded yet: no answer
 		EngineLoop.Run(0.5f);
@@ -136,7 +148,9 @@ public class AdsTests
 		float s0 = start.transform.localScale.x;
 		EngineLoop.Run(0.2f);
 		Assert.NotEqual(s0, start.transform.localScale.x);   // the start button pulses
-		Assert.Single(new[] { lights.Find("Lit0"), lights.Find("Lit1") }, l => l.gameObject.activeSelf);   // the roulette stopped on one team
+		bool lit = lit0.activeSelf;
+		EngineLoop.Run(0.5f);
+		Assert.True(lit0.activeSelf == lit && lit1.activeSelf != lit);   // the roulette stopped on one team
 
 		ad.ClickStart();
 		EngineLoop.Run(0.2f);
@@ -198,25 +212,36 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void AppQuitDialog_QuitCancelAndTheAdButtonsLink()
+	public void AppQuitDialog_OpensWithTheHouseAdQuitsCancelsAndClosesOnEscape()
 	{
 		Start();
 		Application.QuitRequested = false;
 		new GameObject("Services").AddComponent<AdManager>();
 		var anchor = new GameObject("DialogAnchor");
 		anchor.SetActive(false);
-		var dialog = Make<AppQuitDialog>(null, true, "dialogAnchor", anchor, "adImage", Make<RawImage>());
-		dialog.SetHouseAdData(new Texture2D(), "https://example.com/house-ad");
-		EngineLoop.Run(0.2f);
+		var ad = Make<RawImage>();
+		var dialog = Make<AppQuitDialog>(null, true, "dialogAnchor", anchor, "adImage", ad);
+		var tex = new Texture2D();
+		dialog.SetHouseAdData(tex, "https://example.com/house-ad");
 
 		AdManager.Instance.ShowAppQuitDialog();   // what the title's back key calls
+		Assert.False(anchor.activeSelf);   // too soon after start
+		EngineLoop.Run(0.2f);
+		AdManager.Instance.ShowAppQuitDialog();
 		Assert.True(anchor.activeSelf);
+		Assert.Same(tex, ad.texture);
 		dialog.ClickAdBtn();
 		Assert.Equal("https://example.com/house-ad", Application.LastOpenedURL);
 		EngineLoop.Run(0.2f);
 		dialog.ClickCancelBtn();
 		Assert.False(anchor.activeSelf);
 		Assert.False(Application.QuitRequested);
+
+		EngineLoop.Run(0.2f);
+		AdManager.Instance.ShowAppQuitDialog();
+		EngineLoop.Run(0.2f);
+		MenuKit.Back();
+		Assert.False(anchor.activeSelf);
 
 		EngineLoop.Run(0.2f);
 		AdManager.Instance.ShowAppQuitDialog();

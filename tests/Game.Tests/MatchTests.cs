@@ -78,12 +78,28 @@ public class MatchTests
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		var result = Build(1).GetComponentInChildren<ResultManager>(true);
+		Assert.True(CAC.MGM.GetGameTime() > 250f);
 
 		for (int set = 0; !result.gameObject.activeSelf; set++)
 		{
 			Assert.Equal(set, CAC.MGM.SetNo);
 			RunUntil(() => CAC.MGM.GetOutDataList().Any(o => o.setCount == set + 1), 40f);
 			EndSetOnTheClock();
+			if (set == 0)
+			{
+				// The clock ends the set: time 0, the interval with the set-won voice, then 300 s again.
+				Assert.True(RunUntil(() => !CAC.MGM.CheckInPlay() && !CAC.MGM.CheckGameState(MainGameManager.GameState.THROW_IN), 40f));
+				Assert.Equal(0f, CAC.MGM.GetGameTime());
+				Assert.True(CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL_WAIT) || CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL));
+				Assert.True(RunUntil(() => CAC.MGM.SetNo == 1, 10f));
+				var played = SingletonCustom<AudioManager>.Instance.Played;
+				Assert.Contains(AudioManager.VOICE_GIRL_INDEX.WIN_SET_1, played);
+				Assert.DoesNotContain(AudioManager.VOICE_GIRL_INDEX.SET_03, played);
+				Assert.True(RunUntil(() => CAC.MGM.CheckGameState(MainGameManager.GameState.GAME_START_STANDBY), 30f));
+				Assert.Equal(300f, CAC.MGM.GetGameTime());
+				// The sides change behind a fade that clears again.
+				Assert.False(Get<tk2dSpriteController>(CAC.GUM, "fade").gameObject.activeSelf);
+			}
 			Assert.True(RunUntil(() => CAC.MGM.SetNo > set || result.gameObject.activeSelf, 60f));
 			// A new set starts from 8 a side with a jump ball.
 			if (!result.gameObject.activeSelf) Assert.Equal(new[] { 8, 8 }, new[] { CAC.GUM.GetSetScore(set + 1, 0), CAC.GUM.GetSetScore(set + 1, 1) });
@@ -220,28 +236,6 @@ public class MatchTests
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<ThrowInEffect>());
 		AssertThrowInFor(0);
 		Assert.True(CAC.MGM.GetThrower().IsInfield);
-	}
-
-	[Fact]
-	public void ClockEndsTheSet()
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.DeleteAll();
-		Build(1);
-		Assert.True(CAC.MGM.GetGameTime() > 250f);
-		EndSetOnTheClock();
-		Assert.True(RunUntil(() => !CAC.MGM.CheckInPlay() && !CAC.MGM.CheckGameState(MainGameManager.GameState.THROW_IN), 40f));
-		Assert.Equal(0f, CAC.MGM.GetGameTime());
-		Assert.True(CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL_WAIT) || CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL));
-		Assert.True(RunUntil(() => CAC.MGM.SetNo == 1, 10f));
-		var played = SingletonCustom<AudioManager>.Instance.Played;
-		Assert.Contains(AudioManager.VOICE_GIRL_INDEX.WIN_SET_1, played);
-		Assert.DoesNotContain(AudioManager.VOICE_GIRL_INDEX.SET_03, played);
-		Assert.True(RunUntil(() => CAC.MGM.CheckGameState(MainGameManager.GameState.GAME_START_STANDBY), 30f));
-		Assert.Equal(300f, CAC.MGM.GetGameTime());
-		// The sides change behind a fade that clears again.
-		Assert.False(MatchScene.Get<tk2dSpriteController>(CAC.GUM, "fade").gameObject.activeSelf);
-		Assert.True(RunUntil(() => CAC.MGM.CheckInPlay(), 20f), "the next set starts with a jump ball");
 	}
 
 	[Fact]

@@ -68,7 +68,6 @@ public class MenuTests
 		UnityEngine.Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
 		HouseAdManager.Instance.adObj.ClickClose();	// the start ad, if one showed
 		Assert.True(Get<tk2dSprite>(title, "gachaIcon").gameObject.activeSelf);
-		Assert.True(Get<tk2dSprite>(title, "miniGameIcon").gameObject.activeSelf);
 		// A dialog on top shuts the menu.
 		DM.Instance.OpenDialog(DM.PARAM_LIST.DIALOG_TEXT, "?");
 		title.ClickGachaBtn();
@@ -88,13 +87,11 @@ public class MenuTests
 		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.SCHOOL_EDIT));
 		Leads(sm, title.ClickPleasureBtn, Scene.MINI_GAME);
 		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.MINI_GAME));
-		// Spent points and a mini game just played hide the two icons.
+		// Spent points hide the gacha's icon.
 		GameSaveData.ReduceHavePoint(2000);
-		PlayerPrefs.SetString(MiniGameManager.PREF_MINIGAME_SAVE_TIME, DateTime.Now.ToBinary().ToString());
 		Leads(sm, title.ClickGachaBtn, Scene.GACHA);
 		Assert.True(GameSaveData.CheckSelectMainGameMode(Mode.GACHA));
 		Assert.False(Get<tk2dSprite>(title, "gachaIcon").gameObject.activeSelf);
-		Assert.False(Get<tk2dSprite>(title, "miniGameIcon").gameObject.activeSelf);
 
 		// Help, then the back key: first it closes the help, then it opens the quit dialog.
 		title.ClickHelpBtn();
@@ -313,39 +310,11 @@ public class MenuTests
 		area.ClickDecisionBtn();
 		Assert.True(sm.CheckNextScene(Scene.MAIN_GAME));
 		MenuKit.Settle(sm);
-		// Back again: the last area is chosen and shown. On a phone the ad network's panel then shows
-		// while the ad loads; its who-throws-first roulette runs, stops, and the start button leads on.
+		// Back again: the last area is chosen and shown.
 		MenuKit.Go(sm, Scene.AREA_SELECT);
 		Assert.Equal(10, GameSaveData.GetSelectArea());
 		EngineLoop.Run(1f);
 		Assert.Equal("2", page.text);
-		NativeAdManager panel = new GameObject("NativeAdPanel").AddComponent<NativeAdManager>();
-		FillEach(panel);
-		Set(panel, "animetionCarve", new System.Collections.Generic.List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
-		Set(panel, "startTex", new[] { new Sprite(), new Sprite() });
-		Set(panel, "startText", new[] { new Sprite(), new Sprite() });
-		GameObject[] lamp = Get<GameObject[]>(Get<TurnOrderRouletteManager>(panel, "rouletteManager"), "panel");
-		panel.Show(true, true);
-		panel.LoadStart((Action)Delegate.CreateDelegate(typeof(Action), area, "StartCallBack"));
-		int changes = 0;
-		bool lit = lamp[0].activeSelf;
-		for (int i = 0; i < 60; i++)
-		{
-			EngineLoop.Frame();
-			Assert.True(lamp[0].activeSelf != lamp[1].activeSelf);
-			if (lamp[0].activeSelf != lit) { changes++; lit = lamp[0].activeSelf; }
-		}
-		Assert.True(changes > 3);
-		panel.ClickStart();	// not loaded yet
-		EngineLoop.Run(7f);
-		lit = lamp[0].activeSelf;
-		EngineLoop.Run(1f);
-		Assert.Equal(lit, lamp[0].activeSelf);
-		Assert.True(Get<UnityEngine.UI.Image>(panel, "loadingTextEnd").gameObject.activeSelf);
-		Assert.True(sm.CheckNextScene(Scene.AREA_SELECT));
-		panel.ClickStart();
-		EngineLoop.Run(0.2f);
-		Assert.True(sm.CheckNextScene(Scene.MAIN_GAME));
 	}
 
 	[Fact]

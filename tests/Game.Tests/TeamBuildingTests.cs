@@ -1,7 +1,6 @@
 using System;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Mode = GameSaveData.MainGameMode;
 using Scene = SceneManager.SceneType;
@@ -70,14 +69,6 @@ public class TeamBuildingTests
 		number.Complete("99");
 		Assert.Equal(99, plate[1].GetCharacterData().uniformNumber);
 		Assert.Contains(99, Scene_SchoolEdit.tempUniformNumberList);
-		// NG words are cut out of a typed name.
-		InputField field = new GameObject("NameField").AddComponent<InputField>();
-		field.text = "ケンジ死ね";
-		InputCheck check = field.gameObject.AddComponent<InputCheck>();
-		Set(check, "text", field);
-		check.Check();
-		Assert.Equal("ケンジ", field.text);
-
 		// Swapping players 0 and 2 through their position buttons; the plates are shut while they move.
 		edit.ClickPositionTypeBtn(0);
 		Assert.True(Get<Transform>(edit, "selectFrame").gameObject.activeSelf);

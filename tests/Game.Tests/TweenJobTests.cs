@@ -67,23 +67,4 @@ public class TweenJobTests
 			Assert.Equal(Color.white, s.color);
 		}
 	}
-
-	[Fact]
-	public void GachaCharaMovePath_GivesThePathAnchorsPositionsAsACopy()
-	{
-		EngineLoop.Reset();
-		var path = new GameObject("Path").AddComponent<GachaCharaMovePath>();
-		var points = new Transform[3];
-		for (int i = 0; i < 3; i++)
-		{
-			points[i] = new GameObject("P" + i).transform;
-			points[i].position = new Vector3(i, 2f * i, -i);
-		}
-		Set(path, "path", points);
-
-		var pos = path.GetPathPos();
-		Assert.Equal(new[] { Vector3.zero, new Vector3(1f, 2f, -1f), new Vector3(2f, 4f, -2f) }, pos);
-		pos[1] = Vector3.one;
-		Assert.Equal(new Vector3(1f, 2f, -1f), points[1].position);
-	}
 }

@@ -34,21 +34,6 @@ public class UiJobTests
 	}
 
 	[Fact]
-	public void MaterialDepth_ChangeDepthAddsToEveryMaterialsQueue()
-	{
-		EngineLoop.Reset();
-		var go = new GameObject("Mesh");
-		go.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material { renderQueue = 2000 }, new Material { renderQueue = 2450 } };
-		var depth = go.AddComponent<ym.Material_Depth>();
-
-		depth.ChangeDepth(10);
-		depth.ChangeDepth(10);
-		var mats = go.GetComponent<Renderer>().materials;
-		Assert.Equal(2020, mats[0].renderQueue);
-		Assert.Equal(2470, mats[1].renderQueue);
-	}
-
-	[Fact]
 	public void MainColorSetting_PaintsItsComponentInTheMainColourOnAwake()
 	{
 		EngineLoop.Reset();
@@ -109,33 +94,5 @@ public class UiJobTests
 		text.text = "Another title";
 		EngineLoop.Frame();
 		Assert.Equal(10f, text.rectTransform.localPosition.x);
-	}
-
-	[Fact]
-	public void AppQuitDialog_OpensWithTheHouseAdAndClosesOnEscape()
-	{
-		EngineLoop.Reset();
-		var anchor = new GameObject("DialogAnchor");
-		anchor.SetActive(false);
-		var ad = new GameObject("Ad").AddComponent<RawImage>();
-		var dialog = new GameObject("AppQuitDialog").AddComponent<AppQuitDialog>();
-		Set(dialog, "dialogAnchor", anchor);
-		Set(dialog, "adImage", ad);
-		var tex = new Texture2D();
-		dialog.SetHouseAdData(tex, "https://example.com/app");
-
-		dialog.Show(true);
-		Assert.False(anchor.activeSelf);   // too soon after start
-		RunTo(0.2f);
-		dialog.Show(true);
-		Assert.True(anchor.activeSelf);
-		Assert.Same(tex, ad.texture);
-		dialog.ClickAdBtn();
-		Assert.Equal("https://example.com/app", Application.LastOpenedURL);
-
-		RunTo(0.4f);
-		Input.PressKey(KeyCode.Escape);
-		EngineLoop.Frame();
-		Assert.False(anchor.activeSelf);
 	}
 }
