@@ -37,6 +37,15 @@ internal static class MenuKit
 		return sm;
 	}
 
+	// The title scene and its login bonus dialog as prefabs, then the boot.
+	public static SceneManager Title()
+	{
+		Scene_Title title = Prefab<Scene_Title>("Scene_Title", null, ("animBtn", 3));
+		Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
+		Prefab<LoginBonus>("LoginBonusDialog");
+		return Boot();
+	}
+
 	static Scene_Help.HelpList Pages(string _name, int _num)
 	{
 		Sprite[] tex = new Sprite[_num];

@@ -9,16 +9,13 @@ using static MatchScene;
 // Issue 9: title, help, game settings, event select, area select, debug.
 public class MenuTests
 {
-	// The title scene and its login bonus dialog as prefabs, a quit dialog, then the boot.
+	// The title with a quit dialog.
 	static SceneManager BootTitle()
 	{
-		Scene_Title title = MenuKit.Prefab<Scene_Title>("Scene_Title", null, ("animBtn", 3));
-		Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
-		MenuKit.Prefab<LoginBonus>("LoginBonusDialog");
 		AppQuitDialog quit = new GameObject("AppQuitDialog").AddComponent<AppQuitDialog>();
 		FillEach(quit);
 		Get<GameObject>(quit, "dialogAnchor").SetActive(false);
-		SceneManager sm = MenuKit.Boot();
+		SceneManager sm = MenuKit.Title();
 		EngineLoop.Frame();
 		return sm;
 	}

@@ -41,13 +41,7 @@ public class MiniGameTests
 	[Fact]
 	public void MiniGame_APlayLocksItForFiveHoursWithACountdownAndTheTitleIconFollows()
 	{
-		var sm = GachaKit.Boot(5, () =>
-		{
-			Scene_Title title = MenuKit.Prefab<Scene_Title>("Scene_Title", null, ("animBtn", 3));
-			Get<TutorialStartManager>(title, "tutorialStartManager").gameObject.SetActive(false);
-			MenuKit.Prefab<LoginBonus>("LoginBonusDialog");
-			return MenuKit.Boot();
-		});
+		var sm = GachaKit.Boot(5, MenuKit.Title);
 		Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
 		Assert.True(Get<tk2dSprite>(MenuKit.Scene<Scene_Title>(sm), "miniGameIcon").gameObject.activeSelf);
 
