@@ -145,10 +145,6 @@ public static class GameSaveData {
 	}
 
 	//ボール(モードはMainGameModeの番号)
-	public static void SetSelectBallNo(int _mode, int _ballNo, bool _save) {
-		SetInt(PREF_SELECT_BALL_NO + _mode, _ballNo, _save);
-	}
-
 	public static int GetSelectBallNo(int _mode) {
 		return PlayerPrefs.GetInt(PREF_SELECT_BALL_NO + _mode, 0);
 	}
@@ -300,10 +296,6 @@ public static class GameSaveData {
 	}
 
 	//チームステータスを編集するプレイヤー(マルチ)
-	public static void SetTeamStatusSelectPlayrNo(int _playerNo) {
-		teamStatusSelectPlayerNo = _playerNo;
-	}
-
 	public static int GetTeamStatusSelectPlayrNo() {
 		return teamStatusSelectPlayerNo;
 	}

@@ -163,10 +163,6 @@ public static class SchoolData {
 	}
 
 	//全国遠征(オンライン対戦)に登録した自分の学校
-	public static void SetUseNationalExpedition(int _schoolNo) {
-		PlayerPrefs.SetInt(PREF_NATIONAL_EXPEDITION_SCHOOL_NO, _schoolNo);
-	}
-
 	public static bool IsUseNationalExpedition(int _schoolNo, DataType _type) {
 		return _type == DataType.OWN && PlayerPrefs.GetInt(PREF_NATIONAL_EXPEDITION_SCHOOL_NO, -1) == _schoolNo;
 	}

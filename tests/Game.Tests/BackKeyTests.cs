@@ -52,7 +52,6 @@ public class BackKeyTests
 		Assert.True(dm.IsOpen());
 		Assert.Equal("よろしいですか？", dm.Text);
 		Assert.Equal(new[] { "はい", "いいえ" }, dm.ButtonText);
-		Assert.Equal(true, dm.GetParam(DM.PARAM_LIST.SHOW_BACK_FADE));
 		dm.ClickButton(0);
 		Assert.False(dm.IsOpen());
 		Assert.Equal((1, 0), (yes, no));

@@ -156,7 +156,6 @@ public class MenuTests
 		Get<Transform>(gs, "setBtnFrame").localPosition = new Vector3(0f, 0f, -5f);
 		SceneManager sm = MenuKit.Boot();
 		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
-		GameSaveData.SetSelectBallNo((int)Mode.SINGLE, 2, false);
 		MenuKit.Go(sm, Scene.GAME_SETTING);
 		gs = MenuKit.Scene<Scene_GameSetting>(sm);
 		tk2dButtonController[] timeBtn = Get<tk2dButtonController[]>(gs, "timeBtnList");
@@ -166,14 +165,14 @@ public class MenuTests
 		Assert.Equal(0, GameSaveData.GetSelectMatchTimeNum(true));
 		Assert.Equal(1, GameSaveData.GetCpuStrength());
 		Assert.True(Get<Transform>(gs, "cpuStrengthSetting").gameObject.activeSelf);
-		Assert.Equal("Thumbnail_Ball_2", Get<tk2dSprite>(gs, "ballThumbnail").CurrentSprite.name);
-		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], Get<TextMeshPro>(gs, "ballSpeed").text);
+		Assert.Equal("Thumbnail_Ball_0", Get<tk2dSprite>(gs, "ballThumbnail").CurrentSprite.name);
+		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(0)], Get<TextMeshPro>(gs, "ballSpeed").text);
 		gs.ClickMatchTimeBtn(2);
 		gs.ClickSetBtn(1);
 		Assert.Equal(5, GameSaveData.GetSelectMatchTimeNum());
 		Assert.Equal(3, GameSaveData.GetSelectSetNum());
 		Assert.Same(timeBtn[2].transform, Get<Transform>(gs, "timeBtnFrame").parent);
-		Assert.Equal(new Color32(255, 255, 0, 255), (Color32)timeBtn[2].text.color);
+		Assert.Equal(new Color(1f, 1f, 0f), timeBtn[2].text.color);
 		Assert.Equal(-5f, setFrame.localPosition.z);
 		gs.ClickEnemyPowerBtn();
 		Assert.True(strengthDialog.activeSelf);

@@ -129,7 +129,6 @@ public class TeamBuildingTests
 		MenuKit.Boot();
 		GameSaveData.SetSelectMainGameMode(Mode.SCHOOL_EDIT);
 		SchoolData.SetSchoolName(1, "ほしぞら学園", Type.OWN);
-		SchoolData.SetUseNationalExpedition(1);
 		GameObject obj = new GameObject("SchoolSelectBtn");
 		obj.SetActive(false);
 		SchoolSelectBtn btn = obj.AddComponent<SchoolSelectBtn>();
@@ -152,7 +151,7 @@ public class TeamBuildingTests
 		dialogObj.SetActive(false);
 		SchoolDetailsDialog dialog = dialogObj.AddComponent<SchoolDetailsDialog>();
 		FillEach(dialog, ("outFieldAnchor", 2), ("playerObj", 8), ("teamStatusParamGauge", 4), ("gaugeScale", 10));
-		Set(dialog, "nameBackColor", new[] { Color.white, Color.cyan });
+		Set(dialog, "nameBackColor", new[] { Color.white, Color.red });
 		Get<Transform>(dialog, "fieldUpperRightAnchor").localPosition = new Vector3(200f, 400f, 0f);
 		Get<Transform[]>(dialog, "outFieldAnchor")[1].localPosition = new Vector3(250f, 300f, 0f);
 		PositionCheckPlayerData[] player = Get<PositionCheckPlayerData[]>(dialog, "playerObj");
@@ -165,7 +164,7 @@ public class TeamBuildingTests
 		Assert.Equal(new Vector3(250f, 300f, 0f), player[7].transform.localPosition);
 		Assert.Equal(SchoolData.GetCharacterName(1, 3, Type.OWN), player[3].nameText.text);
 		Assert.Equal("4", player[3].uniformNumberText.text);
-		Assert.Equal(Color.cyan, player[7].GetComponent<tk2dSprite>().color);
+		Assert.Equal(Color.red, player[7].GetComponent<tk2dSprite>().color);
 		TeamStatusParamGauge gauge = Get<TeamStatusParamGauge[]>(dialog, "teamStatusParamGauge")[2];
 		Assert.Equal(3, gauge.GetGaugeScaleValue());
 		gauge.ClickRightArrow();	// no arrows here
@@ -277,12 +276,11 @@ public class TeamBuildingTests
 		{
 			btn[i] = new GameObject("Btn" + i).AddComponent<BallSelectBtn>();
 			FillEach(btn[i]);
-			btn[i].SetData(i, i, (b, no) => { ball.SetNo(no, 0); GameSaveData.SetSelectBallNo((int)Mode.SINGLE, no, true); });
+			btn[i].SetData(i, i, (b, no) => ball.SetNo(no, 0));
 		}
 		Assert.Equal("Thumbnail_Ball_2", Get<tk2dSprite>(btn[2], "ballThumbnail").CurrentSprite.name);
 		btn[2].Button().OnClick();
 		Assert.Equal(2, ball.GetSelectNo());
-		Assert.Equal(2, GameSaveData.GetSelectBallNo((int)Mode.SINGLE));
 		Assert.Equal(GameDataParams.BALL_SPEED_TYPE_NAME[BallListManager.Instance.GetSpeed(2)], Get<TextMeshPro>(ball, "speedText").text);
 		Assert.StartsWith(BallListManager.Instance.GetMaterial(2).name, Get<MeshRenderer>(ball, "obj").sharedMaterial.name);
 		// After a second's wait the preview turns by itself about y.

@@ -25,12 +25,12 @@ public class UiJobTests
 
 		textAdapter.textColor = Color.red;
 		textAdapter.textScale = new Vector3(2f, 2f, 1f);
-		sprite.color = Color.blue;
+		sprite.color = Color.black;
 		EngineLoop.Frame();
 		Assert.Equal(Color.red, text.color);
 		Assert.Equal(new Vector3(2f, 2f, 1f), text.scale);
 		Assert.Equal(Color.red, labelRenderer.material.color);
-		Assert.Equal(Color.blue, iconRenderer.material.color);
+		Assert.Equal(Color.black, iconRenderer.material.color);
 	}
 
 	[Fact]

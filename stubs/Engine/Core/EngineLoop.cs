@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; internal set; }
 		public static float time => (float)t;
 		public static double timeAsDouble => t;
-		public static float unscaledTime => (float)real;
 		public static float realtimeSinceStartup => (float)real;
 		public static int frameCount { get; internal set; }
 	}

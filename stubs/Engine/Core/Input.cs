@@ -6,17 +6,13 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow
+		Escape = 27, Alpha5 = 53, D = 100, M = 109, S = 115
 	}
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 	public class Gyroscope { public bool enabled { get; set; } }
@@ -24,7 +20,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static HashSet<KeyCode> queued = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+		static HashSet<KeyCode> queued = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
 		static Vector3 nextMouse; static bool nextHeld, mouseHeld, mouseWas;
 		static Vector3[] nextTouches = new Vector3[0], cur = new Vector3[0];
 		public static Gyroscope gyro { get; private set; } = new Gyroscope();
@@ -43,16 +39,14 @@ namespace UnityEngine
 			nextHeld = positions.Length > 0;
 		}
 
-		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => held.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => released.Contains(key);
 		public static bool GetMouseButton(int b) => b == 0 && mouseHeld;
 		public static bool GetMouseButtonDown(int b) => b == 0 && mouseHeld && !mouseWas;
 		public static bool GetMouseButtonUp(int b) => b == 0 && !mouseHeld && mouseWas;
 
 		internal static void NextFrame()
 		{
-			(released, held, queued) = (held, queued, released);
+			(held, queued) = (queued, held);
 			queued.Clear();
 			mouseWas = mouseHeld; mouseHeld = nextHeld; mousePosition = nextMouse;
 			var prev = cur;
@@ -60,14 +54,14 @@ namespace UnityEngine
 			var l = new List<Touch>();
 			for (int i = 0; i < Math.Max(prev.Length, cur.Length); i++)
 				l.Add(i >= cur.Length ? new Touch { fingerId = i, position = prev[i], phase = TouchPhase.Ended }
-					: new Touch { fingerId = i, position = cur[i], deltaPosition = i < prev.Length ? cur[i] - prev[i] : Vector3.zero,
+					: new Touch { fingerId = i, position = cur[i],
 						phase = i >= prev.Length ? TouchPhase.Began : cur[i] != prev[i] ? TouchPhase.Moved : TouchPhase.Stationary });
 			touches = l.ToArray();
 		}
 
 		internal static void Clear()
 		{
-			queued.Clear(); held.Clear(); released.Clear();
+			queued.Clear(); held.Clear();
 			nextMouse = mousePosition = Vector3.zero; nextHeld = mouseHeld = mouseWas = false;
 			nextTouches = cur = new Vector3[0];
 			touches = new Touch[0];

@@ -30,13 +30,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object Instantiate(Object o) => Clone(o, null, true, null, default);
-		public static Object Instantiate(Object o, Transform parent, bool worldStays = false) => Clone(o, parent, worldStays, null, default);
-		public static Object Instantiate(Object o, Vector3 pos, Quaternion rot) => Clone(o, null, true, pos, rot);
 		public static Object Instantiate(Object o, Vector3 pos, Quaternion rot, Transform parent) => Clone(o, parent, true, pos, rot);
 		public static T Instantiate<T>(T o) where T : Object => (T)Clone(o, null, true, null, default);
 		public static T Instantiate<T>(T o, Transform parent, bool worldStays = false) where T : Object => (T)Clone(o, parent, worldStays, null, default);
-		public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot) where T : Object => (T)Clone(o, null, true, pos, rot);
 		public static T Instantiate<T>(T o, Vector3 pos, Quaternion rot, Transform parent) where T : Object => (T)Clone(o, parent, true, pos, rot);
 
 		static readonly Func<object, object> copy = (Func<object, object>)Delegate.CreateDelegate(typeof(Func<object, object>),

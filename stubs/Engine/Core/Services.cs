@@ -75,7 +75,7 @@ namespace UnityEngine
 						var p = line.Split('\t');
 						if (p.Length != 3) continue;
 						string k = Regex.Unescape(p[1]), v = Regex.Unescape(p[2]);
-						data[k] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+						data[k] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
 					}
 				return data;
 			}
@@ -83,19 +83,15 @@ namespace UnityEngine
 		static string Esc(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
 
 		public static int GetInt(string key, int def = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : def;
-		public static float GetFloat(string key, float def = 0f) => Data.TryGetValue(key, out var v) && v is float f ? f : def;
 		public static string GetString(string key, string def = "") => Data.TryGetValue(key, out var v) && v is string s ? s : def;
 		public static void SetInt(string key, int value) => Data[key] = value;
-		public static void SetFloat(string key, float value) => Data[key] = value;
 		public static void SetString(string key, string value) => Data[key] = value ?? "";
-		public static bool HasKey(string key) => Data.ContainsKey(key);
-		public static void DeleteKey(string key) => Data.Remove(key);
 		public static void DeleteAll() => Data.Clear();
 		public static void Save()
 		{
 			var sb = new StringBuilder();
 			foreach (var kv in Data)
-				sb.Append(kv.Value is int ? "i" : kv.Value is float ? "f" : "s").Append('\t').Append(Esc(kv.Key)).Append('\t')
+				sb.Append(kv.Value is int ? "i" : "s").Append('\t').Append(Esc(kv.Key)).Append('\t')
 					.Append(Esc(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))).Append('\n');
 			File.WriteAllText(path, sb.ToString());
 		}
@@ -111,15 +107,14 @@ namespace UnityEngine
 			Logged?.Invoke(line);
 		}
 		public static void Log(object message) => Write("[Log] ", message);
-		public static void LogWarning(object message) => Write("[Warning] ", message);
 		public static void LogError(object message) => Write("[Error] ", message);
 		public static void LogException(Exception e) => Write("[Error] ", e);
 		// Lines are drawn in the editor's scene view only; nothing is drawn here.
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+	public enum SystemLanguage { Japanese = 22 }
 
 	public static class Application
 	{
@@ -138,10 +133,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		public int value { get; set; }
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-		public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
 		// A name not seen before gets the next free user layer (8..31).
 		public static int NameToLayer(string name)
 		{

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{ this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
@@ -23,7 +22,6 @@ namespace UnityEngine
 			get => (Keyframe[])k.Clone();
 			set { k = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(k, (p, q) => p.time.CompareTo(q.time)); }
 		}
-		public int length => k.Length;
 
 		// Clamped outside the keys; cubic Hermite between them.
 		public float Evaluate(float t)
@@ -44,7 +42,5 @@ namespace UnityEngine
 			float m = t1 == t0 ? 0f : (v1 - v0) / (t1 - t0);
 			return new AnimationCurve(new Keyframe(t0, v0, 0f, m), new Keyframe(t1, v1, m, 0f));
 		}
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
-			new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 	}
 }

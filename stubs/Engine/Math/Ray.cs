@@ -7,7 +7,6 @@ namespace UnityEngine
 		public Vector3 origin;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; d = direction.normalized; }
 		public Vector3 direction { get => d; set => d = value.normalized; }
-		public Vector3 GetPoint(float distance) => origin + d * distance;
 		public override string ToString() => $"Origin: {origin}, Dir: {d}";
 	}
 }

@@ -6,9 +6,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point, normal;
 		public float distance;
-		public Transform transform { get { var b = collider.attachedRigidbody; return b ? b.transform : collider.transform; } }
 	}
 
 	public class Collision
@@ -179,12 +177,12 @@ namespace UnityEngine
 			hitInfo = default; direction = direction.normalized; bool any = false;
 			foreach (var c in Colliders(layerMask))
 			{
-				var s = c.Shape(); float t = 0f, d = s.Dist(origin, out var n) - radius, max = any ? hitInfo.distance : maxDistance;
+				var s = c.Shape(); float t = 0f, d = s.Dist(origin, out _) - radius, max = any ? hitInfo.distance : maxDistance;
 				if (d <= 0f) continue;
-				for (int k = 0; k < 200 && d > 1e-3f && t <= max; k++) { t += d; d = s.Dist(origin + direction * t, out n) - radius; }
+				for (int k = 0; k < 200 && d > 1e-3f && t <= max; k++) { t += d; d = s.Dist(origin + direction * t, out _) - radius; }
 				if (d > 1e-3f || t > max) continue;
 				any = true;
-				hitInfo = new RaycastHit { collider = c, distance = t, normal = n, point = origin + direction * t - n * radius };
+				hitInfo = new RaycastHit { collider = c, distance = t };
 			}
 			return any;
 		}

@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		float fixedAspect;
 
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, orthographicSize = 5f;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);

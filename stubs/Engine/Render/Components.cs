@@ -18,20 +18,12 @@ namespace UnityEngine
 
 	public class GUIText : Behaviour { public Material material = new Material(); }
 
-	public struct AnimatorStateInfo
-	{
-		internal string state;
-		public bool IsName(string name) => name == state;
-	}
-
 	public class Animator : Behaviour
 	{
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();   // replaced on write: clones share it
 		string state;
 		public void Play(string stateName) { state = stateName; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
 		public void SetBool(string name, bool value) { bools = new Dictionary<string, bool>(bools) { [name] = value }; }
-		public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
 	}
 
 	// Gizmos only draw in the editor's scene view, so here they only keep their colour.

@@ -51,7 +51,7 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
-		public enum MovementType { Unrestricted, Elastic, Clamped }
+		public enum MovementType { Unrestricted, Elastic }
 		public MovementType movementType = MovementType.Elastic;
 	}
 
