@@ -4,6 +4,7 @@ using System.Net;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static MatchScene;
 
 // Jobs of the ads, dialogs, online access and share (issue 6).
 public class AdsTests
@@ -12,6 +13,7 @@ public class AdsTests
 	{
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.InitState(1);
 	}
 
 	// A component on its own object (under a parent if given), its fields set before Awake as a prefab has them.
@@ -21,16 +23,9 @@ public class AdsTests
 		g.SetActive(false);
 		if (parent) g.transform.SetParent(parent.transform, false);
 		var c = g.AddComponent<T>();
-		for (int i = 0; i < fields.Length; i += 2) LibsKit.Field(c, (string)fields[i], fields[i + 1]);
+		for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
 		g.SetActive(active);
 		return c;
-	}
-
-	static SceneManager Boot()
-	{
-		var sm = BootScene.Create("Scene_Title");
-		EngineLoop.Run(1.5f);
-		return sm;
 	}
 
 	static Sprite[] Sprites(string name) => new[] { new Sprite { name = name + "0" }, new Sprite { name = name + "1" } };
@@ -49,23 +44,14 @@ public class AdsTests
 		var start = Make<Image>(ad);
 		var lights = new[] { new GameObject("Lit0"), new GameObject("Lit1") };
 		foreach (var l in lights) l.transform.SetParent(ad.transform, false);
-		LibsKit.Field(ad, "animetionCarve", new List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
+		Set(ad, "animetionCarve", new List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
 		object[] f = { "startButton", start, "startButtonText", Make<Image>(start), "loadingTextNow", Make<Image>(ad),
 			"loadingTextEnd", Make<Image>(ad), "headLineNow", Make<Image>(ad), "headLineEnd", Make<Image>(ad),
 			"rouletteManager", Make<TurnOrderRouletteManager>(ad, true, "panel", lights),
 			"startTex", Sprites("start"), "startText", Sprites("startText"), "nativeObj", new GameObject("Native") };
-		for (int i = 0; i < f.Length; i += 2) LibsKit.Field(ad, (string)f[i], f[i + 1]);
+		for (int i = 0; i < f.Length; i += 2) Set(ad, (string)f[i], f[i + 1]);
 		((GameObject)f[f.Length - 1]).transform.SetParent(ad.transform, false);
 		return ad;
-	}
-
-	static T Get<T>(object o, string field) =>
-		(T)o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
-
-	static void PressBack()
-	{
-		Input.PressKey(KeyCode.Escape);
-		EngineLoop.Frame();
 	}
 
 	[Fact]
@@ -94,7 +80,7 @@ public class AdsTests
 		Start();
 		var a = Make<OnlineAccessEraser>(null, false, "num", 0f);
 		var b = Make<OnlineAccessEraser>(null, false, "num", 1f, "oppornent", a);
-		LibsKit.Field(a, "oppornent", b);
+		Set(a, "oppornent", b);
 		a.gameObject.SetActive(true);
 		b.gameObject.SetActive(true);
 
@@ -118,7 +104,7 @@ public class AdsTests
 	public void NativeAdPanel_GaugeRunsStartMovesOnAndCloseGivesTheScreenBackItsKeys()
 	{
 		Start();
-		var sm = Boot();
+		var sm = BootScene.Title();
 		new GameObject("Debug").AddComponent<DebugManager>();
 		int screenBack = 0;
 		SceneManager.LayerClose screen = _t => screenBack++;   // the screen beneath, e.g. team status
@@ -127,6 +113,7 @@ public class AdsTests
 		var start = Get<Image>(ad, "startButton");
 		var loadEnd = Get<Image>(ad, "loadingTextEnd");
 		var lights = Get<TurnOrderRouletteManager>(ad, "rouletteManager").transform.parent;
+		GameObject lit0 = lights.Find("Lit0").gameObject, lit1 = lights.Find("Lit1").gameObject;
 
 		ad.Show(true, true);
 		Assert.True(ad.IsShow());
@@ -137,7 +124,17 @@ public class AdsTests
 		Assert.Equal("start0", start.sprite.name);
 		Assert.Equal(ColorPalet.gray, start.color);
 
-		EngineLoop.Run(2f);
+		// While it loads, the who-throws-first roulette's light runs between the two teams.
+		int changes = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			bool was = lit0.activeSelf;
+			EngineLoop.Frame();
+			Assert.True(lit0.activeSelf != lit1.activeSelf);
+			if (lit0.activeSelf != was) changes++;
+		}
+		Assert.True(changes > 3);
+		EngineLoop.Run(1f);
 		Assert.InRange(ad.gaugeTex.fillAmount, 2f / 7f - 0.01f, 2f / 5f + 0.01f);   // loads for 5 to 7 s
 		ad.ClickStart();   // not loaded yet: no answer
 		EngineLoop.Run(0.5f);
@@ -151,7 +148,9 @@ public class AdsTests
 		float s0 = start.transform.localScale.x;
 		EngineLoop.Run(0.2f);
 		Assert.NotEqual(s0, start.transform.localScale.x);   // the start button pulses
-		Assert.Single(new[] { lights.Find("Lit0"), lights.Find("Lit1") }, l => l.gameObject.activeSelf);   // the roulette stopped on one team
+		bool lit = lit0.activeSelf;
+		EngineLoop.Run(0.5f);
+		Assert.True(lit0.activeSelf == lit && lit1.activeSelf != lit);   // the roulette stopped on one team
 
 		ad.ClickStart();
 		EngineLoop.Run(0.2f);
@@ -160,7 +159,7 @@ public class AdsTests
 		ad.ClickClose();
 		Assert.False(ad.IsShow());
 		Assert.True(sm.GetNowLayerCloseCallBack() == screen);
-		PressBack();
+		MenuKit.Back();
 		Assert.Equal(1, screenBack);
 	}
 
@@ -168,7 +167,7 @@ public class AdsTests
 	public void HouseAds_RecommendedAppsIconTextAndStoreLinkForThePlatform()
 	{
 		Start();
-		Boot();
+		BootScene.Title();
 		var ad = Panel();
 		var house = Make<HouseAdManager>(null, true, "myType", HouseAdManager.HouseAdType.DODGEBALL_ON_DESK, "adObj", ad);
 		for (int i = 0; i < (int)HouseAdManager.HouseAdType.SHOW_TITLE_ICON_BORDER; i++)
@@ -213,25 +212,36 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void AppQuitDialog_QuitCancelAndTheAdButtonsLink()
+	public void AppQuitDialog_OpensWithTheHouseAdQuitsCancelsAndClosesOnEscape()
 	{
 		Start();
 		Application.QuitRequested = false;
-		var services = new GameObject("Services").AddComponent<AdManager>();
+		new GameObject("Services").AddComponent<AdManager>();
 		var anchor = new GameObject("DialogAnchor");
 		anchor.SetActive(false);
-		var dialog = Make<AppQuitDialog>(null, true, "dialogAnchor", anchor, "adImage", Make<RawImage>());
-		dialog.SetHouseAdData(new Texture2D(), "https://example.com/house-ad");
-		EngineLoop.Run(0.2f);
+		var ad = Make<RawImage>();
+		var dialog = Make<AppQuitDialog>(null, true, "dialogAnchor", anchor, "adImage", ad);
+		var tex = new Texture2D();
+		dialog.SetHouseAdData(tex, "https://example.com/house-ad");
 
 		AdManager.Instance.ShowAppQuitDialog();   // what the title's back key calls
+		Assert.False(anchor.activeSelf);   // too soon after start
+		EngineLoop.Run(0.2f);
+		AdManager.Instance.ShowAppQuitDialog();
 		Assert.True(anchor.activeSelf);
+		Assert.Same(tex, ad.texture);
 		dialog.ClickAdBtn();
 		Assert.Equal("https://example.com/house-ad", Application.LastOpenedURL);
 		EngineLoop.Run(0.2f);
 		dialog.ClickCancelBtn();
 		Assert.False(anchor.activeSelf);
 		Assert.False(Application.QuitRequested);
+
+		EngineLoop.Run(0.2f);
+		AdManager.Instance.ShowAppQuitDialog();
+		EngineLoop.Run(0.2f);
+		MenuKit.Back();
+		Assert.False(anchor.activeSelf);
 
 		EngineLoop.Run(0.2f);
 		AdManager.Instance.ShowAppQuitDialog();
@@ -245,7 +255,7 @@ public class AdsTests
 	public void ReviewDialog_AsksAfterTheCountedWinsAndRemembersTheAnswer()
 	{
 		Start();
-		Boot();
+		BootScene.Title();
 		var dm = DM.Instance;
 		ReviewDialog.Show();   // first single-player win: counted only
 		Assert.False(dm.IsOpen());
@@ -277,7 +287,7 @@ public class AdsTests
 	public void ApologyDialog_OpensAndClosesOnItsButtonAndOnTheBackKey()
 	{
 		Start();
-		var sm = Boot();
+		var sm = BootScene.Title();
 		var back = Make<tk2dSprite>(null, false).gameObject.AddComponent<tk2dSpriteController>();
 		var panel = new GameObject("Dialog");
 		var light = new GameObject("Light");
@@ -304,7 +314,7 @@ public class AdsTests
 
 		apology.Open();
 		EngineLoop.Run(0.6f);
-		PressBack();
+		MenuKit.Back();
 		EngineLoop.Run(0.6f);
 		Assert.False(apology.IsOpen());
 		Assert.Equal(top, sm.GetNowLayerCloseCallBack());
@@ -365,5 +375,45 @@ public class AdsTests
 		Assert.Equal("throw", chara.sprite.name);   // starts over
 		Assert.True(ball.transform.localPosition.x < 50f);
 		Assert.InRange(access.GetShowTime(), 0.05f, 0.15f);
+	}
+
+	[Fact]
+	public void OnlineAccessFailedDialog_PausesThenReturnsToTheTitle()
+	{
+		Start();
+		var sm = BootScene.Title();
+		var title = BootScene.Scene(sm, "Scene_Title").GetComponent<TestSceneScript>();
+		int resumed = title.resumeCount;
+		var dialog = new GameObject("Dialog");
+		var frame = new GameObject("Frame");
+		frame.transform.SetParent(dialog.transform, false);
+		dialog.SetActive(false);
+		var failed = Make<OnlineAccessFailedDialog>(null, true, "sceneOnline", new GameObject("Scene_Online").AddComponent<Scene_Online>(),
+			"dialog", dialog, "frame", frame);
+
+		failed.Show(OnlineAccessFailedDialog.FAILED_TYPE.NONE);   // just closes
+		EngineLoop.Run(0.3f);
+		Assert.Equal(1f, Time.timeScale);
+		failed.ClickHide();
+		EngineLoop.Run(0.4f);
+		Assert.False(dialog.activeSelf);
+		Assert.False(sm.GetFadeFlg());
+
+		failed.Show(OnlineAccessFailedDialog.FAILED_TYPE.DISCONNECT);
+		Assert.True(dialog.activeSelf);
+		EngineLoop.Run(0.3f);
+		Assert.Equal(0f, Time.timeScale);   // paused once it has popped in
+		Assert.Equal(1f, frame.transform.localScale.x, 3);
+		float t = Time.time;
+		EngineLoop.Run(1f);
+		Assert.Equal(t, Time.time);
+		failed.ClickHide();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(AudioManager.SE_INDEX.BUTTON_COMMON, AudioManager.Instance.Played[AudioManager.Instance.Played.Count - 1]);
+		EngineLoop.Run(0.4f);
+		Assert.False(dialog.activeSelf);
+		Assert.True(sm.GetFadeFlg() && sm.CheckNextScene(SceneManager.SceneType.TITLE));
+		EngineLoop.Run(2f);
+		Assert.Equal(resumed + 1, title.resumeCount);   // back at the title
 	}
 }

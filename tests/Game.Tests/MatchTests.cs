@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static MatchScene;
 
 // The match on the blank court (MatchScene): CPU against CPU through to the result, and the rules
 // it rests on. Time runs 3x (20 physics steps a game second); Alpha5 is the game's own key that
@@ -15,16 +16,6 @@ public class MatchTests
 		Time.timeScale = 3f;
 		Assert.True(RunUntil(() => CAC.MGM.CheckInPlay(), 20f), "the jump ball starts the play");
 		return root;
-	}
-
-	static bool RunUntil(Func<bool> _done, float _seconds)
-	{
-		for (float end = Time.time + _seconds; Time.time < end; )
-		{
-			EngineLoop.Frame();
-			if (_done()) return true;
-		}
-		return false;
 	}
 
 	static CharacterScript Chara(int _team, int _no) { return CAC.MCM.CharaList[_team].charas[_no]; }
@@ -41,6 +32,20 @@ public class MatchTests
 		var expect = win0 == win1 ? ResultManager.ResultData.DRAW : win0 > win1 ? ResultManager.ResultData.WIN : ResultManager.ResultData.LOSE;
 		Assert.True(_result.gameObject.activeSelf);
 		Assert.Equal(expect, MatchScene.Get<ResultManager.ResultData>(_result, "resultData"));
+	}
+
+	[Fact]
+	public void SceneManagerLoadsTheMatchSceneAndTheMatchStarts()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		Resources.Register("Scene_MainGame", MatchScene.Build(0));
+		Assert.Null(CAC.MGM);
+		Assert.True(RunUntil(() => !MatchScene.Boot.GetFadeFlg(), 5f));
+		MatchScene.Boot.NextScene(SceneManager.SceneType.MAIN_GAME);
+		Assert.True(RunUntil(() => CAC.MGM != null && CAC.MGM.CheckInPlay(), 30f), "the jump ball starts the play");
+		Assert.Same(BootScene.Scene(MatchScene.Boot, "Scene_MainGame"), CAC.MGM.transform.parent.gameObject);
+		Assert.Equal(16, CAC.MCM.CharaList.Sum(t => t.charas.Length));
 	}
 
 	[Fact]
@@ -73,12 +78,28 @@ public class MatchTests
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		var result = Build(1).GetComponentInChildren<ResultManager>(true);
+		Assert.True(CAC.MGM.GetGameTime() > 250f);
 
 		for (int set = 0; !result.gameObject.activeSelf; set++)
 		{
 			Assert.Equal(set, CAC.MGM.SetNo);
 			RunUntil(() => CAC.MGM.GetOutDataList().Any(o => o.setCount == set + 1), 40f);
 			EndSetOnTheClock();
+			if (set == 0)
+			{
+				// The clock ends the set: time 0, the interval with the set-won voice, then 300 s again.
+				Assert.True(RunUntil(() => !CAC.MGM.CheckInPlay() && !CAC.MGM.CheckGameState(MainGameManager.GameState.THROW_IN), 40f));
+				Assert.Equal(0f, CAC.MGM.GetGameTime());
+				Assert.True(CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL_WAIT) || CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL));
+				Assert.True(RunUntil(() => CAC.MGM.SetNo == 1, 10f));
+				var played = SingletonCustom<AudioManager>.Instance.Played;
+				Assert.Contains(AudioManager.VOICE_GIRL_INDEX.WIN_SET_1, played);
+				Assert.DoesNotContain(AudioManager.VOICE_GIRL_INDEX.SET_03, played);
+				Assert.True(RunUntil(() => CAC.MGM.CheckGameState(MainGameManager.GameState.GAME_START_STANDBY), 30f));
+				Assert.Equal(300f, CAC.MGM.GetGameTime());
+				// The sides change behind a fade that clears again.
+				Assert.False(Get<tk2dSpriteController>(CAC.GUM, "fade").gameObject.activeSelf);
+			}
 			Assert.True(RunUntil(() => CAC.MGM.SetNo > set || result.gameObject.activeSelf, 60f));
 			// A new set starts from 8 a side with a jump ball.
 			if (!result.gameObject.activeSelf) Assert.Equal(new[] { 8, 8 }, new[] { CAC.GUM.GetSetScore(set + 1, 0), CAC.GUM.GetSetScore(set + 1, 1) });
@@ -218,23 +239,6 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void ClockEndsTheSet()
-	{
-		EngineLoop.Reset();
-		PlayerPrefs.DeleteAll();
-		Build(1);
-		Assert.True(CAC.MGM.GetGameTime() > 250f);
-		EndSetOnTheClock();
-		Assert.True(RunUntil(() => !CAC.MGM.CheckInPlay() && !CAC.MGM.CheckGameState(MainGameManager.GameState.THROW_IN), 40f));
-		Assert.Equal(0f, CAC.MGM.GetGameTime());
-		Assert.True(CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL_WAIT) || CAC.MGM.CheckGameState(MainGameManager.GameState.SET_INTERVAL));
-		Assert.True(RunUntil(() => CAC.MGM.SetNo == 1, 10f));
-		Assert.True(RunUntil(() => CAC.MGM.CheckGameState(MainGameManager.GameState.GAME_START_STANDBY), 30f));
-		Assert.Equal(300f, CAC.MGM.GetGameTime());
-		Assert.True(RunUntil(() => CAC.MGM.CheckInPlay(), 20f), "the next set starts with a jump ball");
-	}
-
-	[Fact]
 	public void SuperGaugeFillsAndArmsASuperShot()
 	{
 		EngineLoop.Reset();
@@ -265,5 +269,8 @@ public class MatchTests
 		Assert.Null(CAC.MCM.GetHaveBallChara());
 		Assert.Equal(0f, gauge.GetGaugeValue());
 		Assert.False(CAC.MCM.IsUseSuperShot(0));
+		// Once caught or down on the floor the ball is an ordinary ball again.
+		Assert.True(RunUntil(() => CAC.MCM.GetHaveBallChara() != null || CAC.Ball.IsBound && CAC.Ball.transform.position.y < 0.2f, 5f));
+		Assert.False(CAC.Ball.IsSuper);
 	}
 }
