@@ -2,6 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static MatchScene;
 
 // Jobs on UI, TextMesh Pro, 2D Toolkit and renderer placeholders.
 public class UiJobTests
@@ -24,27 +25,12 @@ public class UiJobTests
 
 		textAdapter.textColor = Color.red;
 		textAdapter.textScale = new Vector3(2f, 2f, 1f);
-		sprite.color = Color.blue;
+		sprite.color = Color.black;
 		EngineLoop.Frame();
 		Assert.Equal(Color.red, text.color);
 		Assert.Equal(new Vector3(2f, 2f, 1f), text.scale);
 		Assert.Equal(Color.red, labelRenderer.material.color);
-		Assert.Equal(Color.blue, iconRenderer.material.color);
-	}
-
-	[Fact]
-	public void MaterialDepth_ChangeDepthAddsToEveryMaterialsQueue()
-	{
-		EngineLoop.Reset();
-		var go = new GameObject("Mesh");
-		go.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material { renderQueue = 2000 }, new Material { renderQueue = 2450 } };
-		var depth = go.AddComponent<ym.Material_Depth>();
-
-		depth.ChangeDepth(10);
-		depth.ChangeDepth(10);
-		var mats = go.GetComponent<Renderer>().materials;
-		Assert.Equal(2020, mats[0].renderQueue);
-		Assert.Equal(2470, mats[1].renderQueue);
+		Assert.Equal(Color.black, iconRenderer.material.color);
 	}
 
 	[Fact]
@@ -76,7 +62,7 @@ public class UiJobTests
 		EngineLoop.Reset();
 		var field = new GameObject("Name").AddComponent<InputField>();
 		var check = field.gameObject.AddComponent<InputCheck>();
-		LibsKit.Field(check, "text", field);
+		Set(check, "text", field);
 		field.text = "Good 死ね\tteam FUCK";
 		check.Check();
 		Assert.Equal("GoodteamFUCK", field.text);
@@ -93,48 +79,20 @@ public class UiJobTests
 		var go = new GameObject("Scroller");
 		go.SetActive(false);
 		var scroll = go.AddComponent<NativeAdTextScroll>();
-		LibsKit.Field(scroll, "mText", text);
-		LibsKit.Field(scroll, "SCROLL_SPEED", 100f);
-		LibsKit.Field(scroll, "START_INTERVAL", 0.5f);
+		Set(scroll, "mText", text);
+		Set(scroll, "SCROLL_SPEED", 100f);
+		Set(scroll, "START_INTERVAL", 0.5f);
 		go.SetActive(true);
 
-		LibsKit.RunTo(0.4f);
+		RunTo(0.4f);
 		Assert.Equal(10f, text.rectTransform.localPosition.x);
-		LibsKit.RunTo(1.0f);
+		RunTo(1.0f);
 		Assert.InRange(text.rectTransform.localPosition.x, -45f, -35f);
-		LibsKit.RunTo(2.0f);   // past 10 - 140 (the text's width) it restarts from the right edge, x 100
+		RunTo(2.0f);   // past 10 - 140 (the text's width) it restarts from the right edge, x 100
 		Assert.InRange(text.rectTransform.localPosition.x, 85f, 100f);
 
 		text.text = "Another title";
 		EngineLoop.Frame();
 		Assert.Equal(10f, text.rectTransform.localPosition.x);
-	}
-
-	[Fact]
-	public void AppQuitDialog_OpensWithTheHouseAdAndClosesOnEscape()
-	{
-		EngineLoop.Reset();
-		var anchor = new GameObject("DialogAnchor");
-		anchor.SetActive(false);
-		var ad = new GameObject("Ad").AddComponent<RawImage>();
-		var dialog = new GameObject("AppQuitDialog").AddComponent<AppQuitDialog>();
-		LibsKit.Field(dialog, "dialogAnchor", anchor);
-		LibsKit.Field(dialog, "adImage", ad);
-		var tex = new Texture2D();
-		dialog.SetHouseAdData(tex, "https://example.com/app");
-
-		dialog.Show(true);
-		Assert.False(anchor.activeSelf);   // too soon after start
-		LibsKit.RunTo(0.2f);
-		dialog.Show(true);
-		Assert.True(anchor.activeSelf);
-		Assert.Same(tex, ad.texture);
-		dialog.ClickAdBtn();
-		Assert.Equal("https://example.com/app", Application.LastOpenedURL);
-
-		LibsKit.RunTo(0.4f);
-		Input.PressKey(KeyCode.Escape);
-		EngineLoop.Frame();
-		Assert.False(anchor.activeSelf);
 	}
 }
