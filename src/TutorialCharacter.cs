@@ -180,7 +180,7 @@ public class TutorialCharacter : CharacterScript
 	{
 		// A hit from a normal shot passes the shoot step and one from a super shot passes the
 		// super step; any other hit restarts the attempt.
-		if (SingletonCustom<TutorialManager>.Instance.IsWaitShoot && !Ball.IsSuper || SingletonCustom<TutorialManager>.Instance.IsWaitSuper && Ball.IsSuper)
+		if (SingletonCustom<TutorialManager>.Instance.IsWaitShoot && !isSuperPrevColBall || SingletonCustom<TutorialManager>.Instance.IsWaitSuper && isSuperPrevColBall)
 			StartCoroutine(DelayCallNextTutorial(2f));
 		else
 			SingletonCustom<TutorialManager>.Instance.CheckActionReset();
