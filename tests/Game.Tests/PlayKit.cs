@@ -14,7 +14,7 @@ public static class PlayKit
 	// Game seconds, or as many unscaled ones if the game pauses its clock.
 	public static bool RunUntil(Func<bool> _done, float _seconds)
 	{
-		for (float end = Time.time + _seconds, stop = Time.unscaledTime + _seconds; Time.time < end && Time.unscaledTime < stop; )
+		for (float end = Time.time + _seconds, stop = Time.realtimeSinceStartup + _seconds; Time.time < end && Time.realtimeSinceStartup < stop; )
 		{
 			EngineLoop.Frame();
 			if (_done()) return true;
