@@ -11,18 +11,7 @@ public static class PlayKit
 	public static readonly Vector3 Pad1 = new Vector3(Screen.width * 0.8f, Screen.height * 0.75f, 0f);
 	public static readonly Vector3 Button1 = new Vector3(Screen.width * 0.2f, Screen.height * 0.75f, 0f);
 
-	// Game seconds, or as many unscaled ones if the game pauses its clock.
-	public static bool RunUntil(Func<bool> _done, float _seconds)
-	{
-		for (float end = Time.time + _seconds, stop = Time.realtimeSinceStartup + _seconds; Time.time < end && Time.realtimeSinceStartup < stop; )
-		{
-			EngineLoop.Frame();
-			if (_done()) return true;
-		}
-		return false;
-	}
-
-	public static void Run(float _seconds) { RunUntil(() => false, _seconds); }
+	public static void Run(float _seconds) { MatchScene.RunUntil(() => false, _seconds); }
 
 	public static CharacterScript Chara(int _team, int _no) { return CAC.MCM.CharaList[_team].charas[_no]; }
 

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static PlayKit;
+using static MatchScene;
 
 // The match played by hand: input fed through the stand-in's Input to ControllerManager.
 public class PlayerControlTests

@@ -4,6 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 using static PlayKit;
+using static MatchScene;
 
 // The result screen after a match on the blank court, the score shaped by outs and the clock while
 // team 0 (the player, no input) holds the ball so that nobody else is put out.

@@ -3,6 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static PlayKit;
+using static MatchScene;
 
 // The tutorial on the blank court: the match scene run by Scene_Tutorial, with tutorial characters.
 public class TutorialTests
