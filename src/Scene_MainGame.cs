@@ -18,6 +18,7 @@ public class Scene_MainGame : StateBaseClass
         SingletonCustom<MainGameManager>.Instance.Init(() =>
         {
             resultManager.gameObject.SetActive(true);
+            resultManager.SettingScore();
             resultManager.Open();
         });
         SingletonCustom<AudioManager>.Instance.BgmPlay(AudioManager.BGM_INDEX.MAIN_GAME, true);

@@ -70,6 +70,7 @@ public class ResultScreenTests
 		Assert.True(RunUntil(() => result.gameObject.activeSelf, 30f), "the result opens when team 1 has no one left");
 
 		Assert.Equal(ResultManager.ResultData.WIN, MatchScene.Get<ResultManager.ResultData>(result, "resultData"));
+		Assert.Equal(SchoolData.GetCommonSchoolName(1), MatchScene.Get<TextMeshPro[]>(result, "schoolNameText")[1].text);
 		Assert.Equal("point_8_gold", Point(result, "scorePlayer0", 0));
 		Assert.Equal("point_0", Point(result, "scorePlayer1", 0));
 		ScoreTable table = MatchScene.Get<ScoreTable>(result, "scoreTable");
