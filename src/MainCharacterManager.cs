@@ -93,15 +93,6 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
     /// </summary>
     public void Init()
     {
-        //AIのディレイ初期化
-        for(int i = 0; i < isPlayer.Length; i++)
-        {
-            // This reads isPlayer before it is set below, so the delay follows the values already
-            // held.
-            Debug.Log(i + " : " + isPlayer[i]);
-            formationUpdateDelayTime[i] = IsPlayer(i) ? 0.0f : cpuAi.GetTurnOverDelay(i);
-        }
-
         //チーム差し替え
         SingletonCustom<UniformListManager>.Instance.ChangeEnemyUniformTournament();
 
@@ -123,6 +114,13 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
         isPlayer[1] = GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.MULTI);
 
         cpuAi.Init();
+
+        //AIのディレイ初期化
+        for(int i = 0; i < isPlayer.Length; i++)
+        {
+            Debug.Log(i + " : " + isPlayer[i]);
+            formationUpdateDelayTime[i] = IsPlayer(i) ? 0.0f : cpuAi.GetTurnOverDelay(i);
+        }
 
         //キャラ配列のメモリ確保
         charaList = new CharacterList[2];

@@ -46,6 +46,8 @@ public class MatchTests
 		Assert.True(RunUntil(() => CAC.MGM != null && CAC.MGM.CheckInPlay(), 30f), "the jump ball starts the play");
 		Assert.Same(BootScene.Scene(MatchScene.Boot, "Scene_MainGame"), CAC.MGM.transform.parent.gameObject);
 		Assert.Equal(16, CAC.MCM.CharaList.Sum(t => t.charas.Length));
+		// The CPU teams follow a change of possession after their strength's delay (WEAK: 0.3 to 0.4 s).
+		Assert.All(MatchScene.Get<float[]>(CAC.MCM, "formationUpdateDelayTime"), d => Assert.InRange(d, 0.3f, 0.4f));
 	}
 
 	[Fact]
