@@ -604,7 +604,7 @@ public class CharacterScript : MonoBehaviour {
 
 		// スタミナ回復
 		if( staminaRecoveryTime <= 0 ){
-			staminaValue += staminaDecreaseSpeed * STAMINA_RECOVRY_MAG[2] * Time.deltaTime;
+			staminaValue = Mathf.Min( staminaValue + staminaDecreaseSpeed * STAMINA_RECOVRY_MAG[2] * Time.deltaTime, staminaValueMax );
 		} else {
 			staminaRecoveryTime -= Time.deltaTime;
 		}

@@ -65,6 +65,8 @@ public class MatchTests
 		}
 		Assert.Equal(1, outs[0].setCount);
 		Assert.NotNull(outs[0].outTeamNo == 0 ? outs[0].team1Chara : outs[0].team0Chara);
+		// Stamina recovers while a player stands, up to its maximum (walking may pass it by one frame's worth).
+		Assert.All(CAC.MCM.CharaList.SelectMany(t => t.charas), c => Assert.True(Get<float>(c, "staminaValue") <= Get<float>(c, "staminaValueMax") + 0.1f));
 
 		EndSetOnTheClock();
 		Assert.True(RunUntil(() => result.gameObject.activeSelf, 60f), "the match ends after its one set");
