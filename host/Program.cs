@@ -4,7 +4,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Host
 {
@@ -54,7 +57,8 @@ public static class Host
 		AudioManager.Instance.Played.Clear();
 	}
 
-	/// <summary>The boot scene: a camera, SceneManager with its LoadingManager, and the singletons.</summary>
+	/// <summary>The boot scene: a camera, SceneManager with its LoadingManager, the singletons, and the dialogs and
+	/// panels that scripts reach from any scene (blank where their prefabs hold art).</summary>
 	public static void Boot()
 	{
 		GameObject cam = new GameObject("Main Camera");
@@ -76,6 +80,85 @@ public static class Host
 			new GameObject(t.Name).AddComponent(t);
 		}
 		Uniforms(new GameObject("UniformListManager").AddComponent<UniformListManager>(), 51);
+
+		GameObject debug = new GameObject("DebugManager");
+		new GameObject("DebugText").transform.SetParent(debug.transform, false);
+		debug.AddComponent<DebugManager>();
+		Help();
+		HouseAdManager house = Make<HouseAdManager>(null, true, "myType", HouseAdManager.HouseAdType.DODGEBALL_ON_DESK, "adObj", NativePanel());
+		for (int i = 0; i < house.appDataList.Length; i++)
+		{
+			house.appDataList[i].iconTex = new Texture2D { name = "icon_" + i };
+			house.appDataList[i].nativeAdTex = new Texture2D { name = "native_" + i };
+		}
+		GameObject anchor = new GameObject("DialogAnchor");
+		anchor.SetActive(false);
+		Make<AppQuitDialog>(null, true, "dialogAnchor", anchor, "adImage", Make<RawImage>(anchor.transform));
+	}
+
+	/// <summary>A component on its own object (under _parent if given), its serialized fields set by name before
+	/// Awake, as a scene file sets them.</summary>
+	public static T Make<T>(Component _parent = null, bool _active = true, params object[] _fields) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		if (_parent) go.transform.SetParent(_parent.transform, false);
+		T c = Fields(go.AddComponent<T>(), _fields);
+		go.SetActive(_active);
+		return c;
+	}
+
+	static T Fields<T>(T _c, params object[] _fields)
+	{
+		for (int i = 0; i < _fields.Length; i += 2)
+			typeof(T).GetField((string)_fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(_c, _fields[i + 1]);
+		return _c;
+	}
+
+	static GameObject Child(Component _parent, string _name, bool _active = true)
+	{
+		GameObject go = new GameObject(_name);
+		go.transform.SetParent(_parent.transform, false);
+		go.SetActive(_active);
+		return go;
+	}
+
+	/// <summary>The help dialog, closed: one blank page a help type, three page dots.</summary>
+	static void Help()
+	{
+		Transform root = new GameObject("Help").transform;
+		Scene_Help.HelpList[] pages = new Scene_Help.HelpList[(int)Scene_Help.HelpType.END];
+		for (int i = 0; i < pages.Length; i++) pages[i].tex = new[] { new Sprite { name = "help_" + i + "_00" } };
+		GameObject dialog = Child(root, "dialog", false);
+		GameObject dots = Child(dialog.transform, "pageDots");
+		Make<Scene_Help>(root, true, "helpList", pages, "backGround", Make<tk2dSprite>(root, false).gameObject.AddComponent<tk2dSpriteController>(),
+			"dialog", dialog, "help", Make<SpriteRenderer>(dialog.transform), "frame", Make<tk2dSlicedSprite>(dialog.transform),
+			"pageNo", Make<TextMeshPro>(dialog.transform), "pageDotsObj", dots,
+			"pageDotSprite", new[] { Make<SpriteRenderer>(dots.transform), Make<SpriteRenderer>(dots.transform), Make<SpriteRenderer>(dots.transform) });
+	}
+
+	/// <summary>The native ad panel, hidden: its texts, picture, gauge, buttons and the who-throws-first roulette.</summary>
+	static NativeAdManager NativePanel()
+	{
+		NativeAdManager ad = Make<NativeAdManager>(null, false);
+		ad.adTitle = Make<Text>(ad);
+		ad.adDescription = Make<Text>(ad);
+		ad.adTex = Make<RawImage>(ad);
+		ad.adTex.gameObject.AddComponent<Button>();
+		ad.gaugeTex = Make<Image>(ad);
+		ad.adButton = Make<Image>(ad);
+		ad.adButton.gameObject.AddComponent<Button>();
+		Image start = Make<Image>(ad);
+		return Fields(ad, "animetionCarve", new List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) },
+			"startButton", start, "startButtonText", Make<Image>(start), "loadingTextNow", Make<Image>(ad),
+			"loadingTextEnd", Make<Image>(ad), "headLineNow", Make<Image>(ad), "headLineEnd", Make<Image>(ad),
+			"rouletteManager", Make<TurnOrderRouletteManager>(ad, true, "panel", new[] { Child(ad, "Lit0"), Child(ad, "Lit1") }),
+			"startTex", Sprites("start"), "startText", Sprites("startText"), "nativeObj", Child(ad, "Native"));
+	}
+
+	static Sprite[] Sprites(string _name)
+	{
+		return new[] { new Sprite { name = _name + "0" }, new Sprite { name = _name + "1" } };
 	}
 
 	/// <summary>The uniform catalogue's art: blank materials and meshes, colour types 0 to 9 in turn.</summary>

@@ -28,32 +28,6 @@ public class AdsTests
 		return c;
 	}
 
-	static Sprite[] Sprites(string name) => new[] { new Sprite { name = name + "0" }, new Sprite { name = name + "1" } };
-
-	// The native ad panel as its prefab holds it: hidden, with its texts, image, gauge, buttons and roulette.
-	static NativeAdManager Panel()
-	{
-		var ad = Make<NativeAdManager>(null, false);
-		ad.adTitle = Make<Text>(ad);
-		ad.adDescription = Make<Text>(ad);
-		ad.adTex = Make<RawImage>(ad);
-		ad.adTex.gameObject.AddComponent<Button>();
-		ad.gaugeTex = Make<Image>(ad);
-		ad.adButton = Make<Image>(ad);
-		ad.adButton.gameObject.AddComponent<Button>();
-		var start = Make<Image>(ad);
-		var lights = new[] { new GameObject("Lit0"), new GameObject("Lit1") };
-		foreach (var l in lights) l.transform.SetParent(ad.transform, false);
-		Set(ad, "animetionCarve", new List<AnimationCurve> { AnimationCurve.Linear(0f, 0f, 1f, 1f) });
-		object[] f = { "startButton", start, "startButtonText", Make<Image>(start), "loadingTextNow", Make<Image>(ad),
-			"loadingTextEnd", Make<Image>(ad), "headLineNow", Make<Image>(ad), "headLineEnd", Make<Image>(ad),
-			"rouletteManager", Make<TurnOrderRouletteManager>(ad, true, "panel", lights),
-			"startTex", Sprites("start"), "startText", Sprites("startText"), "nativeObj", new GameObject("Native") };
-		for (int i = 0; i < f.Length; i += 2) Set(ad, (string)f[i], f[i + 1]);
-		((GameObject)f[f.Length - 1]).transform.SetParent(ad.transform, false);
-		return ad;
-	}
-
 	[Fact]
 	public void PostShare_BuildsTheLineLinkAndThePostFromTheGivenText()
 	{
@@ -105,11 +79,10 @@ public class AdsTests
 	{
 		Start();
 		var sm = BootScene.Title();
-		new GameObject("Debug").AddComponent<DebugManager>();
 		int screenBack = 0;
 		SceneManager.LayerClose screen = _t => screenBack++;   // the screen beneath, e.g. team status
 		sm.AddNowLayerCloseCallBack(screen);
-		var ad = Panel();
+		var ad = HouseAdManager.Instance.adObj;
 		var start = Get<Image>(ad, "startButton");
 		var loadEnd = Get<Image>(ad, "loadingTextEnd");
 		var lights = Get<TurnOrderRouletteManager>(ad, "rouletteManager").transform.parent;
@@ -168,8 +141,8 @@ public class AdsTests
 	{
 		Start();
 		BootScene.Title();
-		var ad = Panel();
-		var house = Make<HouseAdManager>(null, true, "myType", HouseAdManager.HouseAdType.DODGEBALL_ON_DESK, "adObj", ad);
+		var house = HouseAdManager.Instance;
+		var ad = house.adObj;
 		for (int i = 0; i < (int)HouseAdManager.HouseAdType.SHOW_TITLE_ICON_BORDER; i++)
 		{
 			Assert.Equal("ANDROID_PACKAGE_ID_" + (HouseAdManager.HouseAdType)i, house.appDataList[i].packageId);   // list and enum agree
@@ -324,9 +297,7 @@ public class AdsTests
 	public void OnlineAccessDialog_ShowsTheSearchWithTheThrowAndHides()
 	{
 		Start();
-		var services = new GameObject("Services");
-		services.AddComponent<NiftyNetwork>();
-		services.AddComponent<AdManager>();
+		BootScene.Create();
 		var root = new GameObject("OnlineAccess");
 		var dialog = new GameObject("Dialog");
 		dialog.transform.SetParent(root.transform, false);

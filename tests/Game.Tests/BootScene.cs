@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 起動シーンの代わり：SceneManager と子の LoadingManager、LoadScene が触るシングルトン
+// 起動シーン（Host.Boot）と、名前だけの空のシーン
 public static class BootScene
 {
 	public static SceneManager Create(params string[] _scenes)
@@ -11,23 +11,8 @@ public static class BootScene
 			Resources.Register(name, prefab);
 			prefab.AddComponent<TestSceneScript>();
 		}
-		GameObject root = new GameObject("SceneManager");
-		SceneManager sm = root.AddComponent<SceneManager>();
-		GameObject loading = new GameObject("LoadingManager");
-		loading.transform.SetParent(root.transform);
-		sm.mLoadingManager = loading.AddComponent<LoadingManager>();
-		GameObject singletons = new GameObject("Managers");
-		singletons.AddComponent<AudioManager>();
-		singletons.AddComponent<DM>();
-		singletons.AddComponent<PointGetProduction>();
-		singletons.AddComponent<CharacterManager>();
-		singletons.AddComponent<AdManager>();
-		// 閉じているヘルプ（背景が非表示）
-		Scene_Help help = singletons.AddComponent<Scene_Help>();
-		GameObject back = new GameObject("HelpBack");
-		back.SetActive(false);
-		MatchScene.Set(help, "backGround", back.AddComponent<tk2dSpriteController>());
-		return sm;
+		Host.Boot();
+		return SceneManager.Instance;
 	}
 
 	// タイトルまで起動したもの

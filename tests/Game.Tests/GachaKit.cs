@@ -3,8 +3,8 @@ using TMPro;
 using UnityEngine;
 using static MatchScene;
 
-// The blank gacha and mini game scenes as prefabs that SceneManager loads, with the catalogues and
-// managers they reach. The player stands at z -3 facing +z. Gacha: the five targets roam small loops
+// The blank gacha and mini game scenes as prefabs that SceneManager loads (the catalogues and managers
+// they reach are the boot scene's). The player stands at z -3 facing +z. Gacha: the five targets roam small loops
 // at z 2. Mini game: rings 0 (z 0) and 1 (z 2) swing across the ball's line, ring 2 swings aside.
 public static class GachaKit
 {
@@ -25,16 +25,6 @@ public static class GachaKit
 		PlayerPrefs.DeleteAll();
 		Scene_Gacha.RetryNo = 0;
 		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
-		var managers = new GameObject("Catalogues");
-		var ulm = managers.AddComponent<UniformListManager>();
-		ulm.materialsList = new List<Material>();
-		for (int i = 0; i < 51; i++) ulm.materialsList.Add(new Material());
-		Fill(ulm);
-		Add<ItemListManager>(managers);
-		Add<FormationListManager>(managers);
-		Add<BallListManager>(managers);
-		Add<PointGetManager>(managers);
-		UiCamera(managers);
 		var uniform = new GameObject(ResourceName.CHARA_UNIFORM);
 		Set(uniform.AddComponent<CharaUniform>(), "rootBone", uniform.transform);
 		Resources.Register(ResourceName.CHARA_UNIFORM, uniform);

@@ -249,6 +249,8 @@ public class MatchTests
 		PlayerPrefs.DeleteAll();
 		Build(0, false);
 		SuperGauge gauge = CAC.MCM.SuperGaugeList[0];
+		gauge.ClickChangeUseSuperShot();	// not full: refused
+		Assert.False(CAC.MCM.IsUseSuperShot(0));
 		// Three nice catches fill the gauge; the bar then runs up to MAX.
 		for (int i = 0; i < 3; i++) CAC.MCM.SuccessEnemyBallCatch(0, true);
 		Assert.True(CAC.MCM.IsSuperGaugeMax(0));

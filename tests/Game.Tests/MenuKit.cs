@@ -7,32 +7,13 @@ using static MatchScene;
 // scene prefabs whose serialized fields are filled with blank children, and scene changes.
 internal static class MenuKit
 {
-	// The boot scene (SceneManager, managers) plus the managers the menus reach; runs until the title is in.
+	// The boot scene with the help's pages; runs until the title is in.
 	public static SceneManager Boot()
 	{
 		InputFieldCustom.AllDisableFlg = false;
 		SceneManager sm = BootScene.Create();
-		GameObject m = new GameObject("MenuManagers");
-		m.AddComponent<TouchManager>();
-		m.AddComponent<NiftyNetwork>();
-		m.AddComponent<DebugManager>();
-		new GameObject("DebugText").transform.SetParent(m.transform, false);
-		m.AddComponent<StageListManager>();
-		m.AddComponent<BallListManager>();
-		m.AddComponent<FormationListManager>();
-		m.AddComponent<ItemListManager>();
-		HouseAdManager house = m.AddComponent<HouseAdManager>();
-		GameObject ad = new GameObject("NativeAd");
-		ad.SetActive(false);
-		house.adObj = ad.AddComponent<NativeAdManager>();
-		for (int i = 0; i < (int)HouseAdManager.HouseAdType.SHOW_TITLE_ICON_BORDER; i++)
-			house.appDataList[i].iconTex = new Texture2D { name = "icon_" + i };
-		Scene_Help help = Scene_Help.Instance;
 		// Help pages: ALL 1, PLAY_DESC 3, MODE_DESC 1, SCHOOL_EDIT_MODE 2.
-		Set(help, "helpList", new[] { Pages("all", 1), Pages("play", 3), Pages("mode", 1), Pages("edit", 2) });
-		FillEach(help, ("pageDotSprite", 3));
-		help.transform.Find("dialog").gameObject.SetActive(false);
-		Get<tk2dSpriteController>(help, "backGround").gameObject.AddComponent<tk2dSprite>();
+		Set(Scene_Help.Instance, "helpList", new[] { Pages("all", 1), Pages("play", 3), Pages("mode", 1), Pages("edit", 2) });
 		EngineLoop.Run(1.5f);
 		return sm;
 	}
