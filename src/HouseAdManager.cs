@@ -283,26 +283,7 @@ public class HouseAdManager : SingletonCustom<HouseAdManager>
 			} while (showRecommendAppNo < -1 && showRecommendNativeNo > (int)HouseAdType.SHOW_TITLE_ICON_BORDER);
 		}
 
-		//広告画像がNullじゃなければ
-		if (adObj.adTex != null)
-		{
-			//アドの自主生成テクスチャを設定
-			adObj.adTex.texture = GetNativeHouseAdData(showRecommendNativeNo).nativeAdTex;
-		}
-		//いまクリックで飛ばす用のやつ
-		adObj.SetHouseAdClickListener(GetNativeHouseAdData(showRecommendNativeNo).GetUrl());
-		//アプリ名があれば
-		if (adObj.adTitle != null)
-		{
-			//アプリ名を反映
-			adObj.adTitle.text = GetNativeHouseAdData(showRecommendNativeNo).appName;
-		}
-		//アプリ説明があれば
-		if (adObj.adDescription != null)
-		{
-			//アプリ説明を反映
-			adObj.adDescription.text = GetNativeHouseAdData(showRecommendNativeNo).appDesc;
-		}
+		SetNativeHouseAd(showRecommendNativeNo);
 
 		//でもし-1だったら
 		if (showRecommendTextNo < 0)
@@ -359,6 +340,30 @@ public class HouseAdManager : SingletonCustom<HouseAdManager>
 				// pick from the title range is drawn on the next pass.
 				showRecommendAppNo = -1;
 			}
+		}
+	}
+	//ネイティブ広告に自社広告を反映（-1 なら RandomSelectNativeHouseAdNo で選んだもの）
+	public void SetNativeHouseAd(int _no = -1)
+	{
+		//広告画像がNullじゃなければ
+		if (adObj.adTex != null)
+		{
+			//アドの自主生成テクスチャを設定
+			adObj.adTex.texture = GetNativeHouseAdData(_no).nativeAdTex;
+		}
+		//いまクリックで飛ばす用のやつ
+		adObj.SetHouseAdClickListener(GetNativeHouseAdData(_no).GetUrl());
+		//アプリ名があれば
+		if (adObj.adTitle != null)
+		{
+			//アプリ名を反映
+			adObj.adTitle.text = GetNativeHouseAdData(_no).appName;
+		}
+		//アプリ説明があれば
+		if (adObj.adDescription != null)
+		{
+			//アプリ説明を反映
+			adObj.adDescription.text = GetNativeHouseAdData(_no).appDesc;
 		}
 	}
 	//オススメ広告の表示

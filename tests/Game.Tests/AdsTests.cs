@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static MatchScene;
+using static Host;
 
 // Jobs of the ads, dialogs, online access and share (issue 6).
 public class AdsTests
@@ -14,18 +15,6 @@ public class AdsTests
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		UnityEngine.Random.InitState(1);
-	}
-
-	// A component on its own object (under a parent if given), its fields set before Awake as a prefab has them.
-	static T Make<T>(Component parent = null, bool active = true, params object[] fields) where T : Component
-	{
-		var g = new GameObject(typeof(T).Name);
-		g.SetActive(false);
-		if (parent) g.transform.SetParent(parent.transform, false);
-		var c = g.AddComponent<T>();
-		for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
-		g.SetActive(active);
-		return c;
 	}
 
 	[Fact]
@@ -75,24 +64,33 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void NativeAdPanel_GaugeRunsStartMovesOnAndCloseGivesTheScreenBackItsKeys()
+	public void NativeAdPanel_AreaSelectsDecideShowsAHouseAdLoadsWithTheRouletteAndStartLeadsToTheMatch()
 	{
 		Start();
-		var sm = BootScene.Title();
-		int screenBack = 0;
-		SceneManager.LayerClose screen = _t => screenBack++;   // the screen beneath, e.g. team status
-		sm.AddNowLayerCloseCallBack(screen);
+		MenuKit.Prefab<Scene_AreaSelect>("Scene_AreaSelect");
+		var sm = MenuKit.Boot();
+		MenuKit.Go(sm, SceneManager.SceneType.AREA_SELECT);
+		var area = MenuKit.Scene<Scene_AreaSelect>(sm);
+		var top = sm.GetNowLayerCloseCallBack();
 		var ad = HouseAdManager.Instance.adObj;
 		var start = Get<Image>(ad, "startButton");
 		var loadEnd = Get<Image>(ad, "loadingTextEnd");
 		var lights = Get<TurnOrderRouletteManager>(ad, "rouletteManager").transform.parent;
 		GameObject lit0 = lights.Find("Lit0").gameObject, lit1 = lights.Find("Lit1").gameObject;
 
-		ad.Show(true, true);
+		// The panel opens on its own back-key layer, and its close button gives area select its keys back.
+		area.ClickDecisionBtn();
 		Assert.True(ad.IsShow());
-		Assert.False(sm.GetNowLayerCloseCallBack() == screen);
-		int started = 0;
-		ad.LoadStart(() => started++);
+		Assert.False(sm.GetNowLayerCloseCallBack() == top);
+		ad.ClickClose();
+		Assert.False(ad.IsShow());
+		Assert.True(sm.GetNowLayerCloseCallBack() == top);
+
+		area.ClickDecisionBtn();
+		Assert.Equal("消しゴム落とし", ad.adTitle.text);
+		Assert.Equal("native_0", ad.adTex.texture.name);
+		ad.adTex.GetComponent<Button>().onClick.Invoke();
+		Assert.Equal("market://details?id=ANDROID_PACKAGE_ID_DROP_ERASER", Application.LastOpenedURL);
 		Assert.Equal(0f, ad.gaugeTex.fillAmount);
 		Assert.Equal("start0", start.sprite.name);
 		Assert.Equal(ColorPalet.gray, start.color);
@@ -110,8 +108,10 @@ public class AdsTests
 		EngineLoop.Run(1f);
 		Assert.InRange(ad.gaugeTex.fillAmount, 2f / 7f - 0.01f, 2f / 5f + 0.01f);   // loads for 5 to 7 s
 		ad.ClickStart();   // not loaded yet: no answer
+		MenuKit.Back();   // nor to the back key
 		EngineLoop.Run(0.5f);
-		Assert.Equal(0, started);
+		Assert.False(sm.GetFadeFlg());
+		Assert.True(ad.IsShow());
 		EngineLoop.Run(5f);
 		Assert.Equal(1f, ad.gaugeTex.fillAmount);
 		Assert.True(loadEnd.gameObject.activeSelf);
@@ -127,13 +127,9 @@ public class AdsTests
 
 		ad.ClickStart();
 		EngineLoop.Run(0.2f);
-		Assert.Equal(1, started);
-
-		ad.ClickClose();
-		Assert.False(ad.IsShow());
-		Assert.True(sm.GetNowLayerCloseCallBack() == screen);
-		MenuKit.Back();
-		Assert.Equal(1, screenBack);
+		Assert.True(sm.CheckNextScene(SceneManager.SceneType.MAIN_GAME));
+		MenuKit.Settle(sm);
+		Assert.False(ad.IsShow());   // hidden with the scene change
 	}
 
 	[Fact]
@@ -185,39 +181,37 @@ public class AdsTests
 	}
 
 	[Fact]
-	public void AppQuitDialog_OpensWithTheHouseAdQuitsCancelsAndClosesOnEscape()
+	public void AppQuitDialog_TheTitlesBackKeyOpensItWithAHouseAdQuitsCancelsAndClosesOnEscape()
 	{
 		Start();
 		Application.QuitRequested = false;
-		new GameObject("Services").AddComponent<AdManager>();
-		var anchor = new GameObject("DialogAnchor");
-		anchor.SetActive(false);
-		var ad = Make<RawImage>();
-		var dialog = Make<AppQuitDialog>(null, true, "dialogAnchor", anchor, "adImage", ad);
-		var tex = new Texture2D();
-		dialog.SetHouseAdData(tex, "https://example.com/house-ad");
+		MenuKit.Title();
+		MenuKit.Back();   // closes the login bonus
+		EngineLoop.Run(0.5f);
+		var dialog = UnityEngine.Object.FindObjectOfType<AppQuitDialog>();
+		var anchor = Get<GameObject>(dialog, "dialogAnchor");
 
-		AdManager.Instance.ShowAppQuitDialog();   // what the title's back key calls
-		Assert.False(anchor.activeSelf);   // too soon after start
-		EngineLoop.Run(0.2f);
-		AdManager.Instance.ShowAppQuitDialog();
+		MenuKit.Back();   // the title's back key
 		Assert.True(anchor.activeSelf);
-		Assert.Same(tex, ad.texture);
+		Assert.Equal("native_0", Get<RawImage>(dialog, "adImage").texture.name);
 		dialog.ClickAdBtn();
-		Assert.Equal("https://example.com/house-ad", Application.LastOpenedURL);
+		Assert.Equal("market://details?id=ANDROID_PACKAGE_ID_DROP_ERASER", Application.LastOpenedURL);
 		EngineLoop.Run(0.2f);
 		dialog.ClickCancelBtn();
 		Assert.False(anchor.activeSelf);
 		Assert.False(Application.QuitRequested);
+		MenuKit.Back();
+		Assert.False(anchor.activeSelf);   // too soon after closing
 
 		EngineLoop.Run(0.2f);
-		AdManager.Instance.ShowAppQuitDialog();
-		EngineLoop.Run(0.2f);
 		MenuKit.Back();
+		Assert.True(anchor.activeSelf);
+		EngineLoop.Run(0.2f);
+		MenuKit.Back();   // the back key closes it
 		Assert.False(anchor.activeSelf);
 
 		EngineLoop.Run(0.2f);
-		AdManager.Instance.ShowAppQuitDialog();
+		MenuKit.Back();
 		Assert.True(anchor.activeSelf);
 		dialog.ClickAppQuitBtn();
 		Assert.True(Application.QuitRequested);

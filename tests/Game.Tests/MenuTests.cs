@@ -300,6 +300,9 @@ public class MenuTests
 		Assert.Equal(-600f, scroll.GetScrollObj().localPosition.x, 1);
 		btn[10].Button().OnClick();
 		area.ClickDecisionBtn();
+		EngineLoop.Run(7f);	// the native ad panel loads; its start button leads on
+		HouseAdManager.Instance.adObj.ClickStart();
+		EngineLoop.Run(0.2f);
 		Assert.True(sm.CheckNextScene(Scene.MAIN_GAME));
 		MenuKit.Settle(sm);
 		// Back again: the last area is chosen and shown.
