@@ -4,8 +4,8 @@ using UnityEngine;
 using static MatchScene;
 
 // The blank gacha and mini game scenes as prefabs that SceneManager loads (the catalogues and managers
-// they reach are the boot scene's). The player stands at z -3 facing +z. Gacha: the five targets roam small loops
-// at z 2. Mini game: rings 0 (z 0) and 1 (z 2) swing across the ball's line, ring 2 swings aside.
+// they reach are the boot scene's). The player stands at z -3 facing +z. Gacha: the five targets roam
+// small loops at z 2. Mini game: rings 0 (z 0) and 1 (z 2) swing across the ball's line, ring 2 swings aside.
 public static class GachaKit
 {
 	// What the scene logs as an error since the last Boot.
