@@ -121,56 +121,93 @@ public class TeamBuildingTests
 	}
 
 	[Fact]
-	public void SchoolSelect_ButtonShowsTheSchoolAndDetailsDialogItsTeam()
+	public void SchoolSelect_PicksTheSchoolToEditOrEachTeamsAndTheMatchPlaysIt()
 	{
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("PREF_FIRST_START_UP", 1);	// the tutorial was played
 		MenuKit.Uniforms();
-		MenuKit.Boot();
-		GameSaveData.SetSelectMainGameMode(Mode.SCHOOL_EDIT);
-		SchoolData.SetSchoolName(1, "ほしぞら学園", Type.OWN);
-		GameObject obj = new GameObject("SchoolSelectBtn");
-		obj.SetActive(false);
-		SchoolSelectBtn btn = obj.AddComponent<SchoolSelectBtn>();
-		FillEach(btn, ("joinObj", 3));
-		obj.SetActive(true);
-		int selected = -1, details = -1;
-		btn.SetData(1, n => selected = n, n => details = n, true, true, false);
-		Assert.Equal("編成", Get<TextMeshPro>(btn, "selectBtnText").text);
-		Assert.Equal("ほしぞら学園", Get<TextMeshPro>(btn, "schoolName").text);
-		GameObject[] join = Get<GameObject[]>(btn, "joinObj");
-		Assert.True(join[0].activeSelf && !join[1].activeSelf && !join[2].activeSelf);
-		Assert.NotNull(Get<Transform>(btn, "charaAnchor").GetComponentInChildren<CharaUniform>());
-		Get<tk2dButtonController>(btn, "selectBtn").OnClick();
-		Get<tk2dButtonController>(btn, "frame").OnClick();
-		Assert.Equal(1, selected);
-		Assert.Equal(1, details);
-
-		// The details dialog lays out the school's formation (school 1: formation 1) and its stats.
-		GameObject dialogObj = new GameObject("SchoolDetailsDialog");
-		dialogObj.SetActive(false);
-		SchoolDetailsDialog dialog = dialogObj.AddComponent<SchoolDetailsDialog>();
-		FillEach(dialog, ("outFieldAnchor", 2), ("playerObj", 8), ("teamStatusParamGauge", 4), ("gaugeScale", 10));
-		Set(dialog, "nameBackColor", new[] { Color.white, Color.red });
+		Scene_SchoolEditSelect select = MenuKit.Prefab<Scene_SchoolEditSelect>("Scene_SchoolEditSelect", null, ("selectBtnList", 4), ("joinObj", 3),
+			("outFieldAnchor", 2), ("playerObj", 8), ("teamStatusParamGauge", 4), ("gaugeScale", 10));
+		SchoolDetailsDialog dialog = Get<SchoolDetailsDialog>(select, "schoolDetailsDialog");
+		dialog.gameObject.SetActive(false);
+		foreach (PositionCheckPlayerData p in Get<PositionCheckPlayerData[]>(dialog, "playerObj")) p.gameObject.AddComponent<tk2dSprite>();
 		Get<Transform>(dialog, "fieldUpperRightAnchor").localPosition = new Vector3(200f, 400f, 0f);
-		Get<Transform[]>(dialog, "outFieldAnchor")[1].localPosition = new Vector3(250f, 300f, 0f);
-		PositionCheckPlayerData[] player = Get<PositionCheckPlayerData[]>(dialog, "playerObj");
-		foreach (PositionCheckPlayerData p in player) p.gameObject.AddComponent<tk2dSprite>();
-		dialog.OpenDialog(1, Type.OWN);
+		CharacterDataPlate platePrefab = MenuKit.Prefab<CharacterDataPlate>("CharacterDataPlate");
+		MenuKit.Prefab<Scene_SchoolEdit>("Scene_SchoolEdit", e => Set(e, "characterDataPlatePref", platePrefab), ("schoolNamePulldownList", 4));
+		MenuKit.Prefab<Scene_GameSetting>("Scene_GameSetting");
+		MenuKit.Prefab<Scene_AreaSelect>("Scene_AreaSelect", null, ("selectBtnList", 18));
+		SceneManager sm = MenuKit.Title();
+		Resources.Register("Scene_MainGame", MatchScene.Build(0, false));
+		UnityEngine.Object.FindObjectOfType<LoginBonus>().ClickCloseBtn();
+		HouseAdManager.Instance.adObj.ClickClose();	// the start ad, if one showed
+		MenuKit.Scene<Scene_Title>(sm).ClickSchoolEditBtn();
+		MenuKit.Settle(sm);
+		select = MenuKit.Scene<Scene_SchoolEditSelect>(sm);
+		dialog = Get<SchoolDetailsDialog>(select, "schoolDetailsDialog");
+		SchoolSelectBtn[] btn = Get<SchoolSelectBtn[]>(select, "selectBtnList");
+		Assert.Equal("編成", Get<TextMeshPro>(btn[2], "selectBtnText").text);
+		Assert.Equal(SchoolData.GetSchoolName(2, SchoolData.SchoolNameType.NORMAL, Type.OWN), Get<TextMeshPro>(btn[2], "schoolName").text);
+		Assert.NotNull(Get<Transform>(btn[2], "charaAnchor").GetComponentInChildren<CharaUniform>());
+
+		// A school's frame shows its details (school 1: formation 1), which the back key shuts.
+		Get<tk2dButtonController>(btn[1], "frame").OnClick();
 		Assert.True(dialog.IsBtnActive());
-		Assert.Equal("ほしぞら学園", Get<TextMeshPro>(dialog, "schoolName").text);
+		PositionCheckPlayerData[] player = Get<PositionCheckPlayerData[]>(dialog, "playerObj");
+		Assert.Equal(SchoolData.GetSchoolName(1, SchoolData.SchoolNameType.NORMAL, Type.OWN), Get<TextMeshPro>(dialog, "schoolName").text);
 		Assert.Equal(60f, player[0].transform.localPosition.x, 3);
-		Assert.Equal(176f, player[0].transform.localPosition.y, 3);
-		Assert.Equal(new Vector3(250f, 300f, 0f), player[7].transform.localPosition);
 		Assert.Equal(SchoolData.GetCharacterName(1, 3, Type.OWN), player[3].nameText.text);
-		Assert.Equal("4", player[3].uniformNumberText.text);
-		Assert.Equal(Color.red, player[7].GetComponent<tk2dSprite>().color);
-		TeamStatusParamGauge gauge = Get<TeamStatusParamGauge[]>(dialog, "teamStatusParamGauge")[2];
-		Assert.Equal(3, gauge.GetGaugeScaleValue());
-		gauge.ClickRightArrow();	// no arrows here
-		Assert.Equal(3, gauge.GetGaugeScaleValue());
-		dialog.ClickCloseBtn();
-		Assert.False(dialogObj.activeSelf);
+		MenuKit.Back();
+		Assert.False(dialog.gameObject.activeSelf);
+		Assert.True(sm.CheckNextScene(Scene.SCHOOL_EDIT_SELECT));
+		// School edit: the school picked is the one edited.
+		Get<tk2dButtonController>(btn[2], "selectBtn").OnClick();
+		Assert.True(sm.CheckNextScene(Scene.SCHOOL_EDIT));
+		MenuKit.Settle(sm);
+		CharacterDataPlate[] plate = Get<CharacterDataPlate[]>(MenuKit.Scene<Scene_SchoolEdit>(sm), "characterDataPlates");
+		Assert.Equal(SchoolData.GetCharacterName(2, 0, Type.OWN), plate[0].GetCharacterData().name);
+		// The back key: the edit's help, the edit, the school list, then the title.
+		EngineLoop.Run(0.6f);
+		MenuKit.Back();
+		EngineLoop.Run(0.6f);
+		MenuKit.Back();
+		MenuKit.Settle(sm);
+		Assert.True(sm.CheckNowScene(Scene.SCHOOL_EDIT_SELECT));
+		MenuKit.Back();
+		Assert.True(sm.CheckNextScene(Scene.TITLE));
+		MenuKit.Settle(sm);
+
+		// Two players: the first pick is team 0's, the second team 1's; area select returns here and the return button to the settings.
+		GameSaveData.SetSelectMainGameMode(Mode.MULTI);
+		MenuKit.Go(sm, Scene.GAME_SETTING);
+		MenuKit.Scene<Scene_GameSetting>(sm).ClickTeamSelectBtn();
+		MenuKit.Settle(sm);
+		Assert.Equal("選択", Get<TextMeshPro>(btn[0], "selectBtnText").text);
+		Get<tk2dButtonController>(btn[3], "selectBtn").OnClick();
+		Assert.True(sm.CheckNowScene(Scene.SCHOOL_EDIT_SELECT) && sm.CheckNextScene(Scene.SCHOOL_EDIT_SELECT));
+		Get<tk2dButtonController>(btn[0], "selectBtn").OnClick();
+		Assert.True(sm.CheckNextScene(Scene.AREA_SELECT));
+		Assert.Equal(SchoolData.GetSchoolName(3, SchoolData.SchoolNameType.NORMAL, Type.OWN), SchoolData.GetCommonSchoolName(0));
+		Assert.Equal(SchoolData.GetSchoolName(0, SchoolData.SchoolNameType.NORMAL, Type.OWN), SchoolData.GetCommonSchoolName(1));
+		MenuKit.Settle(sm);
+		MenuKit.Scene<Scene_AreaSelect>(sm).ClickReturnBtn();
+		MenuKit.Settle(sm);
+		select.ClickReturnBtn();
+		Assert.True(sm.CheckNextScene(Scene.GAME_SETTING));
+		MenuKit.Settle(sm);
+
+		// Single: the school picked plays the match as team 0.
+		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
+		MenuKit.Go(sm, Scene.GAME_SETTING);
+		MenuKit.Scene<Scene_GameSetting>(sm).ClickTeamSelectBtn();
+		MenuKit.Settle(sm);
+		Get<tk2dButtonController>(btn[1], "selectBtn").OnClick();
+		Assert.True(sm.CheckNextScene(Scene.AREA_SELECT));
+		MenuKit.Settle(sm);
+		MenuKit.Scene<Scene_AreaSelect>(sm).ClickDecisionBtn();
+		Time.timeScale = 3f;
+		Assert.True(RunUntil(() => CAC.MGM != null && CAC.MGM.CheckInPlay(), 30f), "the match starts");
+		Assert.Equal(SchoolData.GetCharacterName(1, 0, Type.OWN), CAC.MCM.CharaList[0].charas[0].GetName());
 	}
 
 	[Fact]
