@@ -21,6 +21,10 @@ public class BallListManager : SingletonCustom<BallListManager> {
 	//既定ボールのスピード区分
 	private static readonly int[] DEFAULT_SPEED = { 1, 0, 2, 1, 0, 2 };
 
+	public int GetBallNum() {
+		return GetList().Count;
+	}
+
 	public Material GetMaterial(int _no) {
 		return GetList()[_no].material;
 	}

@@ -145,6 +145,10 @@ public static class GameSaveData {
 	}
 
 	//ボール(モードはMainGameModeの番号)
+	public static void SetSelectBallNo(int _mode, int _ballNo, bool _save) {
+		SetInt(PREF_SELECT_BALL_NO + _mode, _ballNo, _save);
+	}
+
 	public static int GetSelectBallNo(int _mode) {
 		return PlayerPrefs.GetInt(PREF_SELECT_BALL_NO + _mode, 0);
 	}
