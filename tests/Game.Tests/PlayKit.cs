@@ -36,6 +36,7 @@ public static class PlayKit
 			EngineLoop.Frame();
 		}
 		Input.SetTouches();
+		EngineLoop.Frame();	// the fingers are lifted before the test's own touches
 	}
 
 	/// <summary>Puts a character at a spot facing the given way (degrees about y).</summary>

@@ -108,6 +108,16 @@ public class PlayerControlTests
 		Assert.True(RunUntil(() => CAC.Ball.GetTempOutChara() == null && CAC.MGM.CheckInPlay(), 10f));
 		ShootAt(Chara(0, 3), 0.4f, 0.1f);
 		Assert.Same(Chara(0, 3), CAC.Ball.GetTempOutChara());
+
+		// A tap ended during a catch does not void a hold begun right after it: the hold throws.
+		Assert.True(RunUntil(() => CAC.Ball.GetTempOutChara() == null && CAC.MGM.CheckInPlay(), 10f));
+		ShootAt(me, 0.1f);
+		Input.SetTouches(Button);
+		EngineLoop.Frame();
+		Input.SetTouches();
+		EngineLoop.Frame();
+		Hold(0.6f);
+		Assert.Same(me, CAC.Ball.GetLastThrowChara());
 	}
 
 	[Fact]
