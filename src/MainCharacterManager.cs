@@ -2536,13 +2536,6 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
     /// </summary>
     public void TutorialInit()
     {
-        //AIのディレイ初期化
-        for (int i = 0; i < isPlayer.Length; i++)
-        {
-            Debug.Log(i + " : " + isPlayer[i]);
-            formationUpdateDelayTime[i] = IsPlayer(i) ? 0.0f : cpuAi.GetTurnOverDelay(i);
-        }
-
         //プレイヤー操作の設定
         isPlayer[0] = true;
         isPlayer[1] = false;
@@ -2550,6 +2543,13 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
         // The tutorial forces the weak CPU and a fixed player on team 0 before the AI is set up.
         GameSaveData.SetCpuStrength(GameDataParams.AiStrength.WEAK, true);
         cpuAi.Init();
+
+        //AIのディレイ初期化
+        for (int i = 0; i < isPlayer.Length; i++)
+        {
+            Debug.Log(i + " : " + isPlayer[i]);
+            formationUpdateDelayTime[i] = IsPlayer(i) ? 0.0f : cpuAi.GetTurnOverDelay(i);
+        }
 
         //キャラ配列のメモリ確保
         charaList = new CharacterList[2];
