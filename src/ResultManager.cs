@@ -201,8 +201,11 @@ public class ResultManager : MonoBehaviour
         // The close callback must be registered before anything else, because IsActive checks for
         // it on every button press.
         OpenLayer();
-        // Equal set counts are a draw. isPerfect is only evaluated when team 0 wins, so on a loss
-        // or draw it stays at its default of false.
+        // 片方でもパーフェクトだったか
+        isPerfect = SingletonCustom<GameUiManager>.Instance.CheckResultPerfect(0, false) ||
+            SingletonCustom<GameUiManager>.Instance.CheckResultPerfect(1, false);
+        // Equal set counts are a draw. isPerfect above is the winner's, whichever team wins (a
+        // perfect result is never a draw).
         if (SingletonCustom<GameUiManager>.Instance.GetWinSetCount(0, false) ==
             SingletonCustom<GameUiManager>.Instance.GetWinSetCount(1, false))
         {
@@ -215,10 +218,6 @@ public class ResultManager : MonoBehaviour
         {
             // 勝利
             resultData = ResultData.WIN;
-
-            // 片方でもパーフェクトだったか
-            isPerfect = SingletonCustom<GameUiManager>.Instance.CheckResultPerfect(0, false) ||
-                SingletonCustom<GameUiManager>.Instance.CheckResultPerfect(1, false);
         }
         else
         {
