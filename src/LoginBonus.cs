@@ -39,17 +39,18 @@ public class LoginBonus : MonoBehaviour
 		SingletonCustom<SceneManager>.Instance.AddNowLayerCloseCallBack(LayerEnd);
 	}
 
+	// 戻るキーのボタン音は SceneManager が鳴らす
 	void LayerEnd(SceneManager.LayerCloseType _closeType)
 	{
-		ClickCloseBtn();
+		SingletonCustom<SceneManager>.Instance.CloseComplete();
+		Close();
 	}
 
 	public void ClickCloseBtn()
 	{
 		if (SingletonCustom<SceneManager>.Instance.GetNowLayerCloseCallBack() != LayerEnd) return;
-		SingletonCustom<SceneManager>.Instance.CloseComplete();
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
-		Close();
+		LayerEnd(SceneManager.LayerCloseType.NORMAL);
 	}
 
 	void Close()

@@ -42,8 +42,10 @@ public class MenuTests
 		LoginBonus bonus = UnityEngine.Object.FindObjectOfType<LoginBonus>();
 		title.ClickSchoolEditBtn();
 		Assert.True(sm.CheckNextScene(Scene.TITLE));
+		AudioManager.Instance.Played.Clear();
 		MenuKit.Back();
 		Assert.True(bonus == null);
+		Assert.Equal(new Enum[] { AudioManager.SE_INDEX.BUTTON_COMMON }, AudioManager.Instance.Played);
 		// The tutorial comes first: the menu stays shut and the tutorial panel opens.
 		title.ClickSchoolEditBtn();
 		Assert.True(sm.CheckNextScene(Scene.TITLE));
