@@ -89,6 +89,13 @@ public class GachaResult : MonoBehaviour {
 		Reload(isFive ? Scene_Gacha.FIVE : 1);
 	}
 
+	/// <summary>
+	/// とじる：ガチャシーンを読み直してボタン待ちに戻る
+	/// </summary>
+	public void ClickCloseBtn() {
+		Reload(0);
+	}
+
 	private void Reload(int _retryNo) {
 		if (SingletonCustom<SceneManager>.Instance.GetFadeFlg()) {
 			return;

@@ -840,7 +840,7 @@ public class Scene_Gacha : StateBaseClass {
 			}
 		}
 
-		getItemNo = noList[UnityEngine.Random.Range(0, noList.Count)];
+		getItemNo = noList[UnityEngine.Random.Range(1, noList.Count)];
 
 		Debug.Log("強化アイテム解放-----------------");
 

@@ -97,10 +97,9 @@ public class GachaTests
 		Assert.InRange(type[0], 570, 650);
 		Assert.InRange(type[1], 290, 370);
 		Assert.InRange(type[2], 35, 85);
-		// items: every one of the three pools can come out except the reward-only item 17;
-		// super rare 11% + 89% x 10%, rare 89% x 20%
-		for (int i = 0; i < 17; i++) Assert.True(items[i] > 0, "item " + i);
-		Assert.Equal(0, items[17]);
+		// items: each pool's draw skips its first (item 0 is the "no item" everyone starts with: 0, 9, 14)
+		// and the reward-only item 17; super rare 11% + 89% x 10%, rare 89% x 20%
+		for (int i = 0; i < 18; i++) Assert.True(items[i] > 0 != (i == 0 || i == 9 || i == 14 || i == 17), "item " + i);
 		Assert.InRange(rarity[2] * 100 / type[0], 16, 24);
 		Assert.InRange(rarity[1] * 100 / type[0], 14, 22);
 		// uniforms from 4 up, except the unlock-only 44 to 50; formations 4 to 7 (8 and 9 are unlocks)
@@ -116,7 +115,7 @@ public class GachaTests
 	[Fact]
 	public void Gacha_DrawPlaysToTheResultAndAgainDrawsOnceMore()
 	{
-		var scene = Start(13, 1000);
+		var scene = Start(13, 3000);
 		scene.ClickGacha1Btn();
 		Assert.True(scene.IsState(scene.StateCharaMove));
 		Assert.False(Draw(scene, 2));
@@ -129,7 +128,7 @@ public class GachaTests
 		// the prize and the spent points are saved
 		int prize = scene.getItemNo;
 		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
-		Assert.Equal(500, GameSaveData.GetHavePoint());
+		Assert.Equal(2500, GameSaveData.GetHavePoint());
 		Assert.Equal(1, GameSaveData.GetItemHaveNum(prize));
 
 		// again: the gacha reloads and draws at once; this time the prize is rare and the cut-in plays
@@ -137,8 +136,18 @@ public class GachaTests
 		Scene_Gacha again = null;
 		Assert.True(RunUntil(() => (again = BootScene.Scene(SceneManager.Instance, "Scene_Gacha")?.GetComponent<Scene_Gacha>()) != null && again != scene));
 		Assert.True(Draw(again, 0));
-		Assert.Equal(0, GameSaveData.GetHavePoint());
+		Assert.Equal(2000, GameSaveData.GetHavePoint());
 		Assert.Equal(2, Owned());
+
+		// close: the gacha reloads to the button wait with no draw, and the back key leaves for the title
+		Get<GachaResult>(again, "result").ClickCloseBtn();
+		Scene_Gacha closed = null;
+		Assert.True(RunUntil(() => (closed = BootScene.Scene(SceneManager.Instance, "Scene_Gacha")?.GetComponent<Scene_Gacha>()) != null && closed != again));
+		Assert.True(RunUntil(() => closed.IsState(closed.StatePushWait)));
+		Assert.Equal("2000", Shown(closed));
+		Assert.Equal(2, Owned());
+		MenuKit.Back();
+		Assert.True(SceneManager.Instance.CheckNextScene(SceneManager.SceneType.TITLE));
 		Assert.Empty(GachaKit.Errors);
 	}
 
