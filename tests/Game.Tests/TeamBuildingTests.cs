@@ -177,9 +177,12 @@ public class TeamBuildingTests
 		Assert.True(sm.CheckNextScene(Scene.TITLE));
 		MenuKit.Settle(sm);
 
-		// Two players: the first pick is team 0's, the second team 1's; area select returns here and the return button to the settings.
-		GameSaveData.SetSelectMainGameMode(Mode.MULTI);
-		MenuKit.Go(sm, Scene.GAME_SETTING);
+		// Two players (after the play help): the first pick is team 0's, the second team 1's; area select returns here and the return button to the settings.
+		MenuKit.Scene<Scene_Title>(sm).ClickMultiBtn();
+		EngineLoop.Run(0.6f);
+		Scene_Help.Instance.CloseHelp();
+		EngineLoop.Run(0.6f);
+		MenuKit.Settle(sm);
 		MenuKit.Scene<Scene_GameSetting>(sm).ClickTeamSelectBtn();
 		MenuKit.Settle(sm);
 		Assert.Equal("選択", Get<TextMeshPro>(btn[0], "selectBtnText").text);
@@ -196,9 +199,11 @@ public class TeamBuildingTests
 		Assert.True(sm.CheckNextScene(Scene.GAME_SETTING));
 		MenuKit.Settle(sm);
 
-		// Single: the school picked plays the match as team 0.
-		GameSaveData.SetSelectMainGameMode(Mode.SINGLE);
-		MenuKit.Go(sm, Scene.GAME_SETTING);
+		// Single, from the title: the school picked plays the match as team 0.
+		MenuKit.Scene<Scene_GameSetting>(sm).ClickTitleBtn();
+		MenuKit.Settle(sm);
+		MenuKit.Scene<Scene_Title>(sm).ClickSingleBtn();
+		MenuKit.Settle(sm);
 		MenuKit.Scene<Scene_GameSetting>(sm).ClickTeamSelectBtn();
 		MenuKit.Settle(sm);
 		Get<tk2dButtonController>(btn[1], "selectBtn").OnClick();
