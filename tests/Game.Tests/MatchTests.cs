@@ -87,6 +87,21 @@ public class MatchTests
 		for (int set = 0; !result.gameObject.activeSelf; set++)
 		{
 			Assert.Equal(set, CAC.MGM.SetNo);
+			if (set == 0)
+			{
+				// A close hit sent down (REBOUND_DOWN_POWER) sinks into the floor under the hit player while the ball is
+				// still a trigger; turning solid there is a new collision: the ball lands and the hit player is put out.
+				Assert.True(RunUntil(() => CAC.Ball.GetTempOutChara() != null, 60f));
+				CharacterScript hit = CAC.Ball.GetTempOutChara();
+				CAC.Ball.SetIsTrigger(true);
+				CAC.Ball.transform.position = hit.transform.position + Vector3.down * 0.3f;
+				CAC.Ball.GetRigid().velocity = Vector3.down;
+				EngineLoop.Frame();
+				CAC.Ball.SetIsTrigger(false);
+				Assert.True(RunUntil(() => CAC.Ball.GetTempOutChara() == null, 1f));
+				Assert.Contains(CAC.MGM.GetOutDataList(), o => o.outTeamNo == hit.TeamNo && (hit.TeamNo == 0 ? o.team0Chara : o.team1Chara) == hit);
+				Assert.True(CAC.Ball.transform.position.y > 0f, "the floor pushes the ball back up");
+			}
 			RunUntil(() => CAC.MGM.GetOutDataList().Any(o => o.setCount == set + 1), 40f);
 			EndSetOnTheClock();
 			if (set == 0)

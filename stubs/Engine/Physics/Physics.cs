@@ -58,7 +58,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5, AllLayers = -1;
-		const float Skin = 0.01f, Bounce = 0.5f, BounceThreshold = 2f;
+		const float Skin = 0.01f, Bounce = 0.5f, BounceThreshold = 2f, Friction = 0.6f;
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		class Contact { public Collider a, b; public Vector3 va, vb; public bool trigger, stay; }
@@ -100,7 +100,8 @@ namespace UnityEngine
 					float depth = Depth(sa, sb, out var n);
 					if (depth < -Skin) continue;
 					var c = new Contact { a = a, b = b, trigger = trig, va = ra ? ra.v : Vector3.zero, vb = rb ? rb.v : Vector3.zero };
-					c.stay = touching.Remove((a, b)) | touching.Remove((b, a));
+					// A collider that turned trigger or solid while touching ends the old pair and starts anew.
+					c.stay = Keep((a, b), trig) | Keep((b, a), trig);
 					now[(a, b)] = c;
 					if (trig || depth <= 0f) continue;
 					float ia = da ? 1f / ra.mass : 0f, ib = db ? 1f / rb.mass : 0f, sum = ia + ib;
@@ -112,6 +113,14 @@ namespace UnityEngine
 					float e = -(1f + (-vn > BounceThreshold ? Bounce : 0f)) * vn / sum;
 					if (da) ra.v += n * (e * ia);
 					if (db) rb.v -= n * (e * ib);
+					// Friction takes up to Friction times that impulse off the sliding speed; a sphere rolls instead.
+					var rel = (da ? ra.v : Vector3.zero) - (db ? rb.v : Vector3.zero); var vt = rel - n * Vector3.Dot(rel, n);
+					if (!(a is SphereCollider) && !(b is SphereCollider) && vt.sqrMagnitude > 1e-8f)
+					{
+						float f = Mathf.Min(vt.magnitude / sum, Friction * e) / vt.magnitude;
+						if (da) ra.v -= vt * (f * ia);
+						if (db) rb.v += vt * (f * ib);
+					}
 					if (da && db) { ra.WakeUp(); rb.WakeUp(); }
 				}
 			foreach (var body in bodies) body.Settle();
@@ -124,6 +133,8 @@ namespace UnityEngine
 				foreach (var col in new[] { c.a, c.b }) { var r = col ? col.attachedRigidbody : null; if (r) r.WakeUp(); }
 			}
 		}
+
+		static bool Keep((Collider, Collider) pair, bool trig) => touching.TryGetValue(pair, out var old) && old.trigger == trig && touching.Remove(pair);
 
 		// Penetration depth of a into b (negative: apart) and the normal that pushes a out of b.
 		static float Depth(Shape a, Shape b, out Vector3 n)
