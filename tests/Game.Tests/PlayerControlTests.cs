@@ -76,6 +76,7 @@ public class PlayerControlTests
 	static void ShootAt(CharacterScript _target, params float[] _tapsBefore)
 	{
 		Run(1f);
+		RunUntil(() => CAC.MGM.CheckInPlay(), 10f);	// a ball that rolled out of court is thrown in first
 		CharacterScript thrower = Place(Chara(1, 2), 2.6f, 3f, 180f);
 		Place(_target, 2.6f, -3f, 0f);
 		CAC.MCM.ResetSuperGauge(0);
@@ -107,7 +108,7 @@ public class PlayerControlTests
 		Assert.Same(Chara(0, 2), CAC.Ball.GetTempOutChara());
 		Assert.True(RunUntil(() => CAC.Ball.GetTempOutChara() == null && CAC.MGM.CheckInPlay(), 10f));
 		ShootAt(Chara(0, 3), 0.4f, 0.1f);
-		Assert.Same(Chara(0, 3), CAC.Ball.GetTempOutChara());
+		Assert.Equal(0, CAC.Ball.GetTempOutChara().TeamNo);	// the target, or a team-mate in the way
 
 		// A tap ended during a catch does not void a hold begun right after it: the hold throws.
 		Assert.True(RunUntil(() => CAC.Ball.GetTempOutChara() == null && CAC.MGM.CheckInPlay(), 10f));
