@@ -16,16 +16,19 @@ public class FormationListManager : SingletonCustom<FormationListManager> {
 	[SerializeField] private List<FormationData> formationList = new List<FormationData>();
 
 	//既定フォーメーション 内野6人の(x, y)
+	// y is a fraction of the whole court's depth from the team's end line (0.5 is the centre line). Players less
+	// than 0.2 from the middle stand at y 0.33 or less, clear of the jump-ball spot before them (whoever walks
+	// to that spot sidesteps anyone close ahead of it).
 	private static readonly float[,] DEFAULT_POS = {
-		{ 0.2f, 0.25f, 0.5f, 0.25f, 0.8f, 0.25f, 0.2f, 0.42f, 0.5f, 0.42f, 0.8f, 0.42f },
+		{ 0.2f, 0.25f, 0.5f, 0.25f, 0.8f, 0.25f, 0.2f, 0.42f, 0.5f, 0.33f, 0.8f, 0.42f },
 		{ 0.3f, 0.22f, 0.7f, 0.22f, 0.3f, 0.33f, 0.7f, 0.33f, 0.3f, 0.44f, 0.7f, 0.44f },
-		{ 0.5f, 0.2f, 0.3f, 0.3f, 0.7f, 0.3f, 0.15f, 0.42f, 0.5f, 0.42f, 0.85f, 0.42f },
-		{ 0.15f, 0.2f, 0.5f, 0.2f, 0.85f, 0.2f, 0.3f, 0.32f, 0.7f, 0.32f, 0.5f, 0.44f },
+		{ 0.5f, 0.2f, 0.3f, 0.3f, 0.7f, 0.3f, 0.15f, 0.42f, 0.5f, 0.33f, 0.85f, 0.42f },
+		{ 0.15f, 0.2f, 0.5f, 0.2f, 0.85f, 0.2f, 0.3f, 0.27f, 0.7f, 0.27f, 0.5f, 0.33f },
 		{ 0.1f, 0.2f, 0.26f, 0.2f, 0.42f, 0.2f, 0.58f, 0.2f, 0.74f, 0.2f, 0.9f, 0.2f },
-		{ 0.1f, 0.44f, 0.26f, 0.44f, 0.42f, 0.44f, 0.58f, 0.44f, 0.74f, 0.44f, 0.9f, 0.44f },
-		{ 0.5f, 0.18f, 0.25f, 0.3f, 0.5f, 0.3f, 0.75f, 0.3f, 0.35f, 0.44f, 0.65f, 0.44f },
+		{ 0.1f, 0.33f, 0.26f, 0.33f, 0.42f, 0.33f, 0.58f, 0.33f, 0.74f, 0.33f, 0.9f, 0.33f },
+		{ 0.5f, 0.18f, 0.25f, 0.3f, 0.5f, 0.3f, 0.75f, 0.3f, 0.3f, 0.44f, 0.7f, 0.44f },
 		{ 0.1f, 0.2f, 0.9f, 0.2f, 0.4f, 0.32f, 0.6f, 0.32f, 0.1f, 0.45f, 0.9f, 0.45f },
-		{ 0.4f, 0.25f, 0.6f, 0.25f, 0.3f, 0.35f, 0.7f, 0.35f, 0.4f, 0.45f, 0.6f, 0.45f },
+		{ 0.4f, 0.25f, 0.6f, 0.25f, 0.3f, 0.35f, 0.7f, 0.35f, 0.3f, 0.45f, 0.7f, 0.45f },
 		{ 0.15f, 0.2f, 0.55f, 0.2f, 0.35f, 0.3f, 0.75f, 0.3f, 0.3f, 0.45f, 0.7f, 0.45f },
 	};
 

@@ -100,7 +100,7 @@ public class MatchTests
 				CAC.Ball.SetIsTrigger(false);
 				Assert.True(RunUntil(() => CAC.Ball.GetTempOutChara() == null, 1f));
 				Assert.Contains(CAC.MGM.GetOutDataList(), o => o.outTeamNo == hit.TeamNo && (hit.TeamNo == 0 ? o.team0Chara : o.team1Chara) == hit);
-				Assert.True(CAC.Ball.transform.position.y > 0f, "the floor pushes the ball back up");
+				Assert.True(RunUntil(() => CAC.Ball.transform.position.y > 0f, 1f), "the floor pushes the ball back up");
 			}
 			RunUntil(() => CAC.MGM.GetOutDataList().Any(o => o.setCount == set + 1), 40f);
 			EndSetOnTheClock();

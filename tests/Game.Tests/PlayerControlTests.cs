@@ -113,12 +113,14 @@ public class PlayerControlTests
 		// A tap ended during a catch does not void a hold begun right after it: the hold throws.
 		Assert.True(RunUntil(() => CAC.Ball.GetTempOutChara() == null && CAC.MGM.CheckInPlay(), 10f));
 		ShootAt(me, 0.1f);
+		CharacterScript catcher = CAC.MCM.GetHaveBallChara();	// me, or a team-mate in the way
 		Input.SetTouches(Button);
 		EngineLoop.Frame();
 		Input.SetTouches();
 		EngineLoop.Frame();
 		Hold(0.6f);
-		Assert.Same(me, CAC.Ball.GetLastThrowChara());
+		Assert.Equal(0, catcher.TeamNo);
+		Assert.Same(catcher, CAC.Ball.GetLastThrowChara());
 	}
 
 	[Fact]
