@@ -88,7 +88,8 @@ public class AdManager : SingletonCustom<AdManager>
 			if (house != null)
 			{
 				house.RandomSelectNativeHouseAdNo();
-				dialog.SetHouseAdData(house.GetNativeHouseAdData().nativeAdTex, house.GetNativeHouseAdData().GetUrl());
+				HouseAdManager.AppData ad = house.GetNativeHouseAdData();
+				dialog.SetHouseAdData(ad.nativeAdTex, ad.GetUrl());
 			}
 			dialog.Show(true);
 		}
