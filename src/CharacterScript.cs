@@ -1073,6 +1073,8 @@ public class CharacterScript : MonoBehaviour {
 			yield return null;
 		}
 		
+		// Made the throw-in thrower meanwhile: it is already walking to its spot in the outfield.
+		if( CheckActionState( ActionState.MOVE_POS ) ) yield break;
 		SetMoveField( _pos, 0f, 0.5f );
 	}
 

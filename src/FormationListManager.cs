@@ -21,7 +21,7 @@ public class FormationListManager : SingletonCustom<FormationListManager> {
 	// to that spot sidesteps anyone close ahead of it).
 	private static readonly float[,] DEFAULT_POS = {
 		{ 0.2f, 0.25f, 0.5f, 0.25f, 0.8f, 0.25f, 0.2f, 0.42f, 0.5f, 0.33f, 0.8f, 0.42f },
-		{ 0.3f, 0.22f, 0.7f, 0.22f, 0.3f, 0.33f, 0.7f, 0.33f, 0.3f, 0.44f, 0.7f, 0.44f },
+		{ 0.3f, 0.22f, 0.7f, 0.22f, 0.2f, 0.33f, 0.8f, 0.33f, 0.3f, 0.44f, 0.7f, 0.44f },
 		{ 0.5f, 0.2f, 0.3f, 0.3f, 0.7f, 0.3f, 0.15f, 0.42f, 0.5f, 0.33f, 0.85f, 0.42f },
 		{ 0.15f, 0.2f, 0.5f, 0.2f, 0.85f, 0.2f, 0.3f, 0.27f, 0.7f, 0.27f, 0.5f, 0.33f },
 		{ 0.1f, 0.2f, 0.26f, 0.2f, 0.42f, 0.2f, 0.58f, 0.2f, 0.74f, 0.2f, 0.9f, 0.2f },

@@ -190,6 +190,29 @@ public class MatchTests
 		Assert.Equal(CAC.MCM.GAUGE_SAFE_ADD_VALUE, CAC.MCM.SuperGaugeList[0].GetGaugeValue(), 3);
 	}
 
+	[Fact]
+	public void HitPlayerWhoTakesTheThrowInWhileKnockedBackWalksToTheThrowInSpot()
+	{
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		Build(0, false);
+		CharacterScript target = Shoot(out _);
+		Assert.True(RunUntil(() => target.IsOutfield, 5f), "the ball lands and the hit player goes out");
+		Assert.True(target.CheckActionState(CharacterScript.ActionState.FREEZE));
+		// The rolling ball touches him again, still knocked back, and crosses the side line: his team throws in
+		// from the outfield and he is the thrower.
+		CAC.Ball.SetIsTrigger(false);
+		CAC.Ball.transform.position = target.GetPos() + new Vector3(-0.5f, 0.4f, 0f);
+		CAC.Ball.GetRigid().velocity = new Vector3(2f, 0f, 0f);
+		Assert.True(RunUntil(() => CAC.Ball.IsOutfieldLastHitChara, 1f));
+		Assert.Same(target, CAC.Ball.GetLastHitChara());
+		CAC.Ball.transform.position = new Vector3(W + 3f, 0.2f, target.GetPos().z);
+		Assert.True(RunUntil(() => CAC.MGM.CheckGameState(MainGameManager.GameState.THROW_IN), 2f));
+		Assert.Same(target, CAC.MGM.GetThrower());
+		Assert.True(target.CheckActionState(CharacterScript.ActionState.MOVE_POS), "he walks to the throw-in spot, not on to the outfield");
+		AssertThrowInFor(0);
+	}
+
 	static void AssertThrowInFor(int _team)
 	{
 		Assert.True(CAC.MGM.CheckGameState(MainGameManager.GameState.THROW_IN));
