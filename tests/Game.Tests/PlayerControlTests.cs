@@ -15,7 +15,7 @@ public class PlayerControlTests
 		Match();
 
 		// The pad moves the player's character the way it is pushed (up the screen is up the court).
-		CharacterScript me = Place(Chara(0, 4), 0f, -2f, 90f);
+		CharacterScript me = Place(Chara(0, 4), 2f, -2f, 90f);
 		CAC.MCM.CatchBall(me);
 		Assert.Same(me, CAC.MCM.GetControlChara(0));
 		Vector3 start = me.GetPos();
@@ -77,8 +77,8 @@ public class PlayerControlTests
 	{
 		Run(1f);
 		RunUntil(() => CAC.MGM.CheckInPlay(), 10f);	// a ball that rolled out of court is thrown in first
-		CharacterScript thrower = Place(Chara(1, 2), 2.6f, 3f, 180f);
-		Place(_target, 2.6f, -3f, 0f);
+		CharacterScript thrower = Place(Chara(1, 2), MatchScene.W - 0.4f, 3f, 180f);
+		Place(_target, MatchScene.W - 0.4f, -3f, 0f);
 		CAC.MCM.ResetSuperGauge(0);
 		CAC.MCM.CatchBall(thrower);
 		CAC.MCM.ThrowBall(1f, thrower, _target);

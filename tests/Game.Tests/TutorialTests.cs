@@ -97,7 +97,7 @@ public class TutorialTests
 		Assert.False(hit.IsOut);
 		Assert.True(tm.IsWaitPass);
 		Assert.Equal(11, Step(tm));
-		Throw(Chara(0, 6), 0.3f);
+		Throw(Chara(0, 7), 0.3f);
 		Assert.True(CAC.BM.CheckPrevThrowPass());
 		Assert.True(RunUntil(() => Step(tm) == 12, 5f), "a pass caught by a team-mate");
 		Assert.False(tm.IsWaitPass);
