@@ -54,6 +54,7 @@ public class AccessAnimation : MonoBehaviour
             else if (!playFlg)
             {
                 //アニメーション開始
+                intervalTime = INTERVAL_TIME;
                 StartCoroutine(_PlayAnimation());
             }
         }
@@ -68,8 +69,8 @@ public class AccessAnimation : MonoBehaviour
     public void StartAnimation()
     {
         if (startFlg) return;
-        // Zero so the first throw begins on the next fixed step. Nothing shown resets it
-        // afterwards, so throws then follow each other back to back.
+        // Zero so the first throw begins on the next fixed step; each throw then waits the interval
+        // from its own start.
         intervalTime = 0.0f;
         startFlg = true;
         animeTime = 0.0f;
@@ -137,6 +138,7 @@ public class AccessAnimation : MonoBehaviour
 
     public void EndAnimation()
     {
+        StopAllCoroutines();
         startFlg = false;
         playFlg = false;
     }

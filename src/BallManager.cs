@@ -605,7 +605,7 @@ public class BallManager : SingletonCustom<BallManager>
         /* 同じチームが投げた時->いずれかの条件を満たすと拾える */
         return _charaState != _lastThrowState || // 違うポジション;
                 _chara.CharaNo == _lastThrowChara.CharaNo || // 投げた本人;
-                ball.GetLastHitChara().TeamNo != _lastThrowTeam; // 直前に触ったキャラが同じチームでない;
+                (ball.GetLastHitChara() != null && ball.GetLastHitChara().TeamNo != _lastThrowTeam); // 直前に触ったキャラが同じチームでない;
     }
 
     //==============================================

@@ -1676,7 +1676,7 @@ public class CharacterScript : MonoBehaviour {
 		if( CheckActionState( ActionState.FREEZE ) == false ){
 			// A catch is allowed when the ball can be picked up, or when it was last touched by
 			// the other team. Otherwise it only deflects as a pass touch.
-			if( BM.CheckPickUpBall(this) || Ball.GetLastHitChara().teamNo != TeamNo ){
+			if( BM.CheckPickUpBall(this) || ( Ball.GetLastHitChara() != null && Ball.GetLastHitChara().teamNo != TeamNo ) ){
 				// スティール後硬直中でもない
 				BM.GetBall().SetLastStandPos( lastJumpPos, teamNo );
 				if( _isLate == false && CheckOpponentBallAir() ){
@@ -1973,7 +1973,7 @@ public class CharacterScript : MonoBehaviour {
 	public bool IsSpecialAction(){
 		return  CheckAiAction( AiFreeze, 0 ) || CheckAiAction( AiReturnBench, 0 ) 
 			|| CheckAiAction( AiJumpBallJumper, 0 ) || CheckAiAction( AiJumpBallStandby, 0 )
-			|| CheckAiAction( AiMovePos, 0 ) || CheckAiAction( AirCatch, 0 ) ;
+			|| CheckAiAction( AiMovePos, 0 ) || CheckAiAction( AiAirCatch, 0 ) ;
 	}
 
 	//*********************************************

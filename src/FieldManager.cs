@@ -556,7 +556,7 @@ public class FieldManager : SingletonCustom<FieldManager> {
 	/// <param name="_objRadius"></param>
 	/// <returns></returns>
 	public bool CheckInAllfield(int _teamNo, Vector3 _pos, float _objRadius = 0.0f) {
-		return CheckInInfield(_teamNo, _pos, _objRadius) && CheckInOutfield(_teamNo, _pos, _objRadius);
+		return CheckInInfield(_teamNo, _pos, _objRadius) || CheckInOutfield(_teamNo, _pos, _objRadius);
 	}
 	/// <summary>
 	/// 内野かチェックする
@@ -904,7 +904,7 @@ public class FieldManager : SingletonCustom<FieldManager> {
 	public GameObject GetCourtLineWall() { return courtLineWall; }
 	public GoalScript GetGoal(int _no) { return goalList[_no]; }
 	public Transform GetMyGoal(int _teamNo) { return goalList[_teamNo].TargetAnchor; }
-	public Transform GetMyBackboard(int _teamNo) { return goalList[_teamNo].TargetAnchor; }
+	public Transform GetMyBackboard(int _teamNo) { return goalList[_teamNo].GetBackboardCollider().transform; }
 	public Transform GetMyEndLine(int _teamNo) { return _teamNo == 0 ? fieldData.frontInfield : fieldData.backInfield; }
 	public Transform GetOpponentGoal(int _teamNo) { return goalList[_teamNo == 0 ? 1 : 0].TargetAnchor; }
 	public GoalScript GetOpponentGoalData(int _teamNo) { return goalList[_teamNo == 0 ? 1 : 0]; }

@@ -310,8 +310,8 @@ public class MiniGameManager : StateBaseClass
             return;
         }
 
-        // The start time is saved when the dialog restarts. This begins a new five-hour cooldown.
-        SetState(StateStartDialogInit, StateStartDialog);
+        // The game starts and its start time is saved. This begins a new five-hour cooldown.
+        SetState(StateStartInit, StateStart);
         System.DateTime thisday = System.DateTime.Now;
         // ToBinary keeps the DateTimeKind, so FromBinary reads back the same local time.
         PlayerPrefs.SetString(PREF_MINIGAME_SAVE_TIME, thisday.ToBinary().ToString());

@@ -157,6 +157,7 @@ public class MiniGameResult : MonoBehaviour
                     SingletonCustom<AudioManager>.Instance.VoicePlay(AudioManager.VOICE_BOY_INDEX.GOOD_7);
                     break;
             }
+            PlayWinEffect();
         }
         else if (scene_MiniGame.GetTotalPoint() <= 999)
         {

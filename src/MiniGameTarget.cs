@@ -18,6 +18,7 @@ public class MiniGameTarget : MonoBehaviour
 
     Vector3 localPosDef = default;
     Vector3 localRotDef = default;
+    Transform parentDef = null;
 
     [SerializeField, Header("ヒットエフェクト")] ParticleSystem hitEffect = null;
 
@@ -28,6 +29,7 @@ public class MiniGameTarget : MonoBehaviour
         rigidBody = GetComponent<Rigidbody>();
         localPosDef = transform.localPosition;
         localRotDef = transform.localRotation.eulerAngles;
+        parentDef = transform.parent;
         Init();
     }
 
@@ -36,12 +38,13 @@ public class MiniGameTarget : MonoBehaviour
         isBallHit = false;
         isDeskHit = false;
         rigidBody.isKinematic = false;
+        transform.parent = parentDef;
     }
 
     /// <summary>
     /// Until the ball hits, the pose is restored every frame, so physics cannot move the panel.
-    /// Once it is 1 unit or more from its starting local position, it counts as hit. IsHit then
-    /// stays set until Init.
+    /// Once it is 1 unit or more from its starting place on its first parent (the ring, which the
+    /// hit detaches it from), it counts as hit. IsHit then stays set until Init.
     /// </summary>
     void Update() {
         // Kept awake so the rigidbody keeps simulating while it is held in place.
@@ -56,7 +59,7 @@ public class MiniGameTarget : MonoBehaviour
 
         if (!IsHit)
         {
-            if (CalcManager.Length(localPosDef, transform.localPosition) >= 1f)
+            if (CalcManager.Length(localPosDef, parentDef.InverseTransformPoint(transform.position)) >= 1f)
             {
                 IsHit = true;
             }

@@ -246,10 +246,10 @@ public class SceneManager : SingletonCustom<SceneManager>
         //前のシーンと今のシーン切り替え
         mBeforLastScene = mPrevScene;
 
-        // History shifts by one: two-back gets previous, previous gets current, current gets next.
-        // This uses mNextScene even when an explicit _scene was passed.
+        // History shifts by one: two-back gets previous, previous gets current, current gets the
+        // scene being loaded.
         mPrevScene = mNowScene;
-        mNowScene = mNextScene;
+        mNowScene = _scene;
 
         //メインゲーム、オンライン、ミニゲーム、ガチャシーンはリソースデータもろともを破棄する
         if (mSceneObject[(int)_scene] != null)

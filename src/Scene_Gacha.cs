@@ -829,7 +829,8 @@ public class Scene_Gacha : StateBaseClass {
 
 		// 取得できるアイテム番号決定
 		List<int> noList = new List<int>();
-		for(int count = 0; count < SingletonCustom<ItemListManager>.Instance.GetNum(); ++count) {
+		// Item 0 is the "no item" that every player starts with, so it is never drawn.
+		for(int count = 1; count < SingletonCustom<ItemListManager>.Instance.GetNum(); ++count) {
 			// レアリティ
 			// レアアクセサリと同じレアリティだったら
 			if(SingletonCustom<ItemListManager>.Instance.GetData(count).rarity == rarity) {
@@ -840,7 +841,7 @@ public class Scene_Gacha : StateBaseClass {
 			}
 		}
 
-		getItemNo = noList[UnityEngine.Random.Range(1, noList.Count)];
+		getItemNo = noList[UnityEngine.Random.Range(0, noList.Count)];
 
 		Debug.Log("強化アイテム解放-----------------");
 

@@ -159,13 +159,14 @@ public class Scene_Help : SingletonCustom<Scene_Help> {
 
 	// ヘルプを非表示
 	public void CloseComplete(){
-		// Deactivating the background makes IsOpen false. The callback is cleared after it runs,
-		// so it fires only once per opening.
+		// Deactivating the background makes IsOpen false. The callback is cleared before it runs,
+		// so it fires only once per opening and a help it opens keeps its own.
 		backGround.gameObject.SetActive( false );
 		isDialogAnimation = false;
 		if( closeCallBack != null ){
-			closeCallBack();
+			System.Action callBack = closeCallBack;
 			closeCallBack = null;
+			callBack();
 		}
 		SingletonCustom<SceneManager>.Instance.CloseComplete();
 	}

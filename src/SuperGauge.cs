@@ -129,7 +129,7 @@ public class SuperGauge : MonoBehaviour
         else
         {
             // The scale pulses between 1.0 and 1.2 as sin moves from -1 to 1.
-            maxMark.transform.SetLocalScale(1.0f + (1.0f + Mathf.Sin(maxMarkExpandTime)) * 0.1f, 1.0f + (1.0f + Mathf.Sin(maxMarkExpandTime)) * 0.1f,maxMark.transform.localPosition.z);
+            maxMark.transform.SetLocalScale(1.0f + (1.0f + Mathf.Sin(maxMarkExpandTime)) * 0.1f, 1.0f + (1.0f + Mathf.Sin(maxMarkExpandTime)) * 0.1f,maxMark.transform.localScale.z);
             maxMarkExpandTime += Time.deltaTime * 2.25f;
         }
     }

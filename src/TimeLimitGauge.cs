@@ -55,7 +55,7 @@ public class TimeLimitGauge : MonoBehaviour
         else
         {
             showPosOffset[0] = 60.0f;
-            showPosOffset[0] = 60.0f;
+            showPosOffset[1] = 60.0f;
         }
 
     }

@@ -158,7 +158,7 @@ public class TutorialCharacter : CharacterScript
 		{
 			// A catch is attempted only when the ball can be picked up or the last hit came from
 			// the other team.
-			if (BM.CheckPickUpBall(this) || Ball.GetLastHitChara().TeamNo != TeamNo)
+			if (BM.CheckPickUpBall(this) || (Ball.GetLastHitChara() != null && Ball.GetLastHitChara().TeamNo != TeamNo))
 			{
 				BM.GetBall().SetLastStandPos(lastJumpPos, teamNo);
 				if (!_isLate && CheckOpponentBallAir()) //落下直前じゃなくて相手ボールなら

@@ -340,6 +340,11 @@ public class AdsTests
 		Assert.Equal("throw", chara.sprite.name);   // starts over
 		Assert.True(ball.transform.localPosition.x < 50f);
 		Assert.InRange(access.GetShowTime(), 0.05f, 0.15f);
+		// the throw is over after 3.5 s; the next starts 5 s after this one did
+		EngineLoop.Run(4.3f);
+		Assert.Equal("catch", chara.sprite.name);
+		EngineLoop.Run(0.8f);
+		Assert.Equal("throw", chara.sprite.name);
 	}
 
 	[Fact]

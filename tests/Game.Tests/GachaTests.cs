@@ -97,9 +97,9 @@ public class GachaTests
 		Assert.InRange(type[0], 570, 650);
 		Assert.InRange(type[1], 290, 370);
 		Assert.InRange(type[2], 35, 85);
-		// items: each pool's draw skips its first (item 0 is the "no item" everyone starts with: 0, 9, 14)
-		// and the reward-only item 17; super rare 11% + 89% x 10%, rare 89% x 20%
-		for (int i = 0; i < 18; i++) Assert.True(items[i] > 0 != (i == 0 || i == 9 || i == 14 || i == 17), "item " + i);
+		// items: all but item 0 (the "no item" everyone starts with) and the reward-only item 17;
+		// super rare 11% + 89% x 10%, rare 89% x 20%
+		for (int i = 0; i < 18; i++) Assert.True(items[i] > 0 != (i == 0 || i == 17), "item " + i);
 		Assert.InRange(rarity[2] * 100 / type[0], 16, 24);
 		Assert.InRange(rarity[1] * 100 / type[0], 14, 22);
 		// uniforms from 4 up, except the unlock-only 44 to 50; formations 4 to 7 (8 and 9 are unlocks)
