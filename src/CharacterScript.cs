@@ -470,7 +470,7 @@ public class CharacterScript : MonoBehaviour {
 		headbandBoy.GetComponent<MeshRenderer>().sharedMaterial = bodyParts.rendererList[1].material;
 		headbandGirl.GetComponent<MeshRenderer>().sharedMaterial = bodyParts.rendererList[1].material;
 
-		staminaValue = staminaValueMax = 5 + 5 * ( charaParam.stamina / 10 );
+		staminaValue = staminaValueMax = 5 + 5 * ( charaParam.stamina / 10f );
 		moveSpeedParamCorr = 1f + charaParam.speed * 0.05f;
 		staminaDecreaseSpeed += charaParam.speed * 0.1f;
 		moveSpeed *= moveSpeedParamCorr;

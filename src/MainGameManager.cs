@@ -1214,6 +1214,8 @@ public class MainGameManager : SingletonCustom < MainGameManager >
 					if(CAC.MCM.CheckHaveBall(thrower) == false)
 					{
 						CAC.MCM.ResetHaveBallChara();
+						// The dead ball's last touch has given the throw-in; the pick-up is no pass.
+						CAC.Ball.SetLastHitChara(null);
 						CAC.MCM.CatchBall(thrower);
 					}
 				}

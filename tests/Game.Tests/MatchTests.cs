@@ -65,8 +65,10 @@ public class MatchTests
 		}
 		Assert.Equal(1, outs[0].setCount);
 		Assert.NotNull(outs[0].outTeamNo == 0 ? outs[0].team1Chara : outs[0].team0Chara);
-		// Stamina recovers while a player stands, up to its maximum (walking may pass it by one frame's worth).
+		// Stamina recovers while a player stands, up to its maximum (walking may pass it by one frame's worth),
+		// which grows by half a point with each point of the team's stamina.
 		Assert.All(CAC.MCM.CharaList.SelectMany(t => t.charas), c => Assert.True(Get<float>(c, "staminaValue") <= Get<float>(c, "staminaValueMax") + 0.1f));
+		Assert.All(CAC.MCM.CharaList.SelectMany(t => t.charas), c => Assert.Equal(5f + c.GetCharaParam().stamina * 0.5f, Get<float>(c, "staminaValueMax"), 3));
 
 		EndSetOnTheClock();
 		Assert.True(RunUntil(() => result.gameObject.activeSelf, 60f), "the match ends after its one set");
@@ -199,11 +201,13 @@ public class MatchTests
 		CharacterScript target = Shoot(out _);
 		Assert.True(RunUntil(() => target.IsOutfield, 5f), "the ball lands and the hit player goes out");
 		Assert.True(target.CheckActionState(CharacterScript.ActionState.FREEZE));
-		// The rolling ball touches him again, still knocked back, and crosses the side line: his team throws in
-		// from the outfield and he is the thrower.
-		CAC.Ball.SetIsTrigger(false);
-		CAC.Ball.transform.position = target.GetPos() + new Vector3(-0.5f, 0.4f, 0f);
-		CAC.Ball.GetRigid().velocity = new Vector3(2f, 0f, 0f);
+		// A team-mate takes the loose ball and passes; it touches him, still knocked back, and crosses the side
+		// line: his team throws in from the outfield, he is the thrower, and his pick-up is no pass.
+		CharacterScript mate = Chara(0, 3);
+		mate.transform.position = target.GetPos() + new Vector3(-1.5f, 0f, 0f);
+		mate.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		CAC.MCM.CatchBall(mate);
+		CAC.MCM.ThrowBall(1f, mate, target);
 		Assert.True(RunUntil(() => CAC.Ball.IsOutfieldLastHitChara, 1f));
 		Assert.Same(target, CAC.Ball.GetLastHitChara());
 		CAC.Ball.transform.position = new Vector3(W + 3f, 0.2f, target.GetPos().z);
@@ -211,6 +215,7 @@ public class MatchTests
 		Assert.Same(target, CAC.MGM.GetThrower());
 		Assert.True(target.CheckActionState(CharacterScript.ActionState.MOVE_POS), "he walks to the throw-in spot, not on to the outfield");
 		AssertThrowInFor(0);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<FivePassEffect>());
 	}
 
 	static void AssertThrowInFor(int _team)
