@@ -839,7 +839,7 @@ public class CharacterScript : MonoBehaviour {
 			// アニメーション位置を戻すようにする
 			if( isChangeAnimationNeutral == false ){
 				// 0付近
-				if( runAnimationTime <= AI_PASS_CHARGE_TIME ){
+				if( runAnimationTime <= 0.25f ){
 					runAnimationTime -= 1f * Time.deltaTime;
 					if( runAnimationTime <= 0f ){
 						runAnimationTime = 0;
@@ -1280,9 +1280,8 @@ public class CharacterScript : MonoBehaviour {
 		bodyParts.Parts(BodyPartsList.ARM_L).SetLocalEulerAngles( 288.906f , 6.106f , -12.504f );
 		bodyParts.Parts(BodyPartsList.SHOULDER_R).SetLocalEulerAngles( -78.65701f , 72.608f , -35.664f );
 		bodyParts.Parts(BodyPartsList.ARM_R).SetLocalEulerAngles( -8.587001f , 0 , 0 );
-		// The throw pose is held for 0.2 s, which is the value of REBOUND_REFLECT_POWER_MIN. While
-		// it lasts, UpdateMethod returns early.
-		throwAnimationTime = REBOUND_REFLECT_POWER_MIN;
+		// The throw pose is held for 0.2 s. While it lasts, UpdateMethod returns early.
+		throwAnimationTime = 0.2f;
 	}
 
 	//*********************************************
@@ -1614,7 +1613,7 @@ public class CharacterScript : MonoBehaviour {
 				int ballUpPer = REBOUND_UP_PER;
 				int ballUpStatusCorr = Ball.GetLastThrowChara().GetCharaParam().offense
 				- charaParam.defense;
-				ballUpPer -= ballUpStatusCorr * 2;
+				ballUpPer -= ballUpStatusCorr * REBOUND_UP_STATUS_ADD_PER;
 				// プレイヤーならチート反映
 				if( MCM.IsPlayer( teamNo ) ){
 					if( MCM.CheckBallBoundUp( teamNo ) ){
@@ -1768,10 +1767,10 @@ public class CharacterScript : MonoBehaviour {
 				// catch roll fails.
 				if( BM.CheckPrevThrowPass() ) return false;
 
-				bool isFront = ( Vector3.Dot( BM.GetBallPos( true,false,false )  - GetPos()
+				bool isBackAttack = ( Vector3.Dot( BM.GetBallPos( true,false,false )  - GetPos()
 					, ( this.transform.forward )) < 0 );
 
-				return ! CpuAi.CheckCatch( TeamNo, Ball.IsSuper, isFront, BM.GetThrowedTime() );
+				return ! CpuAi.CheckCatch( TeamNo, Ball.IsSuper, isBackAttack, BM.GetThrowedTime() );
 			}
 		}
 		return false;
@@ -2491,8 +2490,8 @@ public class CharacterScript : MonoBehaviour {
 					if( isMoveField == false && movePoslist.Count >= 2 ){
 						int size = movePoslist.Count;
 						for( int i = 0;i < movePoslist.Count; i ++ ){
-							Vector3 movePos = movePoslist[i] - GetPos();
-							if( CheckCharacterFront( movePos, movePos.magnitude ) == false ){
+							Vector3 toMovePos = movePoslist[i] - GetPos();
+							if( CheckCharacterFront( toMovePos, toMovePos.magnitude ) == false ){
 								// 衝突してないなら
 								size = i;
 								break;
@@ -3080,7 +3079,7 @@ public class CharacterScript : MonoBehaviour {
 				, Vector3.zero, CalcManager.Rot( GetMoveVec(),CalcManager.AXIS.Y ) , CalcManager.AXIS.Y );
 
 			//ある程度速度を持っている場合はめっちゃ大きめで回転上方向を決める
- 			if( frontCharacter.GetMoveVec().magnitude >= REBOUND_REFLECT_POWER_MIN_SUPER ){
+ 			if( frontCharacter.GetMoveVec().magnitude >= 0.1f ){
 				if( frontCharMovie.x  > 0 ){	// 右側
 					if( length <= GetCharaBodySize() * 3 ){
 						moveTargetChangeCalcPos

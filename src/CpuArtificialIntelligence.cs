@@ -306,8 +306,8 @@ public class CpuArtificialIntelligence
     {
         // The int result is truncated toward zero after scaling, so for example 7 * 0.8 = 5.6
         // becomes 5.
-        _seed.minValue = (int)((float)_seed.minValue * _mag);
-        _seed.maxValue = (int)((float)_seed.maxValue * _mag);
+        _seed.minValue = (int)(_seed.minValue * _mag);
+        _seed.maxValue = (int)(_seed.maxValue * _mag);
         return _seed;
     }
 
@@ -539,8 +539,8 @@ public class CpuArtificialIntelligence
                     strengthParams[i].catchPerData.ballHighUpPerCorr *= 0.75f;
                     strengthParams[i].catchPerData.ballUpPerCorr *= 0.8f;
 
-                    strengthParams[i].catchPerData.nicePer = (int)((float)strengthParams[i].catchPerData.nicePer * 0.8f);
-                    strengthParams[i].catchPerData.successPer = (int)((float)strengthParams[i].catchPerData.successPer * 0.8f);
+                    strengthParams[i].catchPerData.nicePer = (int)(strengthParams[i].catchPerData.nicePer * 0.8f);
+                    strengthParams[i].catchPerData.successPer = (int)(strengthParams[i].catchPerData.successPer * 0.8f);
 
                     strengthParams[i].throwData.attackPower.minValue = strengthParams[i].throwData.attackPower.minValue * 1.2f;
                     // The 90 cap never applies to the table's attack power range, which tops out
@@ -548,7 +548,7 @@ public class CpuArtificialIntelligence
                     strengthParams[i].throwData.attackPower.minValue = Mathf.Min(strengthParams[i].throwData.attackPower.minValue, 90f);
                     strengthParams[i].throwData.attackPower.maxValue = strengthParams[i].throwData.attackPower.maxValue * 1.2f;
                     strengthParams[i].throwData.attackPower.maxValue = Mathf.Min(strengthParams[i].throwData.attackPower.maxValue, 90f);
-                    strengthParams[i].throwData.immedThrowPer = (int)((float)strengthParams[i].throwData.immedThrowPer * 1.5f);
+                    strengthParams[i].throwData.immedThrowPer = (int)(strengthParams[i].throwData.immedThrowPer * 1.5f);
                     strengthParams[i].throwData.immedThrowPer = (int)Mathf.Min((float)strengthParams[i].throwData.immedThrowPer, 90);
                     break;
 
@@ -561,16 +561,16 @@ public class CpuArtificialIntelligence
                     strengthParams[i].catchPerData.ballHighUpPerCorr *= 1.2f;
                     strengthParams[i].catchPerData.ballUpPerCorr *= 1.2f;
 
-                    strengthParams[i].catchPerData.nicePer = (int)((float)strengthParams[i].catchPerData.nicePer * 1.2f);
+                    strengthParams[i].catchPerData.nicePer = (int)(strengthParams[i].catchPerData.nicePer * 1.2f);
                     // Caps the raised chance at 90. For example, the hardest row's successPer 70 *
                     // 1.2 = 84 stays under the cap.
                     strengthParams[i].catchPerData.nicePer = (int)Mathf.Min((float)strengthParams[i].catchPerData.nicePer, 90);
-                    strengthParams[i].catchPerData.successPer = (int)((float)strengthParams[i].catchPerData.successPer * 1.2f);
+                    strengthParams[i].catchPerData.successPer = (int)(strengthParams[i].catchPerData.successPer * 1.2f);
                     strengthParams[i].catchPerData.successPer = (int)Mathf.Min((float)strengthParams[i].catchPerData.successPer, 90);
 
                     strengthParams[i].throwData.attackPower.minValue = strengthParams[i].throwData.attackPower.minValue * 0.8f;
                     strengthParams[i].throwData.attackPower.maxValue = strengthParams[i].throwData.attackPower.maxValue * 0.8f;
-                    strengthParams[i].throwData.immedThrowPer = (int)((float)strengthParams[i].throwData.immedThrowPer * 0.8f);
+                    strengthParams[i].throwData.immedThrowPer = (int)(strengthParams[i].throwData.immedThrowPer * 0.8f);
                     break;
 
                 case GameDataParams.AiTacticsType.TECHNIC:
@@ -581,9 +581,9 @@ public class CpuArtificialIntelligence
 
                     // The easiest row has nicePer = 0, so scaling leaves it at 0 whatever the
                     // tactics.
-                    strengthParams[i].catchPerData.nicePer = (int)((float)strengthParams[i].catchPerData.nicePer * 1.5f);
+                    strengthParams[i].catchPerData.nicePer = (int)(strengthParams[i].catchPerData.nicePer * 1.5f);
                     strengthParams[i].catchPerData.nicePer = (int)Mathf.Min((float)strengthParams[i].catchPerData.nicePer, 90);
-                    strengthParams[i].throwData.immedThrowPer = (int)((float)strengthParams[i].throwData.immedThrowPer * 0.75f);
+                    strengthParams[i].throwData.immedThrowPer = (int)(strengthParams[i].throwData.immedThrowPer * 0.75f);
                     break;
             }
         }

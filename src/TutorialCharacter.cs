@@ -125,24 +125,24 @@ public class TutorialCharacter : CharacterScript
 			if (Ball.IsSuper)
 			{
 				freezeTime = 3.5f;
-				Vector3 _bv = BM.GetPrevThrowBallVec();
-				_bv *= UnityEngine.Random.Range(REBOUND_REFLECT_POWER_MIN_SUPER, REBOUND_REFLECT_POWER_MAX_SUPER);
+				Vector3 vec = BM.GetPrevThrowBallVec();
+				vec *= UnityEngine.Random.Range(REBOUND_REFLECT_POWER_MIN_SUPER, REBOUND_REFLECT_POWER_MAX_SUPER);
 				// The ball rebounds by turning the previous throw vector 180 degrees around Y and
 				// forcing it downward.
-				_bv = Quaternion.Euler(0f, 180f, 0f) * _bv;
-				_bv.y = -10f;
+				vec = Quaternion.Euler(0f, 180f, 0f) * vec;
+				vec.y = REBOUND_DOWN_POWER_SUPER;
 				Ball.IsForceDrop = true;
-				Ball.GetRigid().velocity = _bv;
+				Ball.GetRigid().velocity = vec;
 			}
 			else
 			{
 				freezeTime = 2.5f;
-				Vector3 _bv = BM.GetPrevThrowBallVec();
-				_bv *= UnityEngine.Random.Range(REBOUND_REFLECT_POWER_MIN, REBOUND_REFLECT_POWER_MAX);
-				_bv = Quaternion.Euler(0f, 180f, 0f) * _bv;
-				_bv.y = -1f;
+				Vector3 vec = BM.GetPrevThrowBallVec();
+				vec *= UnityEngine.Random.Range(REBOUND_REFLECT_POWER_MIN, REBOUND_REFLECT_POWER_MAX);
+				vec = Quaternion.Euler(0f, 180f, 0f) * vec;
+				vec.y = REBOUND_DOWN_POWER;
 				Ball.IsForceDrop = true;
-				Ball.GetRigid().velocity = _bv;
+				Ball.GetRigid().velocity = vec;
 			}
 		}
 		SetAction(AiFreeze, true, true);
