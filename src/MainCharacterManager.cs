@@ -947,7 +947,7 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
         //ボールの挙動
         CAC.BM.Throw(_power, _chara, _targetChara);
 
-        if (_power > 0.5f)
+        if (_power > BallManager.PASS_POWER_BORDER)
         {
             SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.ATTACK_THROW, false, 0.0f);
         }
@@ -1139,18 +1139,18 @@ public class MainCharacterManager : SingletonCustom<MainCharacterManager>
         }
 
         //いずれかのゲージがマックスか調べる
-        bool alreadyMax = true;
+        bool noGaugeMax = true;
         for(int i = 0; i < superGauge.Length; i++)
         {
             if(superGauge[i].IsGaugeMax())
             {
-                alreadyMax = false;
+                noGaugeMax = false;
                 break;
             }
         }
 
         //どのゲージもMAXでなければSEを停める
-        if(alreadyMax)
+        if(noGaugeMax)
         {
             SingletonCustom<AudioManager>.Instance.SeStop(AudioManager.SE_INDEX.MAX_GAUGE);
         }

@@ -898,8 +898,7 @@ public class MainGameManager : SingletonCustom < MainGameManager >
 		int setScore = CAC.GUM.GetSetScore(SetNo, _teamNo);
 		// Infield count is the remaining score capped to 0..6, so a score of 7 or 8 still gives 6
 		// in the infield.
-		int ret = Mathf.Clamp(setScore, 0, 6);
-		return ret;
+		return Mathf.Clamp(setScore, 0, 6);
 	}
 
 	/// <summary>
@@ -1395,17 +1394,17 @@ public class MainGameManager : SingletonCustom < MainGameManager >
 				CAC.MCM.CharaList[_teamNo].charas[_charaNo].GoOutfield(null);
 				return;
 			}
-            int formationNo = 0;
+            int returnCharaNo = 0;
             bool infieldOverride = false;
             // Assumes each team has exactly 8 characters. An outfield character with FormationNo 0
             // who is not out is sent back into the infield to take the hit character's place; if
-            // several match, formationNo keeps the last index.
+            // several match, returnCharaNo keeps the last index.
             for (int i = 0; i < 8; i++)
             {
                 if (CAC.MCM.CharaList[_teamNo].charas[i].IsOutfield && !CAC.MCM.CharaList[_teamNo].charas[i].IsOut && CAC.MCM.CharaList[_teamNo].charas[i].FormationNo == 0)
                 {
                     infieldOverride = true;
-                    formationNo = i;
+                    returnCharaNo = i;
                     CAC.MCM.CharaList[_teamNo].charas[i].GoInfield( CAC.FM.GetWayToInfieldPos(CAC.MCM.CharaList[_teamNo].charas[i]) );
                 }
             }
@@ -1417,7 +1416,7 @@ public class MainGameManager : SingletonCustom < MainGameManager >
             {
                 // The returning character inherits the hit character's infield formation before
                 // the hit character's formation is overwritten, so this order must stay.
-                CAC.MCM.CharaList[_teamNo].charas[formationNo].SetFormation(CAC.MCM.CharaList[_teamNo].charas[_charaNo].FormationNo, CAC.MCM.CharaList[_teamNo].charas[_charaNo].GetFormationAnchor());
+                CAC.MCM.CharaList[_teamNo].charas[returnCharaNo].SetFormation(CAC.MCM.CharaList[_teamNo].charas[_charaNo].FormationNo, CAC.MCM.CharaList[_teamNo].charas[_charaNo].GetFormationAnchor());
                 CAC.MCM.CharaList[_teamNo].charas[_charaNo].SetFormation(outfieldCharaCount - 1, CAC.FM.GetOutfieldFormationAnchor(_teamNo, outfieldCharaCount - 1, outfieldCharaCount));
                 for (int i = 0; i < 8; i++)
                 {
