@@ -12,7 +12,7 @@ public class BallManager : SingletonCustom<BallManager>
 
         MAX,
     }
-    private BallState ballState = 0;
+    private BallState ballState = BallState.FREE;
 
     [SerializeField, Header("ボール")]
     private BallScript ball = null;
@@ -177,13 +177,13 @@ public class BallManager : SingletonCustom<BallManager>
                 //オフェンスパラメーターに合わせたパス速度補正
                 _ballVec *= 1f - ((_offenseParam - 3) * 0.02f);
                 //山なりの高さを調べ必要に応じて重力を加える（高さは地面の球体スケールを目安に）
-                float _pos = CalcManager.GetVelocityTopPos(_ballVec.y, 0, -9.80665f, true);
+                float _topHeight = CalcManager.GetVelocityTopPos(_ballVec.y, 0, -9.80665f, true);
                 // If the arc peak is under PASS_VERTEX_MIN_HEIGHT, the missing height is added to
                 // the vertical speed and the ball gets extra gravity in proportion, so the lob
                 // lands about where it would have.
-                if (_pos < PASS_VERTEX_MIN_HEIGHT)
+                if (_topHeight < PASS_VERTEX_MIN_HEIGHT)
                 {
-                    float _add = (PASS_VERTEX_MIN_HEIGHT - _pos) * 2f;
+                    float _add = (PASS_VERTEX_MIN_HEIGHT - _topHeight) * 2f;
                     _ballVec.y += _add;
                     _add *= PASS_ADD_GRAVITY_CORR;
                     ball.SetPassGravity(_add);
@@ -326,9 +326,9 @@ public class BallManager : SingletonCustom<BallManager>
                 }
 
                 //少ない距離でのパスは弱くする
-                Vector3 _passTpw = _throwChara.GetPos(false) - _passAllyPos;
-                _passTpw.y = 0;
-                float _passDis = _passTpw.magnitude;
+                Vector3 _passVec = _throwChara.GetPos(false) - _passAllyPos;
+                _passVec.y = 0;
+                float _passDis = _passVec.magnitude;
                 if (_passDis < PASS_PER_DISTANCE)
                 {
                     // Passes shorter than PASS_PER_DISTANCE lose kick power in proportion: 6 m

@@ -878,8 +878,7 @@ public class FieldManager : SingletonCustom<FieldManager> {
 	/// <param name="_ballPos">false:ゴールの位置 true:ボールの場所</param>
 	/// <returns></returns>
 	public Vector3 GetGoalKickPos(int _teamNo, bool _ballPos = false) {
-		Vector3 retV3 = CalcManager.mVector3Zero;
-		return retV3;
+		return CalcManager.mVector3Zero;
 	}
 	public Transform GetObjAnchor() { return objAnchor; }
 	public Transform GetFormationAnchor(int _teamNo, int _no) { return formationAnchorList[_teamNo].anchor[_no]; }
@@ -955,17 +954,17 @@ public class FieldManager : SingletonCustom<FieldManager> {
 		bool edgeVecSignZ = edgeVec.z > 0;
 		float distanceX = (edgeVecSignX ? fieldData.rightOutfield.position.x : fieldData.leftOutfield.position.x) - charaPos.x;
 		float distanceZ = (edgeVecSignZ ? fieldData.backBackOutfield.position.z : fieldData.frontFrontOutfield.position.z) - charaPos.z;
-		float vecXY = distanceX / edgeVec.x;
-		float vecZY = distanceZ / edgeVec.z;
+		float ratioX = distanceX / edgeVec.x;
+		float ratioZ = distanceZ / edgeVec.z;
 		Vector3 resultPos = charaPos;
 		// For example, if distanceX / edgeVec.x = 2 and distanceZ / edgeVec.z = 1, the Z boundary
 		// is hit first, so Z moves its full distance and X moves 1 × edgeVec.x.
-		if (vecXY > vecZY) {
+		if (ratioX > ratioZ) {
 			resultPos.z += distanceZ;
-			resultPos.x += vecZY * edgeVec.x;
+			resultPos.x += ratioZ * edgeVec.x;
 		} else {
 			resultPos.x += distanceX;
-			resultPos.z += vecXY * edgeVec.z;
+			resultPos.z += ratioX * edgeVec.z;
 		}
 		return resultPos;
 	}
@@ -975,16 +974,16 @@ public class FieldManager : SingletonCustom<FieldManager> {
 		if(!_chara.CheckPositionState(CharacterScript.PositionState.IN)) { return null; }
 		// The last outfield slot for this outfield count is the destination. _outCharaNum must be
 		// between 2 and 7, because any other value gives a null anchor.
-		Transform pos2 = GetOutfieldFormationAnchor(_chara.TeamNo, _outCharaNum - 1, _outCharaNum);
-		Vector3 edgeVec1 = rightOutfieldCornerAnchor[_chara.TeamNo].position - pos2.position;
-		Vector3 edgeVec2 = exitAnchor[_chara.TeamNo].position - pos2.position;
+		Transform destAnchor = GetOutfieldFormationAnchor(_chara.TeamNo, _outCharaNum - 1, _outCharaNum);
+		Vector3 edgeVec1 = rightOutfieldCornerAnchor[_chara.TeamNo].position - destAnchor.position;
+		Vector3 edgeVec2 = exitAnchor[_chara.TeamNo].position - destAnchor.position;
 		edgeVec1.y = edgeVec2.y = 0;
 		// A positive dot product means the corner and the exit lie on the same side of the
 		// destination, so the path goes through the right corner.
 		if(Vector3.Dot(edgeVec1, edgeVec2) > 0) {
-			return new Transform[] { exitAnchor[_chara.TeamNo], rightOutfieldCornerAnchor[_chara.TeamNo], pos2 };
+			return new Transform[] { exitAnchor[_chara.TeamNo], rightOutfieldCornerAnchor[_chara.TeamNo], destAnchor };
 		}
-		return new Transform[] { exitAnchor[_chara.TeamNo], pos2 };
+		return new Transform[] { exitAnchor[_chara.TeamNo], destAnchor };
 	}
 	public Vector3[] GetWayToOutfieldPos(CharacterScript _chara, int _outCharaNum) {
 		if(!_chara.CheckPositionState(CharacterScript.PositionState.IN)) { return null; }
@@ -1027,13 +1026,13 @@ public class FieldManager : SingletonCustom<FieldManager> {
 		teamInfieldAnchor[_teamNo].SetLocalEulerAnglesY(_rotY);
 		if(_scaleZ > 0) {
 			for (int i = 0; i < teamInfieldAnchor[_teamNo].childCount; i++) {
-				Transform ty = teamInfieldAnchor[_teamNo].GetChild(i);
-				ty.SetLocalPositionZ(infieldDefaultLocalPosZ[_teamNo, i] - ADD_INFIELD_LOCAL_POS_Z);
+				Transform child = teamInfieldAnchor[_teamNo].GetChild(i);
+				child.SetLocalPositionZ(infieldDefaultLocalPosZ[_teamNo, i] - ADD_INFIELD_LOCAL_POS_Z);
 			}
 		} else {
 			for (int i = 0; i < teamInfieldAnchor[_teamNo].childCount; i++) {
-				Transform ty = teamInfieldAnchor[_teamNo].GetChild(i);
-				ty.SetLocalPositionZ(infieldDefaultLocalPosZ[_teamNo, i] + ADD_INFIELD_LOCAL_POS_Z);
+				Transform child = teamInfieldAnchor[_teamNo].GetChild(i);
+				child.SetLocalPositionZ(infieldDefaultLocalPosZ[_teamNo, i] + ADD_INFIELD_LOCAL_POS_Z);
 			}
 		}
 	}
@@ -1066,7 +1065,7 @@ public class FieldManager : SingletonCustom<FieldManager> {
 		//フィールドオブジェクト生成
 		fieldObj = StageListManager.Instance.InstantiateObj<GameObject>(areaNo, fieldData.fieldAnchor.transform.position, Quaternion.identity).GetComponent<StageData>();
 		fieldObj.transform.parent = fieldData.fieldAnchor.transform;
-		BallManager.Instance.GetBall().SetMaterial(BallListManager.Instance.GetMaterial(GameSaveData.GetSelectBallNo(0)));
+		BallManager.Instance.GetBall().SetMaterial(BallListManager.Instance.GetMaterial(GameSaveData.GetSelectBallNo((int)GameSaveData.MainGameMode.SINGLE)));
 	}
 	/// <summary>
 	/// チュートリアルのフィールドの毎フレーム呼ばれる処理

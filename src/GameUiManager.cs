@@ -246,14 +246,14 @@ public class GameUiManager : SingletonCustom<GameUiManager>
                 // team that just passed or shot.
                 chara = CAC.MCM.GetHaveBallCharaPrev();
             }
-            bool flag = chara != null && chara.TeamNo == teamNo;
-            keepForFiveNameAnchor[i].SetActive(flag);
+            bool isHolderTeam = chara != null && chara.TeamNo == teamNo;
+            keepForFiveNameAnchor[i].SetActive(isHolderTeam);
 
             // fivePassNameAnchor is indexed with the same i, so in two-player play it must be at
             // least as long as keepForFiveNameAnchor.
             if (IsMulti)
             {
-                fivePassNameAnchor[i].SetActive(flag);
+                fivePassNameAnchor[i].SetActive(isHolderTeam);
             }
         }
     }
@@ -460,20 +460,20 @@ public class GameUiManager : SingletonCustom<GameUiManager>
     {
         int ret = 0;
 
-        int n = GameSaveData.GetSelectSetNum(false);
+        int setNum = GameSaveData.GetSelectSetNum(false);
 
         if(_real)
         {
             // With three sets, the third set is left out of the total when "team 0 won set 0" and
             // "team 0 won set 1" are equally true or false. A tie counts as not winning, so a 5-5
             // set and a set team 1 won give the same result here.
-            if (n == 3 &&
+            if (setNum == 3 &&
                 realScore[0, 0] > realScore[0, 1] == realScore[1, 0] > realScore[1, 1])
             {
-                n = 2;
+                setNum = 2;
             }
 
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < setNum; i++)
             {
                 ret += realScore[i, _teamNo];
             }
@@ -482,13 +482,13 @@ public class GameUiManager : SingletonCustom<GameUiManager>
         {
             // This is the same third-set rule applied to the clamped display score. The sums can
             // differ from the real branch once realScore has gone below zero.
-            if (n == 3 &&
+            if (setNum == 3 &&
                 score[0, 0] > score[0, 1] == score[1, 0] > score[1, 1])
             {
-                n = 2;
+                setNum = 2;
             }
 
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < setNum; i++)
             {
                 ret += score[i, _teamNo];
             }
@@ -544,11 +544,11 @@ public class GameUiManager : SingletonCustom<GameUiManager>
 
     public bool CheckResultPerfect(int _teamNo, bool _real = false)
     {
-        int n = GameSaveData.GetSelectSetNum(false);
+        int setNum = GameSaveData.GetSelectSetNum(false);
 
         // With one set, only set 0 is checked. Any other count checks sets 0 and 1 and ignores set
         // 2.
-        if (n == 1)
+        if (setNum == 1)
             return CheckSetPerfect(0, _teamNo, _real);
         else
             return CheckSetPerfect(0, _teamNo, _real) && CheckSetPerfect(1, _teamNo, _real);

@@ -50,15 +50,15 @@ public class GlobalCameraManager : SingletonCustom<GlobalCameraManager> {
 		// unrounded value used below.
 		_camera.nativeResolutionWidth = (int)( _cameraWidth = width );
 
-		float camera_ratio = mScreenWidth / _cameraWidth;
+		float width_ratio = mScreenWidth / _cameraWidth;
 		float height_ratio = mScreenHeight / _cameraHeiht;
 
 		float option_size;
 
 		// The smaller scale is used so the whole view fits on screen. Because the width came from
 		// the screen aspect, the two ratios differ only by rounding.
-		if ( camera_ratio <= height_ratio ) {
-			option_size = camera_ratio;
+		if ( width_ratio <= height_ratio ) {
+			option_size = width_ratio;
 		} else {
 			option_size = height_ratio;
 		}
@@ -116,8 +116,7 @@ public class GlobalCameraManager : SingletonCustom<GlobalCameraManager> {
 	//メインカメラの取得
 	public T GetMainCamera<T>() {
 		//検索するアセットがTk2dのカメラの場合は直接返す
-		var str = typeof(T);
-		if ( str == typeof(tk2dCamera) ) {
+		if ( typeof(T) == typeof(tk2dCamera) ) {
 			// tk2dCamera is returned as stored. Any other T is converted from the Camera on the
 			// same object.
 			return (T)System.Convert.ChangeType(mMainCameraTk2d, typeof(T));

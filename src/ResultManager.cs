@@ -394,7 +394,7 @@ public class ResultManager : MonoBehaviour
         // The closure captures this flag. Each call, including a retry, gets its own fresh flag,
         // so only the first failure of an attempt opens a dialog, and later callbacks for that
         // same attempt are dropped.
-        bool isFalse = false;
+        bool isFailureShown = false;
         SingletonCustom<NiftyNetwork>.Instance.CallBattleResult(
             resultData == ResultData.DRAW ? NiftyNetwork.BATTLE_RESULT.DRAW :
             resultData == ResultData.WIN ? NiftyNetwork.BATTLE_RESULT.WIN :
@@ -403,7 +403,7 @@ public class ResultManager : MonoBehaviour
             (NiftyNetwork.ReturnData _data) =>
             {
                 // 失敗した場合はダイアログを出してタイトルかリトライを選ばせる.
-                if (_data.result == NiftyNetwork.RESULT.FALSE && !isFalse)
+                if (_data.result == NiftyNetwork.RESULT.FALSE && !isFailureShown)
                 {
                     // The two callbacks match the button texts by position: the first goes to
                     // title, the second resends the result.
@@ -426,13 +426,13 @@ public class ResultManager : MonoBehaviour
                         }),
                         DM.PARAM_LIST.SHOW_BACK_FADE, true,
                     });
-                    isFalse = true;
+                    isFailureShown = true;
                     return;
                 }
 
                 // After a failure has been reported for this attempt, a later callback must not
                 // start the effect; only the retry's callback may do that.
-                if (isFalse)
+                if (isFailureShown)
                 {
                     return;
                 }
