@@ -81,9 +81,9 @@ public class GachaCapsule : MonoBehaviour
     isPocketIn = false;
     // Random.Range with int bounds excludes the upper bound, so this picks 0 to 5 and every case
     // below is reachable; the cyan default only matters if the range changes.
-    int randam = UnityEngine.Random.Range(0, 6);
+    int random = UnityEngine.Random.Range(0, 6);
     Color capColor = ColorPalet.cyan;
-    switch (randam)
+    switch (random)
     {
       case 0:
         capColor = ColorPalet.red;
@@ -172,7 +172,7 @@ public class GachaCapsule : MonoBehaviour
     }
   }
 
-  public delegate void Hit(GameObject _tag);
+  public delegate void Hit(GameObject _obj);
   public Hit hitCallBack;
 
   private int ringHitCnt;

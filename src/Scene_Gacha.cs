@@ -327,15 +327,15 @@ public class Scene_Gacha : StateBaseClass {
 		}
 
 		// The last row of the table belongs to the player character; targets use rows 0 to 4.
-		charaNameTable[charaNameTable.GetLength(0) - 1, 0] = UnityEngine.Random.Range(0, 4);
-		charaNameTable[charaNameTable.GetLength(0) - 1, 1] = UnityEngine.Random.Range(0, 8);
+		charaNameTable[charaNameTable.GetLength(0) - 1, 0] = UnityEngine.Random.Range(0, (int)SchoolData.Define.SCHOOL_MAX);
+		charaNameTable[charaNameTable.GetLength(0) - 1, 1] = UnityEngine.Random.Range(0, (int)SchoolData.Define.CHARACTER_NUMBER);
 
 		// Targets are re-rolled until their team differs from the player's and the team and
 		// character pair is not already taken by an earlier target.
 		for(int count = 0; count < charaNameTable.GetLength(0) - 1; ++count) {
 			do {
-				charaNameTable[count, 0] = UnityEngine.Random.Range(0, 4);
-				charaNameTable[count, 1] = UnityEngine.Random.Range(0, 8);
+				charaNameTable[count, 0] = UnityEngine.Random.Range(0, (int)SchoolData.Define.SCHOOL_MAX);
+				charaNameTable[count, 1] = UnityEngine.Random.Range(0, (int)SchoolData.Define.CHARACTER_NUMBER);
 			} while(CheckCharaAlreadySelected(count, charaNameTable[count, 0], charaNameTable[count, 1]));
 		}
 
@@ -360,7 +360,7 @@ public class Scene_Gacha : StateBaseClass {
 			if(retryNo == 1) {
 				Start1TimeGacha();
 			}
-			else if(retryNo == 5) {
+			else if(retryNo == FIVE) {
 				Start5TimeGacha();
 			}
 			retryNo = 0;
@@ -695,7 +695,7 @@ public class Scene_Gacha : StateBaseClass {
 
 		// The five capsules open one at a time, 1.4 seconds apart, and each result is shown 0.4
 		// seconds after its opening starts.
-		while(fiveCapsuleNo < 5) {
+		while(fiveCapsuleNo < FIVE) {
 
 		capsuleObj[fiveCapsuleNo].Freeze();
 
@@ -1081,7 +1081,7 @@ public class Scene_Gacha : StateBaseClass {
 			bool isContainRare = false;
 			// Each of the five draws starts with the flag cleared so one rare roll does not carry
 			// into the next; the flag is set again afterwards if any draw was rare.
-			for(int i = 0; i < 5; ++i) {
+			for(int i = 0; i < FIVE; ++i) {
 				isRareDecision = false;
 				DecisionGachaItem();
 				// The debug flag forces every one of the five draws to show as rare.

@@ -98,7 +98,7 @@ public class Scene_SchoolEdit : MonoBehaviour
 
     //----------------------- アニメーション ------------------------
 
-    int isReplaceAnimation = 0;         //入れ替えアニメーション中か
+    int replaceAnimationCount = 0;         //入れ替えアニメーション中か
 
     //学校名編集不可フェード
     [SerializeField, Header("学校名編集不可フェード")]
@@ -273,7 +273,7 @@ public class Scene_SchoolEdit : MonoBehaviour
             GameSaveData.SetSchoolEditSelectFormationNo(formationNo);
             genderType = SchoolData.GetGenderType( schoolNo, SchoolData.DataType.OWN );
 
-            switch((SchoolData.GenderType)genderType)
+            switch(genderType)
             {
                                                case SchoolData.GenderType.MALE: genderSprite.SetSprite( "tex_male" ); break;
                 case SchoolData.GenderType.FEMALE: genderSprite.SetSprite("tex_female"); break;
@@ -305,7 +305,7 @@ public class Scene_SchoolEdit : MonoBehaviour
         }
 
         //チュートリアル用点滅番号
-        isReplaceAnimation = 0;
+        replaceAnimationCount = 0;
 
         //リターンしてきた際のサムネイルを更新
         switch(editType)
@@ -429,10 +429,10 @@ public class Scene_SchoolEdit : MonoBehaviour
     void Update ()
     {
         //スクロール操作オフ設定
-        scrollManager.SetDisableFlg(!IsActive() || isReplaceAnimation > 0);
+        scrollManager.SetDisableFlg(!IsActive() || replaceAnimationCount > 0);
         
         //文字入力中はスクロール再開
-        InputFieldCustom.AllDisableFlg = !IsActive() || scrollManager.IsScrollMove() || isReplaceAnimation > 0;
+        InputFieldCustom.AllDisableFlg = !IsActive() || scrollManager.IsScrollMove() || replaceAnimationCount > 0;
 
         //  プルダウンを押していないなら
         if( !IsTouchPulldown( ) )
@@ -670,7 +670,7 @@ public class Scene_SchoolEdit : MonoBehaviour
     //入れ替えアニメーション終了時
     public void FinishReplaceAnimation()
     {
-        isReplaceAnimation--;
+        replaceAnimationCount--;
     }
 
     /***** 背番号ボタンを押したとき *****/
@@ -743,7 +743,7 @@ public class Scene_SchoolEdit : MonoBehaviour
                 // Two plate tweens each call FinishReplaceAnimation on end, so the count starts at
                 // 2 and returns to 0 only when both finish. Until then, scrolling, text input and
                 // plate buttons stay blocked.
-                isReplaceAnimation = 2;
+                replaceAnimationCount = 2;
             }
 
             selectFrame.gameObject.SetActive(false);
@@ -873,7 +873,7 @@ public class Scene_SchoolEdit : MonoBehaviour
     /*****　ボタンが押せる状態かチェック	*****/
     bool IsButtonActive()
     {
-        return isReplaceAnimation == 0 && IsActive( ) && !scrollManager.IsScrollMove();
+        return replaceAnimationCount == 0 && IsActive( ) && !scrollManager.IsScrollMove();
     }
 
 
@@ -894,7 +894,7 @@ public class Scene_SchoolEdit : MonoBehaviour
             return;
 
         //選択中の性別によって動作を分岐
-        switch((SchoolData.GenderType)genderType)
+        switch(genderType)
         {
             //男性の場合は女性ならセット
             case SchoolData.GenderType.MALE: genderType = SchoolData.GenderType.FEMALE; break;
@@ -904,7 +904,7 @@ public class Scene_SchoolEdit : MonoBehaviour
         }
 
         //性別に応じてボタン展開
-        switch((SchoolData.GenderType)genderType )
+        switch(genderType )
         {
                                                case SchoolData.GenderType.MALE: genderSprite.SetSprite("tex_male"); break;
                 case SchoolData.GenderType.FEMALE: genderSprite.SetSprite("tex_female"); break;
@@ -928,7 +928,7 @@ public class Scene_SchoolEdit : MonoBehaviour
             SingletonCustom<DM>.Instance.OpenDialog(
                 DM.PARAM_LIST.DIALOG_TEXT, "編集した内容が" + Environment.NewLine + "反映されませんが" + Environment.NewLine + "よろしいですか？",
                 DM.PARAM_LIST.BUTTON_TEXT, DM.List( "はい", "いいえ" ),
-                DM.PARAM_LIST.CALL_BACK, DM.List( (Action)OkReturnScene, CnacelReturnScene ) );
+                DM.PARAM_LIST.CALL_BACK, DM.List( (Action)OkReturnScene, CancelReturnScene ) );
         }
         else
         {
@@ -943,7 +943,7 @@ public class Scene_SchoolEdit : MonoBehaviour
         ReturnScene();
     }
     //いいえを選んだ場合
-    void CnacelReturnScene()
+    void CancelReturnScene()
     {
     }
 
@@ -974,7 +974,7 @@ public class Scene_SchoolEdit : MonoBehaviour
         // トーナメントで選7択中の場合、選択データを変更後のデータをコピー
         if ( SchoolData.IsUseTournament( schoolNo, SchoolData.DataType.OWN ) )
         {
-            SchoolData.SetSchoolData( schoolNo, SchoolData.DataType.OWN, ( int )0, SchoolData.DataType.TOURNAMENT_OWN );
+            SchoolData.SetSchoolData( schoolNo, SchoolData.DataType.OWN, 0, SchoolData.DataType.TOURNAMENT_OWN );
             SchoolData.SetSchoolData( schoolNo, SchoolData.DataType.OWN, Scene_Tournament.TournamentPtNo, SchoolData.DataType.TOURNAMENT );
         }
 

@@ -255,7 +255,7 @@ public class Scene_Title : MonoBehaviour
         miniGameIcon.gameObject.SetActive(MiniGameCheckTime());
 
         //ガチャ可能アイコン
-        gachaIcon.gameObject.SetActive(GameSaveData.GetHavePoint() >= 500);
+        gachaIcon.gameObject.SetActive(GameSaveData.GetHavePoint() >= Scene_Gacha.PLAY_POINT);
 
 
         MainCharacterManager.SetGameWatchingMode(false);
@@ -274,8 +274,6 @@ public class Scene_Title : MonoBehaviour
 
     bool MiniGameCheckTime()
     {
-        DateTime now = System.DateTime.Now;
-
         // If nothing has been saved yet, the default save time is in the year 2000. The elapsed
         // time is then far beyond the span, so the icon shows on first launch.
         TimeSpan ts = DateTime.Now - MiniGameGetSaveTime();
@@ -332,7 +330,7 @@ public class Scene_Title : MonoBehaviour
                     iTween.PARAM_LIST.DELAY, 0f
                     ));
 
-            StartCoroutine(_LinesObjScaling(1.25f));
+            StartCoroutine(_SchoolSeriesCheckScaling(1.25f));
         }
     }
 
@@ -364,7 +362,7 @@ public class Scene_Title : MonoBehaviour
         schoolSeriesBtn.transform.SetLocalEulerAnglesZ(0f);
     }
 
-    private IEnumerator _LinesObjScaling(float _delay)
+    private IEnumerator _SchoolSeriesCheckScaling(float _delay)
     {
         yield return new WaitForSeconds(_delay);
         iTween.ScaleTo(schoolSeriesCheck.gameObject,
