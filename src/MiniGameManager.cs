@@ -350,8 +350,7 @@ public class MiniGameManager : StateBaseClass
         // When no time has been saved, a fixed past date is used, so the first visit passes the
         // cooldown check.
         string bin = (new System.DateTime(2000, 1, 1, 16, 32, 0, System.DateTimeKind.Local)).ToBinary().ToString();
-        var saveTime = (System.DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString(PREF_MINIGAME_SAVE_TIME, bin))));
-        return saveTime;
+        return System.DateTime.FromBinary(System.Convert.ToInt64(PlayerPrefs.GetString(PREF_MINIGAME_SAVE_TIME, bin)));
     }
 
     public void ClickDebugButton()

@@ -21,7 +21,7 @@ public class MiniGameResult : MonoBehaviour
     /// Good-result lines. The score bands pick indexes 0 or 1 (1500 and above), 1 or 2 (1000 to
     /// 1499) and 3 to 7 (500 to 999).
     /// </summary>
-    string[] wordList_0 = new string[]{
+    string[] goodWordList = new string[]{
         "パーフェクト！",
         "絶好調！",
         "余裕だぜ！",
@@ -35,7 +35,7 @@ public class MiniGameResult : MonoBehaviour
     /// <summary>
     /// Poor-result lines. Under 200 points picks index 1 to 4, and 200 to 299 picks 0 to 4.
     /// </summary>
-    string[] wordList_1 = new string[]{
+    string[] badWordList = new string[]{
         "ドンマイ！",
         "残念…",
         "次は外さない！",
@@ -82,8 +82,8 @@ public class MiniGameResult : MonoBehaviour
             faceType = CharacterManager.FaceType.SP_3;
 
             // Random.Range with ints excludes the upper bound, so this yields 1 to 4.
-            resultAnimNo = UnityEngine.Random.Range(1, wordList_1.Length);
-            SingletonCustom<CharacterManager>.Instance.ShowWord(wordList_1[resultAnimNo]);
+            resultAnimNo = UnityEngine.Random.Range(1, badWordList.Length);
+            SingletonCustom<CharacterManager>.Instance.ShowWord(badWordList[resultAnimNo]);
             switch (resultAnimNo)
             {
                 case 1:
@@ -103,8 +103,8 @@ public class MiniGameResult : MonoBehaviour
         else if (scene_MiniGame.GetTotalPoint() <= 299)
         {
             faceType = CharacterManager.FaceType.SP_2;
-            resultAnimNo = UnityEngine.Random.Range(0, wordList_1.Length);
-            SingletonCustom<CharacterManager>.Instance.ShowWord(wordList_1[resultAnimNo]);
+            resultAnimNo = UnityEngine.Random.Range(0, badWordList.Length);
+            SingletonCustom<CharacterManager>.Instance.ShowWord(badWordList[resultAnimNo]);
             switch (resultAnimNo)
             {
                 case 0:
@@ -134,8 +134,8 @@ public class MiniGameResult : MonoBehaviour
         {
             faceType = CharacterManager.FaceType.SP_0;
             // Yields 3 to 7, and each index has its own voice clip.
-            resultAnimNo = UnityEngine.Random.Range(3, wordList_0.Length);
-            SingletonCustom<CharacterManager>.Instance.ShowWord(wordList_0[resultAnimNo]);
+            resultAnimNo = UnityEngine.Random.Range(3, goodWordList.Length);
+            SingletonCustom<CharacterManager>.Instance.ShowWord(goodWordList[resultAnimNo]);
             switch (resultAnimNo)
             {
                 case 2:
@@ -162,8 +162,8 @@ public class MiniGameResult : MonoBehaviour
         else if (scene_MiniGame.GetTotalPoint() <= 999)
         {
             faceType = CharacterManager.FaceType.SP_1;
-            resultAnimNo = UnityEngine.Random.Range(3, wordList_0.Length);
-            SingletonCustom<CharacterManager>.Instance.ShowWord(wordList_0[resultAnimNo]);
+            resultAnimNo = UnityEngine.Random.Range(3, goodWordList.Length);
+            SingletonCustom<CharacterManager>.Instance.ShowWord(goodWordList[resultAnimNo]);
             switch (resultAnimNo)
             {
                 case 2:
@@ -192,7 +192,7 @@ public class MiniGameResult : MonoBehaviour
             faceType = CharacterManager.FaceType.SP_1;
             // Yields 1 or 2.
             resultAnimNo = UnityEngine.Random.Range(1, 3);
-            SingletonCustom<CharacterManager>.Instance.ShowWord(wordList_0[resultAnimNo]);
+            SingletonCustom<CharacterManager>.Instance.ShowWord(goodWordList[resultAnimNo]);
             switch (resultAnimNo)
             {
                 case 0:
@@ -212,7 +212,7 @@ public class MiniGameResult : MonoBehaviour
             faceType = CharacterManager.FaceType.SP_1;
             // Yields 0 or 1.
             resultAnimNo = UnityEngine.Random.Range(0, 2);
-            SingletonCustom<CharacterManager>.Instance.ShowWord(wordList_0[resultAnimNo]);
+            SingletonCustom<CharacterManager>.Instance.ShowWord(goodWordList[resultAnimNo]);
             switch (resultAnimNo)
             {
                 case 0:

@@ -199,7 +199,7 @@ public class Scene_GameSetting : MonoBehaviour {
 	private void InitTimeSetting(){
 		// Saved per game mode: the key is the name plus the mode number, for example
 		// "PREF_TIME_SETTING" + 0. PlayerPrefs.GetInt returns 0 when nothing has been saved.
-		GameSaveData.SetSelectMatchTimeIndex( ( int )PlayerPrefs.GetInt ( PREF_TIME_SETTING + ( int )GameSaveData.GetSelectMainGameMode() ) );
+		GameSaveData.SetSelectMatchTimeIndex( PlayerPrefs.GetInt ( PREF_TIME_SETTING + ( int )GameSaveData.GetSelectMainGameMode() ) );
 		// _init is true, so the value just loaded is not written back.
 		SelectTime( GameSaveData.GetSelectMatchTimeNum( true ), true );
 	}
@@ -224,7 +224,7 @@ public class Scene_GameSetting : MonoBehaviour {
 	// セット設定初期化
 	private void InitSetSetting(){
 		// Same per-mode key scheme as the time setting, with 0 when nothing has been saved.
-		GameSaveData.SetSelectSetNumIndex( ( int )PlayerPrefs.GetInt ( PREF_SET_SETTING + ( int )GameSaveData.GetSelectMainGameMode() ) );
+		GameSaveData.SetSelectSetNumIndex( PlayerPrefs.GetInt ( PREF_SET_SETTING + ( int )GameSaveData.GetSelectMainGameMode() ) );
 		SelectSet( GameSaveData.GetSelectSetNum( true ), true );
 	}
 
@@ -255,12 +255,12 @@ public class Scene_GameSetting : MonoBehaviour {
 
 		// Defaults to 1 when nothing has been saved. This key has no mode suffix, because the
 		// strength exists only for single mode.
-		int num = PlayerPrefs.GetInt ( PREF_SINGLE_ENEMY_STRENGTH, 1 );
+		int strength = PlayerPrefs.GetInt ( PREF_SINGLE_ENEMY_STRENGTH, 1 );
 
-		GameSaveData.SetCpuStrength( num, true );
+		GameSaveData.SetCpuStrength( strength, true );
 		// Resets the pending choice, so any selection made without pressing decide is dropped.
-		oldNo = newNo = num;
-		switch( num ) {
+		oldNo = newNo = strength;
+		switch( strength ) {
 			case 0:enemyPowerBtnSprite.SetSprite( "underlay59" );break;		// とても弱い
 			case 1:enemyPowerBtnSprite.SetSprite( "underlay60" );break;		// 弱い
 			case 2:enemyPowerBtnSprite.SetSprite( "underlay61" );break;		// 普通
@@ -273,7 +273,7 @@ public class Scene_GameSetting : MonoBehaviour {
 		}
 
 		// The saved value must be 0 to 4, or indexing here fails.
-		enemyPowerBtnTextMeshPro[num].gameObject.SetActive( true );
+		enemyPowerBtnTextMeshPro[strength].gameObject.SetActive( true );
 
 
 		// Every call closes the strength dialog, including the one made after decide.

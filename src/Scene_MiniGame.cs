@@ -219,8 +219,6 @@ public class Scene_MiniGame : StateBaseClass {
     /// since the fallback date lies far in the past.
     /// </summary>
     bool CheckTime() {
-
-        var dateTime = System.DateTime.Now;
         //経過時間
         if ((System.DateTime.Now - GetSaveTime()).TotalSeconds >= PREF_MINIGAME_TIME_SPAN) {
             return true;

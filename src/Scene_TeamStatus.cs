@@ -23,9 +23,9 @@ public class Scene_TeamStatus : MonoBehaviour
 	/// <summary>
 	/// ステータスパラメータ
 	/// </summary>
-	private int[] TeamStatusParamTemp = new int[4];
+	private int[] TeamStatusParamTemp = new int[(int)SchoolData.Define.TEAM_STATUS_MAX];
 
-	private int[] teamStatusParam = new int[4];
+	private int[] teamStatusParam = new int[(int)SchoolData.Define.TEAM_STATUS_MAX];
 
 
 	private void OnDisable()
@@ -136,21 +136,21 @@ public class Scene_TeamStatus : MonoBehaviour
 		AudioManager.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 	}
 
-	private void SetSelectTeamStatus(int[] _no)
+	private void SetSelectTeamStatus(int[] _status)
 	{
 		if(GameSaveData.IsEditSchoolData())
 		{
-			GameSaveData.SetSchoolEditTeamStatus(_no);
+			GameSaveData.SetSchoolEditTeamStatus(_status);
 		}
 		else if(GameSaveData.CheckSelectMainGameMode(GameSaveData.MainGameMode.SINGLE))
 		{
 			// -1 selects the single-player slot in GameSaveData; in other modes the index of the
 			// chosen player is used.
-			GameSaveData.SetTeamStatus(_no, -1, true);
+			GameSaveData.SetTeamStatus(_status, -1, true);
 		}
 		else
 		{
-			GameSaveData.SetTeamStatus(_no, GameSaveData.GetTeamStatusSelectPlayrNo(), true);
+			GameSaveData.SetTeamStatus(_status, GameSaveData.GetTeamStatusSelectPlayrNo(), true);
 		}
 	}
 
