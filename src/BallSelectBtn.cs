@@ -12,7 +12,7 @@ public class BallSelectBtn : MonoBehaviour
     /// <summary>
     /// Passes the button index and the ball number it shows.
     /// </summary>
-    public delegate void BtnCallBack(int _no, int _racketNo);
+    public delegate void BtnCallBack(int _no, int _ballNo);
     //	表示メッシュ
     [SerializeField, Header("表示メッシュ")]
     private Mesh showMesh;

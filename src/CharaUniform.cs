@@ -23,13 +23,13 @@ public class CharaUniform : MonoBehaviour {
 	private void ChangeMaterial(int _uniformNo, bool _isGirl = false, bool _noneOutLine = false) {
 		// The girl body material is used only for uniforms with no hair material. Otherwise the
 		// girl look comes from the face material set below.
-		Material __mat = SingletonCustom<UniformListManager>.Instance.GetMaterial(_uniformNo, _isGirl && SingletonCustom<UniformListManager>.Instance.CheckNoneHair(_uniformNo));
+		Material bodyMat = SingletonCustom<UniformListManager>.Instance.GetMaterial(_uniformNo, _isGirl && SingletonCustom<UniformListManager>.Instance.CheckNoneHair(_uniformNo));
 		MeshRenderer[] meshes = rootBone.GetComponentsInChildren<MeshRenderer>();
 		for (int i = 0; i < meshes.Length; i++) {
 			// Single-slot meshes take the body material. Meshes with three or more slots are left
 			// unchanged.
 			if (meshes[i].materials.Length == 1) {
-				meshes[i].material = __mat;
+				meshes[i].material = bodyMat;
 			}
 			else if (meshes[i].materials.Length == 2) {
 				// Renderer.materials returns a copy of the array, so the edits only apply once it
@@ -38,7 +38,7 @@ public class CharaUniform : MonoBehaviour {
 				MeshFilter meshFilter = meshes[i].GetComponent<MeshFilter>();
 				// 髪マテリアル無しならどっちも体のマテリアル
 				if (SingletonCustom<UniformListManager>.Instance.CheckNoneHair(_uniformNo)) {
-					mats[0] = mats[1] = __mat;
+					mats[0] = mats[1] = bodyMat;
 					if (_noneOutLine) {
 						meshFilter.mesh = CAC.ULM.GetBoyFaceMeshNoneOutLine();
 					}
@@ -49,11 +49,11 @@ public class CharaUniform : MonoBehaviour {
 				else {
 					// The hair slot depends on the outline: slot 0 without outline, slot 1 with
 					// it. The other slot gets the face or body material.
-					int num = _noneOutLine ? 0 : 1;
+					int hairSlot = _noneOutLine ? 0 : 1;
 					// 表裏に応じてマテリアル切り替え
-					mats[num] = SingletonCustom<UniformListManager>.Instance.GetHairMaterial();
+					mats[hairSlot] = SingletonCustom<UniformListManager>.Instance.GetHairMaterial();
 					if (_isGirl) {
-						mats[1 - num] = SingletonCustom<UniformListManager>.Instance.GetGirlFaceMaterial();
+						mats[1 - hairSlot] = SingletonCustom<UniformListManager>.Instance.GetGirlFaceMaterial();
 						if (_noneOutLine) {
 							meshFilter.mesh = CAC.ULM.GetGirlFaceMeshNoneOutLine();
 						}
@@ -62,7 +62,7 @@ public class CharaUniform : MonoBehaviour {
 						}
 					}
 					else {
-						mats[1 - num] = __mat;
+						mats[1 - hairSlot] = bodyMat;
 						if (_noneOutLine) {
 							meshFilter.mesh = CAC.ULM.GetBoyFaceMeshNoneOutLine();
 						}

@@ -51,7 +51,7 @@ public class FormationListManager : SingletonCustom<FormationListManager> {
 	private List<FormationData> GetList() {
 		if (formationList.Count == 0) {
 			for (int i = 0; i < DEFAULT_POS.GetLength(0); i++) {
-				FormationData data = new FormationData() { playerData = new PlayerData[8] };
+				FormationData data = new FormationData() { playerData = new PlayerData[(int)SchoolData.Define.CHARACTER_NUMBER] };
 				for (int j = 0; j < data.playerData.Length; j++) {
 					// Outfielders go left (x 0) and right (x 1).
 					data.playerData[j] = j < 6

@@ -77,13 +77,13 @@ public class HouseAdManager : SingletonCustom<HouseAdManager>
 		public bool isReleased;
 
 		//初期化
-		public AppData(string _appName, string _appDesc, string _packageId, string _appleId, Texture2D _iconTexName = null, Texture2D _nativeAdTex = null, string _otherURL = "", bool _isReleased = false)
+		public AppData(string _appName, string _appDesc, string _packageId, string _appleId, Texture2D _iconTex = null, Texture2D _nativeAdTex = null, string _otherURL = "", bool _isReleased = false)
 		{
 			appName = _appName;
 			appDesc = _appDesc;
 			packageId = _packageId;
 			appleId = _appleId;
-			iconTex = _iconTexName;
+			iconTex = _iconTex;
 			nativeAdTex = _nativeAdTex;
 			otherURL = _otherURL;
 			isReleased = _isReleased;

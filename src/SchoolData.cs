@@ -288,10 +288,10 @@ public static class SchoolData {
 		if (_mode == GameSaveData.MainGameMode.NONE) {
 			_mode = GameSaveData.GetSelectMainGameMode();
 		}
-		int[] p = _mode == GameSaveData.MainGameMode.SINGLE && _teamNo == 0 ? GameSaveData.GetTeamStatus(-1)
+		int[] statusParams = _mode == GameSaveData.MainGameMode.SINGLE && _teamNo == 0 ? GameSaveData.GetTeamStatus(-1)
 			: _mode == GameSaveData.MainGameMode.MULTI ? GameSaveData.GetTeamStatus(_teamNo)
 			: Common(_teamNo, _mode).teamStatus.statusParams;
-		return new StatusType() { offense = p[0], defense = p[1], speed = p[2], stamina = p[3] };
+		return new StatusType() { offense = statusParams[0], defense = statusParams[1], speed = statusParams[2], stamina = statusParams[3] };
 	}
 	#endregion
 }

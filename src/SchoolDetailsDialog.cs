@@ -62,7 +62,7 @@ public class SchoolDetailsDialog : SimpleDialogBase
 	/// <summary>
 	/// Eight slots, matching the eight players ShowField lays out.
 	/// </summary>
-	private SchoolData.CharacterData[] nowCharaData = new SchoolData.CharacterData[8];
+	private SchoolData.CharacterData[] nowCharaData = new SchoolData.CharacterData[(int)SchoolData.Define.CHARACTER_NUMBER];
 	public virtual void Resume()
 	{
 	}
@@ -155,7 +155,7 @@ public class SchoolDetailsDialog : SimpleDialogBase
 		PlayerData[] formationPlayerData = FormationListManager.Instance.GetPlayerData(_formationNo);
 		// Assumes the formation and the character array each hold at least eight entries; fewer
 		// throws IndexOutOfRange.
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < (int)SchoolData.Define.CHARACTER_NUMBER; i++)
 		{
 			playerObj[i].playerTex.SetSprite(GameDataParams.PositionTypeTexName[(int)formationPlayerData[i].posType, 0]);
 			// The name background colour is indexed by position type, so nameBackColor needs one

@@ -70,7 +70,7 @@ public class SchoolSelectBtn : MonoBehaviour {
 		}
 	}
 
-	public void SetData(int _no, ButtonCallBack _selectBtnCallBack, ButtonCallBack _detailsBtnBack, bool _unlock, bool _isUseNationalExpedition, bool isUseTournament)
+	public void SetData(int _no, ButtonCallBack _selectBtnCallBack, ButtonCallBack _detailsBtnCallBack, bool _unlock, bool _isUseNationalExpedition, bool isUseTournament)
 	{
 		UpdateData(_no, _unlock, _isUseNationalExpedition, isUseTournament);
 		if(frame != null)
@@ -80,7 +80,7 @@ public class SchoolSelectBtn : MonoBehaviour {
 			frame.RemoveClickEvent();
 			// The lambda captures _no, so each button reports its own number even after the list
 			// is refilled.
-			frame.AddClickEvent(() => {_detailsBtnBack(_no);});
+			frame.AddClickEvent(() => {_detailsBtnCallBack(_no);});
 		}
 		if(selectBtn != null) 
 		{

@@ -49,9 +49,9 @@ public class ScoreTable : MonoBehaviour
         int selectSetNum = GameSaveData.GetSelectSetNum();
         int nowSetCount = CAC.MGM.SetNo;
         const int MAX_SET_NUM = 3;
-        int isSet0WinCount = 0;
-        int isSet1WinCount = 0;
-        int isDrawCount = 0;
+        int team0WinCount = 0;
+        int team1WinCount = 0;
+        int drawCount = 0;
         for (int cnt = 0; cnt < MAX_SET_NUM; cnt++)
         {
             // While paused, columns are shown only up to the current set. At the result screen,
@@ -68,38 +68,38 @@ public class ScoreTable : MonoBehaviour
             
             int setScore0 = CAC.GUM.GetSetScore(cnt, 0, false);
             int setScore1 = CAC.GUM.GetSetScore(cnt, 1, false);
-            string param0 = "point_" + setScore0.ToString();
-            string param1 = "point_" + setScore1.ToString();
+            string textureName0 = "point_" + setScore0.ToString();
+            string textureName1 = "point_" + setScore1.ToString();
 
             // 勝利チームは金色アニメーションで表示
             if (!_isPause || cnt < nowSetCount)
             {
                 if (setScore0 > setScore1)
                 {
-                    param0 += "_gold";
-                    ++isSet0WinCount;
+                    textureName0 += "_gold";
+                    ++team0WinCount;
                 }
                 else if (setScore1 > setScore0)
                 {
-                    param1 += "_gold";
-                    ++isSet1WinCount;
+                    textureName1 += "_gold";
+                    ++team1WinCount;
                 }
                 else
                 {
                     // A draw is counted only before either side reaches 2 wins, so a draw after a
                     // 2-0 lead does not stop the two-set layout below.
-                    if (isSet0WinCount != 2 &&
-                        isSet1WinCount != 2)
+                    if (team0WinCount != 2 &&
+                        team1WinCount != 2)
                     {
                         // どちらも2勝していない時の引き分けを数える
-                        ++isDrawCount;
+                        ++drawCount;
                     }
                 }
             }
             
             // ポイントアニメーション
-            scorePlayer0[cnt].TextureName = param0;
-            scorePlayer1[cnt].TextureName = param1;
+            scorePlayer0[cnt].TextureName = textureName0;
+            scorePlayer1[cnt].TextureName = textureName1;
         }
 
         // In a one-set match, the fade covers the unused second and third columns (244 x 250 at x
@@ -119,11 +119,11 @@ public class ScoreTable : MonoBehaviour
         else
         {
             // 3本先取で試合終了
-            if (isDrawCount == 0 &&
-                ((isSet0WinCount == 2 &&
-                isSet1WinCount == 0) ||
-                (isSet1WinCount == 2 &&
-                isSet0WinCount == 0)))
+            if (drawCount == 0 &&
+                ((team0WinCount == 2 &&
+                team1WinCount == 0) ||
+                (team1WinCount == 2 &&
+                team0WinCount == 0)))
             {
                 // 2本で試合終了
                 setFadeSprite.transform.localPosition = new UnityEngine.Vector3(

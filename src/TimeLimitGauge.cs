@@ -157,11 +157,11 @@ public class TimeLimitGauge : MonoBehaviour
     /// <param name="_offset">キャラ位置に変更する場合のオフセット</param>
     private void SetGaugePos(Vector3 _charaPos, float _offset)
     {
-        var pos = SingletonCustom<FieldManager>.Instance.Get3dCamera().WorldToScreenPoint(_charaPos);
-        Vector3 wordPos = SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera<Camera>().ScreenToWorldPoint(pos);
+        var screenPos = SingletonCustom<FieldManager>.Instance.Get3dCamera().WorldToScreenPoint(_charaPos);
+        Vector3 worldPos = SingletonCustom<GlobalCameraManager>.Instance.GetMainCamera<Camera>().ScreenToWorldPoint(screenPos);
 
         // The gauge keeps its own z so its draw depth is unchanged.
-        base.transform.SetPosition(wordPos.x, wordPos.y + _offset, base.transform.position.z);
+        base.transform.SetPosition(worldPos.x, worldPos.y + _offset, base.transform.position.z);
         charaPos = _charaPos;
     }
 }

@@ -188,75 +188,74 @@ public class UniformListManager : SingletonCustom<UniformListManager> {
 		if (!CheckOverlapColor(SchoolData.GetCommonUniformNo(0, GameSaveData.MainGameMode.NONE), SchoolData.GetCommonUniformNo(1, GameSaveData.MainGameMode.NONE), SchoolData.GetCommonGenderNo(0, GameSaveData.MainGameMode.NONE), SchoolData.GetCommonGenderNo(1, GameSaveData.MainGameMode.NONE))) {
 			return;
 		}
-		int so;
+		int opponentUniformNo;
 		// The draw repeats until it gets a different colour from side 0 (checked with side 1's
 		// gender), a different number, and a uniform in none of the unlock tables. At least one
 		// such uniform must exist for the loop to end.
 		do {
-			so = Random.Range(0, GetNum());
-		} while (CheckOverlapColor(SchoolData.GetCommonUniformNo(0, GameSaveData.MainGameMode.NONE), so, SchoolData.GetCommonGenderNo(0, GameSaveData.MainGameMode.NONE), SchoolData.GetCommonGenderNo(1, GameSaveData.MainGameMode.NONE)) || so == SchoolData.GetCommonUniformNo(0, GameSaveData.MainGameMode.NONE) || GameDataParams.UNIFORM_UNLOCK_DESC.ContainsKey(so) || GameDataParams.UNIFORM_1VS1_UNLOCK_DESC.ContainsKey(so) || GameDataParams.UNIFORM_TOURNAMENT_UNLOCK_DESC.ContainsKey(so));
-		SchoolData.SetUniformNo(0, so, SchoolData.DataType.BATTLE_OPPONENT, true);
+			opponentUniformNo = Random.Range(0, GetNum());
+		} while (CheckOverlapColor(SchoolData.GetCommonUniformNo(0, GameSaveData.MainGameMode.NONE), opponentUniformNo, SchoolData.GetCommonGenderNo(0, GameSaveData.MainGameMode.NONE), SchoolData.GetCommonGenderNo(1, GameSaveData.MainGameMode.NONE)) || opponentUniformNo == SchoolData.GetCommonUniformNo(0, GameSaveData.MainGameMode.NONE) || GameDataParams.UNIFORM_UNLOCK_DESC.ContainsKey(opponentUniformNo) || GameDataParams.UNIFORM_1VS1_UNLOCK_DESC.ContainsKey(opponentUniformNo) || GameDataParams.UNIFORM_TOURNAMENT_UNLOCK_DESC.ContainsKey(opponentUniformNo));
+		SchoolData.SetUniformNo(0, opponentUniformNo, SchoolData.DataType.BATTLE_OPPONENT, true);
 		Debug.Log("ユニフォームの色かぶり 相手のユニフォーム変更");
 	}
 	#endregion
 
 	//ユニフォーム番号、性別番号から自分のユニフォーム色の番号を返す
 	public int[] GetMyUniformColorArray(int _no, int _genderNo) {
-		int uNo = _no;
 		for (int i = 0; i < 10; i++) {
 			switch (i) {
 			case 0://白
-				if (whiteColorNo[_genderNo].Contains(uNo)) {
+				if (whiteColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(whiteColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 1://黒
-				if (blackColorNo[_genderNo].Contains(uNo)) {
+				if (blackColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(blackColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 2://赤
-				if (redColorNo[_genderNo].Contains(uNo)) {
+				if (redColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(redColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 3://青
-				if (blueColorNo[_genderNo].Contains(uNo)) {
+				if (blueColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(blueColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 4://緑
-				if (greenColorNo[_genderNo].Contains(uNo)) {
+				if (greenColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(greenColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 5://黄
-				if (yellowColorNo[_genderNo].Contains(uNo)) {
+				if (yellowColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(yellowColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 6://ピンク
-				if (pinkColorNo[_genderNo].Contains(uNo)) {
+				if (pinkColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(pinkColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 7://オレンジ
-				if (orangeColorNo[_genderNo].Contains(uNo)) {
+				if (orangeColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(orangeColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 8://グレー
-				if (grayColorNo[_genderNo].Contains(uNo)) {
+				if (grayColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(grayColorNo[_genderNo]).ToArray();
 				}
 				break;
 			case 9://紫
-				if (purpleColorNo[_genderNo].Contains(uNo)) {
+				if (purpleColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(purpleColorNo[_genderNo]).ToArray();
 				}
 				break;
 			default:
-				if (whiteColorNo[_genderNo].Contains(uNo)) {
+				if (whiteColorNo[_genderNo].Contains(_no)) {
 					return DeepCopyHelper.DeepCopy(whiteColorNo[_genderNo]).ToArray();
 				}
 				break;
